@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an automatic ranged weapon; all behaviour comes from RangedWeapon.
+/// </summary>
+public class Automatic : RangedWeapon {
+}

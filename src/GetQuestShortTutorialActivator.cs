@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GetQuestShortTutorialActivator : ShortTutorialActivator {
+
+    [SerializeField]
+    float _delay = 1;
+
+	/// <summary>
+	/// ready is set after _delay seconds, 1 by default, so the quest tutorial never fires on the
+	/// first frames.
+	/// </summary>
+	protected override void Awake() {
+        FEC = FindObjectOfType<FirstExpirienceController>();
+
+        Invoke("SetReady", _delay);
+    }
+
+	protected override bool Condition() {
+        bool condition = false;
+        
+        UIManagebleElement qButton = GTAUIManager.Instance.UIElementToButton(UIElement.questButton);
+
+
+        // No null check here, unlike the other activators: the quest button must be registered
+        // with GTAUIManager.
+        condition = qButton.gameObject.activeInHierarchy;
+		
+
+		return condition;
+	}
+
+    private void SetReady()
+    {
+        ready = true;
+    }
+	
+
+
+}

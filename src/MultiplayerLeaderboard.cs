@@ -1,0 +1,384 @@
+using System;
+using Multiplayer;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fills textTable with fixed rows: places 1 to 3, an ellipsis row, two rivals above the player,
+/// the player, and two rivals below.
+/// </summary>
+public class MultiplayerLeaderboard : MonoBehaviour
+{
+
+
+    public GameObject textTable;
+    // Use this for initialization
+    void Awake()
+    {
+        LoadKey();
+    }
+
+    void Update()
+    {
+    }
+
+
+
+    String componentToHex(Single component)
+    {
+        // 255·component is truncated, not rounded; 0.5 gives 127, hex 7F.
+        var hex = ((Int32)(255 * component)).ToString("X");
+        // Pads to two digits so each channel is always two hex characters, for example 0A instead
+        // of A.
+        return hex.Length == 1 ? "0" + hex : hex;
+    }
+
+    String colorToHash(Color color)
+    {
+        return "#" +  componentToHex(color.r) +  componentToHex(color.g) +  componentToHex(color.b);
+    }
+
+    public void LoadKey()
+    {
+        // Rivals are rescored and sorted before any row is read, so the indices below match the
+        // new order.
+        Multiplayer.Users.Instance.ChangeTop();
+
+        // Must match the list length in Users; the top rows read indices 99, 98 and 97.
+        var countTopPlayers = 100;
+
+        var currentUsers = Multiplayer.Users.Instance.currentUsers;
+        int position = Users.Instance.GetCurrentPositionRealPlayer();
+        string nick = Users.NickNameRealUser;
+        int score = Users.ScoreRealUser;
+        int level = Users.LevelRealUser;
+        GameObject tTable = (GameObject)Resources.Load("LineLeaderBoard");
+        GameObject tTableInst = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1 );
+            tTableInst.transform.localScale = new Vector3(1, 1, 1 );
+            var text = tTableInst.GetComponentsInChildren<UnityEngine.UI.Text>();
+            Color col = MultiplayerSettings.Instance.FirstPlace;
+            var colorHash = colorToHash(col);
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    // Rich-text colour tag; the last list entry holds the highest score and is
+                    // shown as place 1.
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + "1." + currentUsers[countTopPlayers - 1].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 1].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 1].score + "</color>";
+                }
+                t.transform.localScale = tTableInst.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        GameObject tTableInst1 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst1.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.SecondPlace;
+            var colorHash = colorToHash(col);
+
+            var text = tTableInst1.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + "2." + currentUsers[countTopPlayers - 2].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 2].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 2].score + "</color>";
+                }
+                t.transform.localScale = tTableInst1.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst1.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        GameObject tTableInst2 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst2.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+
+            var text = tTableInst2.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + "3." + currentUsers[countTopPlayers - 3].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 3].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 3].score + "</color>";
+                }
+                t.transform.localScale = tTableInst2.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst2.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        GameObject tTableInst3 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst3.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+
+            var text = tTableInst3.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                Debug.Log("item" + t);
+                Debug.Log("name:" + t.name);
+                var colorTmp = "<color=" + "\"" + colorHash + "\"" + ">";
+                if (t.name == "Nick")
+                {
+                    t.text = colorTmp + "..." + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "";
+                }
+                t.transform.localScale = tTableInst3.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst3.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+
+
+        GameObject tTableInst4 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst4.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+            var text = tTableInst4.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    // The displayed place is 100 minus the list index; with the player at index 60
+                    // this row is index 62, place 38.
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position - 2).ToString() + "." + currentUsers[position + 2].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 2].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 2].score + "</color>";
+                }
+                t.transform.localScale = tTableInst4.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst4.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        GameObject tTableInst5 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst5.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+            var text = tTableInst5.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position - 1).ToString() + "." + currentUsers[position + 1].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 1].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 1].score + "</color>";
+                }
+                t.transform.localScale = tTableInst5.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst5.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        // Player
+        GameObject tTableInst7 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst7.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.PlayerPlace;
+            var colorHash = colorToHash(col);
+            var text = tTableInst7.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    // The player's row shows place 100 - position and the player's own name, level
+                    // and XP rather than a list entry.
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position).ToString() + "." + nick + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + score + "</color>";
+                }
+                t.transform.localScale = tTableInst7.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst7.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+
+        GameObject tTableInst8 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst8.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+            var text = tTableInst8.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+
+                if (t.name == "Nick")
+                {
+                    // Rows below the player use indices position - 1 and position - 2; a position
+                    // of 0 or 1 puts these indices below zero.
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 1).ToString() + "." + currentUsers[position - 1].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].score + "</color>";
+                }
+                t.transform.localScale = tTableInst8.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst8.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+        GameObject tTableInst9 = Instantiate(tTable);
+        if (tTable != null)
+        {
+            tTable.transform.localScale = new Vector3(1, 1, 1);
+            tTableInst9.transform.localScale = new Vector3(1, 1, 1);
+            Color col = MultiplayerSettings.Instance.OtherPlace;
+            var colorHash = colorToHash(col);
+            var text = tTableInst9.GetComponentsInChildren<UnityEngine.UI.Text>();
+            foreach (var t in text)
+            {
+                if (t.name == "Nick")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 2).ToString() + "." + currentUsers[position - 2].name + "</color>";
+                }
+                if (t.name == "Levels")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 2].level + "</color>";
+                }
+                if (t.name == "Score")
+                {
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 2].score + "</color>";
+                }
+                t.transform.localScale = tTableInst9.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+            }
+            tTableInst9.transform.SetParent(textTable.transform);
+        }
+        else
+        {
+            Debug.LogError("[MultiplayerPanel] Missing prefab");
+            // error
+        }
+
+
+        // Resets the scale of every direct child of this object to 1.
+        for (int i = 0; i < gameObject.transform.childCount; i++)
+        {
+            gameObject.transform.GetChild(i).localScale = new Vector3(1, 1, 1);
+        }
+
+    }
+
+    String GenSeparator(int count)
+    {
+        // Spaces are 2.379 per requested unit, truncated; a count of 10 gives 23 spaces.
+        count = (int)(count * 2.379);
+        string str = string.Empty;
+        for (int i = 0; i < count; ++i)
+        {
+            str += " ";
+        }
+        return str;
+    }
+
+}
