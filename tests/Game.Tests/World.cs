@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// Each test starts from a reset world with a fresh GAME_DATA_DIR and the host's scenes registered.
+public abstract class World : IDisposable
+{
+    protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected World()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Engine.Reset();
+        Scenes.Register();
+    }
+
+    protected static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(1f / 30f); }
+
+    protected static void Load(string scene) { Engine.LoadSceneNow(scene); Frames(1); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
