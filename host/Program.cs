@@ -115,7 +115,7 @@ public static class Program
             else if (c is InputField f) s += " [" + f.text + "]";
             else if (c is Slider sl) s += " =" + sl.value.ToString("0.##", CultureInfo.InvariantCulture);
             else if (c is Toggle tg) s += tg.isOn ? " [x]" : " [ ]";
-            else if (c is Image i && i.type == Image.Type.Filled) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+            else if (c is Image i && i.fillAmount < 1f) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
             else if (c is Button bt) s += bt.interactable ? " (button)" : " (button, off)";
         }
         return s;

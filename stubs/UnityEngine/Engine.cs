@@ -329,6 +329,19 @@ namespace UnityEngine
             return handled;
         }
 
+        /// Enters text in the object's InputField as a typist would, then ends the edit (onEndEdit).
+        public static bool TypeText(GameObject go, string text)
+        {
+            UI.InputField field = go != null && go.activeInHierarchy ? go.GetComponent<UI.InputField>() : null;
+            if (field == null || !field.enabled || !field.IsInteractable()) return false;
+            field.text = text;
+            Guard(() => field.onEndEdit.Invoke(field.text));
+            return true;
+        }
+
+        /// Adds a walkable rectangle to the navigation mesh: corners min and max, the floor at min.y, an area index.
+        public static void AddNavMeshRect(Vector3 min, Vector3 max, int area) { AI.NavMesh.AddRect(min, max, area); }
+
         /// Clears the world: objects, time, input, scenes' state, caches; the next PlayerPrefs read comes from GAME_DATA_DIR.
         public static void Reset()
         {

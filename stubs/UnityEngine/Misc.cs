@@ -1,0 +1,30 @@
+// Stand-in for Unity's Gizmos and immediate-mode GUI (nothing is drawn; GUI buttons are never pressed), and the UnityEngine.Serialization and .SocialPlatforms names src imports.
+namespace UnityEngine
+{
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+
+    public static class GUI
+    {
+        public static void Label(Rect position, string text) { }
+        public static bool Button(Rect position, string text) { return false; }
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
+        public static void EndScrollView(bool handleScrollWheel) { }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : System.Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser { }
+}
