@@ -1,4 +1,5 @@
 // The scenes of the build settings (Menu = 0, Level1 = 1), built in code as Unity would load them from their scene files.
+// Each part lives in its own file (Scenes.<Part>.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,18 +12,16 @@ public static partial class Scenes
 
     static void BuildMenu()
     {
-        Camera();
+        MenuScene();
     }
 
     static void BuildLevel1()
     {
-        Camera();
-    }
-
-    static GameObject Camera()
-    {
-        var go = new GameObject("Main Camera") { tag = "MainCamera" };
-        go.AddComponent<UnityEngine.Camera>();
-        return go;
+        Level1Player();
+        Level1GameMenu();
+        Level1Combat();
+        Level1Quests();
+        Level1Traffic();
+        Level1Ambience();
     }
 }

@@ -1,0 +1,10 @@
+// Scene part: Level1's quests and mini-games.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void Level1Quests()
+    {
+
+    }
+}
