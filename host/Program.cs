@@ -88,6 +88,7 @@ public static class Program
     {
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.Parse(t, s);
+        if (t == typeof(Vector3)) { float[] v = s.Split(' ', ',').Where(x => x != "").Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
         if (t == typeof(bool)) return bool.Parse(s);
         if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { Transform o = Find(s); return t == typeof(GameObject) ? (object)o.gameObject : t == typeof(Transform) ? o : o.GetComponent(t); }
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);

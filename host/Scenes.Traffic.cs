@@ -1,10 +1,6 @@
-// Scene part: Level1's nav mesh, spawners, AI traffic, tutorials and hints.
+// emptied
 using UnityEngine;
-
 public static partial class Scenes
 {
-    static void Level1Traffic()
-    {
-
-    }
+    static void Level1Traffic() { }
 }

@@ -13,6 +13,7 @@ public static partial class Scenes
     static void BuildMenu()
     {
         MenuScene();
+        MenuAmbience();
     }
 
     static void BuildLevel1()

@@ -40,6 +40,6 @@ public class AutoStretchSprite : MonoBehaviour {
         var totalwidth = totalheight / Screen.height * Screen.width;
         //apply new scale
         var scale = Mathf.Max(totalwidth / width, totalheight / height);
-        this.transform.localScale = Vector3.one * scale;
+        this.transform.localScale = keepAspect ? Vector3.one * scale : new Vector3(totalwidth / width, totalheight / height, 1);
     }
 }

@@ -128,18 +128,6 @@ public class CarSeatsSystem : MonoBehaviour
   // Use this for initialization
   private void Start()
   {
-    // The renderer with the largest bounds volume picks the roof height; a car with no renderers
-    // keeps zero.
-    var maxBounds = new Bounds(Vector3.zero, Vector3.zero);
-    foreach (var rendererComponent in transform.root.GetComponentsInChildren<Renderer>(true))
-    {
-      if (GetBoundsVolume(maxBounds) < GetBoundsVolume(rendererComponent.bounds))
-      {
-        maxBounds = rendererComponent.bounds;
-        RecalcDistDriverSitPlaseToRoof(rendererComponent.bounds);
-      }
-    }
-
     // Without a seat the driver is hidden and seated half a unit below this object.
     if (_driverSeatPlace == null)
     {
@@ -151,6 +139,18 @@ public class CarSeatsSystem : MonoBehaviour
       emptyPoint.transform.localEulerAngles = Vector3.zero;
 
       _driverSeatPlace = emptyPoint.transform;
+    }
+
+    // The renderer with the largest bounds volume picks the roof height; a car with no renderers
+    // keeps zero.
+    var maxBounds = new Bounds(Vector3.zero, Vector3.zero);
+    foreach (var rendererComponent in transform.root.GetComponentsInChildren<Renderer>(true))
+    {
+      if (GetBoundsVolume(maxBounds) < GetBoundsVolume(rendererComponent.bounds))
+      {
+        maxBounds = rendererComponent.bounds;
+        RecalcDistDriverSitPlaseToRoof(rendererComponent.bounds);
+      }
     }
 
     // Fallback enter points sit 1.5 units to each side, facing the seat, so the seat must be set

@@ -10,10 +10,10 @@ public class DisableAfterTime : MonoBehaviour
     {
         _lastTime += Time.deltaTime;
         // Deactivates, rather than destroys, the object once more than _timeDestroy seconds have
-        // passed since this component began updating.
+        // passed since the object was last shown.
         if (_lastTime > _timeDestroy)
         {
-            enabled = false;
+            _lastTime = 0;
             gameObject.SetActive(false);
         }
     }

@@ -108,5 +108,6 @@ public class Energy : MonoBehaviour
     public void ChangeEnergy(int _count)
     {
         count = count + _count;
+        label.text = count + " / " + maxEnergy;
     }
 }

@@ -316,8 +316,11 @@ public class GameMenu : MonoBehaviour
         AchievementsManager.AddGold(goldAward);
         AchievementsManager.AddXP(xpAward);
 
-        DeadController.AddDead();
-        MediatorUnityAnalytics.PlayerDied(AchievementsManager.CurrentLvl, DeadController.GetCountDead(), PlayerPrefs.GetInt("CurQuest", -1));
+        if (!won)
+        {
+            DeadController.AddDead();
+            MediatorUnityAnalytics.PlayerDied(AchievementsManager.CurrentLvl, DeadController.GetCountDead(), PlayerPrefs.GetInt("CurQuest", -1));
+        }
 
 
         // A loss offers a replay only while replays remain and the player has not both watched a

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
 /// <summary>
-/// Added at runtime to pulse a green outline on a button; removing this component also removes the
-/// outline.
+/// Added at runtime to pulse a green outline on a button; the outline is made on each enable and
+/// removed on each disable (and with this component).
 /// </summary>
 public class HighlightingImage : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class HighlightingImage : MonoBehaviour
     NicerOutline _nicerOutline;
     float _imageFlashingFrequency = 10f;
 
-    void Awake()
+    void OnEnable()
     {
         _nicerOutline = gameObject.AddComponent<NicerOutline>();
         _nicerOutline.effectColor = new Color(0, 1, 0, 1);

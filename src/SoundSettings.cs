@@ -92,7 +92,7 @@ public class SoundSettings : MonoBehaviour
 		musicOn.SetActive(MMusic.volume > 0.0f);
 		musicOff.SetActive(MMusic.volume == 0.0f);
 
-		onChangeSoundVolume.Invoke(MMusic.volume);
+		onChangeMusicVolume.Invoke(MMusic.volume);
 	}
 
 	public void SoundSlider_OnUpdate()
@@ -106,7 +106,7 @@ public class SoundSettings : MonoBehaviour
 		soundOn.SetActive(MSound.volume > 0.0f);
 		soundOff.SetActive(MSound.volume == 0.0f);
 
-		onChangeMusicVolume.Invoke(MSound.volume);
+		onChangeSoundVolume.Invoke(MSound.volume);
 	}
 
 	[Serializable]

@@ -24,8 +24,8 @@ public class Stars : MonoBehaviour
 			stars[i].sprite = (i>=progress) ? empty : fill;
 		}
 
-		// Stores the result clamped to 0..star count, so a progress of 5 with 3 stars is saved as
-		// 3.
-		LevelsManager.SetProgress(LevelsManager.CurrentLevel, Mathf.Clamp(progress, 0, stars.Length));
+		// Stores the best result clamped to 0..star count, so a progress of 5 with 3 stars is saved
+		// as 3.
+		LevelsManager.SetProgress(LevelsManager.CurrentLevel, Mathf.Max(LevelsManager.GetProgress(LevelsManager.CurrentLevel), Mathf.Clamp(progress, 0, stars.Length)));
 	}
 }

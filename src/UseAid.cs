@@ -194,5 +194,7 @@ public class UseAid : MonoBehaviour
       _amountImage.gameObject.SetActive(true);
       _adsImage.gameObject.SetActive(false);
     }
+    if (_amountText != null)
+      _amountText.text = _characterInventory.AidKit.ToString();
   }
 }

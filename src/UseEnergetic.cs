@@ -192,6 +192,8 @@ public class UseEnergetic : MonoBehaviour
       _amountImage.gameObject.SetActive(true);
       _adsImage.gameObject.SetActive(false);
     }
+    if (_amountText != null)
+      _amountText.text = _characterInventory.EnergyDrink.ToString();
   }
   
 }

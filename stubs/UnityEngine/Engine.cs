@@ -225,7 +225,7 @@ namespace UnityEngine
         public static void Step(float dt = 1f / 30f)
         {
             if (pendingScene != null) LoadSceneNow(pendingScene);
-            foreach (var op in pendingOps.ToArray()) { pendingOps.Remove(op); op.Complete(); }
+            foreach (var op in pendingOps.ToArray()) { if (!op.allowSceneActivation) { op.held = true; continue; } pendingOps.Remove(op); op.Complete(); }
             Input.BeginFrame();
             Time.Advance(dt);
 

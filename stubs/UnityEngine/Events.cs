@@ -39,6 +39,18 @@ namespace UnityEngine.Events
             }
             return copy;
         }
+        // A call set in a prefab: the public method of that name on a component of target.
+        internal void AddPersistent(GameObject target, string method)
+        {
+            Type type = GetType().GetMethod("AddListener").GetParameters()[0].ParameterType;
+            int args = type.GetMethod("Invoke").GetParameters().Length;
+            foreach (Component c in target.GetComponents<Component>())
+            {
+                var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
+                if (m != null) { listeners.Add(Delegate.CreateDelegate(type, c, m)); return; }
+            }
+            throw new InvalidOperationException("No method " + method + " on " + target.name);
+        }
         /// Listener count, for the host's `show`.
         internal int Count { get { return listeners.Count; } }
     }

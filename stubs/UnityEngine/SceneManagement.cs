@@ -7,7 +7,8 @@ namespace UnityEngine
     {
         internal Action onComplete;
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        internal bool held;
+        public float progress { get { return isDone ? 1f : held ? 0.9f : 0f; } }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;

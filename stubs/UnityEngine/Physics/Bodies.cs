@@ -68,6 +68,7 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
+        public float drag { get; set; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {

@@ -56,11 +56,15 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        // One fixed step: free rigidbodies move by their velocity, then trigger pairs are updated and told.
+        // One fixed step: free rigidbodies move by their velocity (slowed by their drag), then trigger pairs are updated and told.
         internal static void Step()
         {
             foreach (Rigidbody rb in Engine.FindAll(typeof(Rigidbody), false).ToArray())
-                if (!rb.isKinematic && rb.GetComponent<Joint>() == null) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
+                if (!rb.isKinematic && rb.GetComponent<Joint>() == null)
+                {
+                    if (rb.drag > 0) rb.velocity *= Mathf.Clamp01(1f - rb.drag * Time.fixedDeltaTime);
+                    rb.transform.position += rb.velocity * Time.fixedDeltaTime;
+                }
 
             Collider[] live = Live(AllLayers, QueryTriggerInteraction.Collide).ToArray();
             Bounds[] bounds = live.Select(c => c.bounds).ToArray();

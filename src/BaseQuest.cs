@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// The running quest, on the quest's root object, which stays inactive until GTAQuestSystem starts
+/// it. time counts down the seconds left (a quest started with 0 has no limit) and 0 fails it.
+/// Completed ends it once and deactivates the object.
+/// </summary>
+public class BaseQuest : MonoBehaviour
+{
+    public string questName = "Quest";
+    public float time;
+
+    private float _startTime;
+    private bool _timed;
+    private bool _paused;
+    private bool _completed;
+
+    void Awake()
+    {
+        _startTime = time;
+    }
+
+    void OnEnable()
+    {
+        time = _startTime;
+        _timed = time > 0;
+        _paused = false;
+        _completed = false;
+    }
+
+    void Update()
+    {
+        if (!_timed || _paused || _completed)
+            return;
+        time -= Time.deltaTime;
+        if (time <= 0)
+        {
+            time = 0;
+            Completed(false);
+        }
+    }
+
+    public void PauseTimer()
+    {
+        _paused = true;
+    }
+
+    public void ContinueTimer()
+    {
+        _paused = false;
+    }
+
+    // The caller has already taken the seconds off time.
+    public void DecreasedTime(float seconds)
+    {
+        if (_timed && time <= 0)
+            Completed(false);
+    }
+
+    public void Completed(bool success)
+    {
+        if (_completed)
+            return;
+        _completed = true;
+        if (GTAQuestSystem.inst)
+            GTAQuestSystem.inst.QuestEnded(this, success);
+        if (success && GTAUIManager.Instance)
+            GTAUIManager.Instance.UIType = UIPanelState.missionComplete;
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,6 @@
+public enum CharacterFraction
+{
+    StandartNPC = 0,
+    Enemy,
+    Player
+}

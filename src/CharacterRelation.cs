@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct CharacterRelation
+{
+    public float fear;
+    public float respect;
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public class EnemyItem
+{
+    public int count;
+    public bool isRandom;
+    public NpcTypes.NpcType npcType;
+    public string keyName;
+}

@@ -1,0 +1,8 @@
+public static class JoinArrow
+{
+    public enum ColorArrow
+    {
+        RED,
+        GREEN
+    }
+}

@@ -1,0 +1,8 @@
+public static class NpcTypes
+{
+    public enum NpcType
+    {
+        footPassangers,
+        enemies
+    }
+}

@@ -1,0 +1,5 @@
+public enum ShortTutorialStepActionType
+{
+    pushAnywhere,
+    pushButtons
+}

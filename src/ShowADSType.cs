@@ -1,0 +1,5 @@
+public enum ShowADSType
+{
+    always,
+    once
+}

@@ -1,0 +1,8 @@
+public enum UIElement
+{
+    carEnterButton,
+    superPowerButton,
+    hitButton,
+    questButton,
+    takeGun
+}

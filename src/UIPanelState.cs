@@ -1,0 +1,11 @@
+public enum UIPanelState
+{
+    move,
+    fight,
+    inCar,
+    universal,
+    character,
+    missionComplete,
+    missionAccept,
+    steelMenu
+}

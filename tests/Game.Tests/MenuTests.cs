@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : World, IDisposable
+{
+    readonly List<string> logs = new List<string>();
+
+    public MenuTests()
+    {
+        // A fresh run of the app: the Social screen has not been shown yet.
+        typeof(MainMenu).GetField("socialPanelShowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Debug.Logged += OnLog;
+    }
+
+    void OnLog(string text, LogType type) { logs.Add(text); }
+
+    public new void Dispose() { Debug.Logged -= OnLog; base.Dispose(); }
+
+    static GameObject Find(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        foreach (GameObject r in Engine.Roots.Where(g => g.name == parts[0]))
+        {
+            Transform t = parts.Length == 1 ? r.transform : r.transform.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    static void Click(string path) { Assert.True(Engine.Click(Find(path)), path); Frames(1); }
+
+    static bool Active(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
+
+    static string TextOf(string path) { return Find(path).GetComponent<Text>().text; }
+
+    static void ToMenu()
+    {
+        Load("Menu");
+        Click("Canvas/SocialPanel/Skip");
+        Assert.True(Active("Canvas/MainPanel"));
+    }
+
+    [Fact]
+    public void MainMenuMovesBetweenPanels()
+    {
+        Load("Menu");
+        Assert.True(Active("Canvas/SocialPanel"));
+        Click("Canvas/SocialPanel/Skip");
+        Assert.True(Active("Canvas/MainPanel"));
+        Click("Canvas/MainPanel/Settings");
+        Assert.True(Active("Canvas/SettingsPanel"));
+        Assert.False(Active("Canvas/SettingsPanel/PrivacyAccepted"));
+        Click("Canvas/SettingsPanel/Privacy");
+        Click("Canvas/PrivacyPanel/Accept");
+        Assert.True(Active("Canvas/SettingsPanel/PrivacyAccepted"));
+        Engine.PressKey(KeyCode.Escape); Frames(1);
+        Assert.True(Active("Canvas/MainPanel"));
+        Engine.PressKey(KeyCode.Escape); Frames(1);
+        Assert.True(Active("Canvas/ExitPanel"));
+        Click("Canvas/ExitPanel/No");
+        Click("Canvas/MainPanel/Play");
+        Assert.True(Active("Canvas/LevelsPanel"));
+        Click("Canvas/LevelsPanel/Back");
+        Assert.True(Active("Canvas/MainPanel"));
+        // A reload in the same run skips the Social screen.
+        Load("Menu");
+        Assert.True(Active("Canvas/MainPanel"));
+    }
+
+    [Fact]
+    public void LevelsUnlockAndKeepTheirStars()
+    {
+        ToMenu();
+        Click("Canvas/MainPanel/Play");
+        Frames(1);
+        Assert.False(Find("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
+        Click("Canvas/LevelsPanel/Grid/level2");
+        Assert.False(Active("Canvas/LoadingPanel"));
+        Click("Canvas/LevelsPanel/Grid/level1");
+        Assert.True(Active("Canvas/LoadingPanel"));
+        Assert.Equal("Loading 90%", TextOf("Canvas/LoadingPanel/Text"));
+        Frames(3);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+
+        GameMenu.Instance.OnEnd(true, 100, 50, 2);
+        Engine.Run(4);
+        Assert.Equal(2, LevelsManager.GetProgress(0));
+        // A worse result later keeps the best one.
+        Load("Level1");
+        GameMenu.Instance.OnEnd(true, 0, 0, 1);
+        Engine.Run(4);
+        Assert.Equal(2, LevelsManager.GetProgress(0));
+
+        Load("Menu");
+        Click("Canvas/MainPanel/Play");
+        Frames(1);
+        Assert.Equal("2", TextOf("Canvas/LevelsPanel/Grid/level2/Label"));
+        Assert.True(Find("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
+        var stars = Find("Canvas/LevelsPanel/Grid/level1").GetComponent<LevelButton>().stars;
+        Assert.Equal(new[] { "StarFill", "StarFill", "StarEmpty" }, stars.Select(s => s.sprite.name));
+    }
+
+    [Fact]
+    public void SoundSettingsAreSavedAndRestored()
+    {
+        ToMenu();
+        Click("Canvas/MainPanel/Settings");
+        var sound = Find("Canvas/SettingsPanel").GetComponent<SoundSettings>();
+        Click("Canvas/SettingsPanel/Sound");
+        Assert.True(Active("Canvas/SettingsPanel/Sound/Off"));
+        Assert.Equal(0f, MSound.volume);
+        float musicEvent = -1, soundEvent = -1;
+        sound.onChangeMusicVolume.AddListener(v => musicEvent = v);
+        sound.onChangeSoundVolume.AddListener(v => soundEvent = v);
+        sound.musicVolume.value = 0.3f;
+        Assert.Equal(0.3f, musicEvent, 3);
+        Assert.Equal(-1f, soundEvent);
+        sound.soundVolume.value = 0.5f;
+        Assert.Equal(0.5f, soundEvent, 3);
+
+        Load("Menu");
+        Click("Canvas/MainPanel/Settings");
+        sound = Find("Canvas/SettingsPanel").GetComponent<SoundSettings>();
+        Assert.Equal(0.3f, sound.musicVolume.value, 3);
+        Assert.Equal(0.5f, MSound.volume, 3);
+        Click("Canvas/SettingsPanel/Music");
+        Assert.True(Active("Canvas/SettingsPanel/Music/Off"));
+        Assert.Equal(0f, AppInfo.Instance.MusicVolume);
+    }
+
+    [Fact]
+    public void LanguageDrivesTextsAndFonts()
+    {
+        FieldInfo wasInit = typeof(Languages).GetField("_wasInit", BindingFlags.NonPublic | BindingFlags.Static);
+        wasInit.SetValue(null, false);
+        AppInfo.Instance.DefaultLanguage = AppInfo.LANGUAGE.Russian;
+        try
+        {
+            ToMenu();
+            Assert.Equal("Russian", XLocalization.language);
+            Assert.Equal("Игрок", TextOf("Canvas/MainPanel/Characters/Name"));
+            Assert.Equal("RussianFont", Find("Canvas/MainPanel/Play/Text").GetComponent<Text>().font.name);
+            Assert.Equal("no_such_key", XLocalization.Get("no_such_key"));
+        }
+        finally
+        {
+            AppInfo.Instance.DefaultLanguage = AppInfo.LANGUAGE.None;
+            wasInit.SetValue(null, false);
+            Languages.Init();
+        }
+        Assert.Equal("Loading...", XLocalization.Get("Loading"));
+    }
+
+    [Fact]
+    public void SignUpByEmailAndFacebook()
+    {
+        Load("Menu");
+        Click("Canvas/SocialPanel/Email");
+        Engine.TypeText(Find("Canvas/EmailPanel/Input"), "not-an-address");
+        Click("Canvas/EmailPanel/Confirm");
+        Assert.Equal("Invalid e-mail...", Find("Canvas/EmailPanel/Input").GetComponent<InputField>().text);
+        Assert.False(AppUsers.IsRegistered);
+        Click("Canvas/EmailPanel/Back");
+        Click("Canvas/SocialPanel/Facebook");
+        Assert.True(Active("Canvas/MainPanel"));
+        Assert.True(AppUsers.IsRegistered);
+        Assert.Contains(logs, l => l.StartsWith("FB share: https://example.com/app") && l.Contains("I play this cool game."));
+
+        PlayerPrefs.DeleteAll();
+        typeof(MainMenu).GetField("socialPanelShowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Load("Menu");
+        Click("Canvas/SocialPanel/Email");
+        Engine.TypeText(Find("Canvas/EmailPanel/Input"), "player@example.com");
+        Click("Canvas/EmailPanel/Confirm");
+        Assert.True(Active("Canvas/MainPanel"));
+        Assert.Equal("player@example.com", PlayerPrefs.GetString("UserLogin"));
+        // Registered players go straight to the menu.
+        typeof(MainMenu).GetField("socialPanelShowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Load("Menu");
+        Assert.True(Active("Canvas/MainPanel"));
+    }
+
+    [Fact]
+    public void AchievementsXPAndProfile()
+    {
+        ToMenu();
+        AchievementsManager.AddProgress("first_win", 1);
+        Frames(1);
+        Assert.Contains(Engine.Roots, g => g.name == "UINotification(Clone)" && g.GetComponent<UINotification>().message.text == "Achievement obtained\nFirst win");
+        Assert.Equal(100, AchievementsManager.CurrentXP);
+        var levels = new List<int>();
+        AchievementsManager.OnLevelUp += levels.Add;
+        AchievementsManager.AddXP(1400);
+        AchievementsManager.OnLevelUp -= levels.Add;
+        Assert.Equal(new[] { 1, 2 }, levels);
+
+        Click("Canvas/MainPanel/Achievements");
+        Assert.True(Active("AchievementUI/Profile"));
+        Assert.Equal("3", TextOf("AchievementUI/Profile/Level"));
+        GameObject row = Find("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "first_win").gameObject;
+        Assert.Equal("+50", row.transform.Find("Reward/Text").GetComponent<Text>().text);
+        Assert.True(Engine.Click(row.transform.Find("Reward").gameObject));
+        Frames(1);
+        Assert.Equal(50, AchievementsManager.CurrentGold);
+        Assert.Equal("50", TextOf("AchievementUI/Profile/Gold"));
+
+        Engine.TypeText(Find("AchievementUI/Profile/Name"), "Ace");
+        Click("AchievementUI/Profile/Close");
+        Assert.False(Active("AchievementUI/Profile"));
+        Assert.Equal(1f, Time.timeScale);
+        Load("Menu");
+        Click("Canvas/MainPanel/Achievements");
+        Assert.Equal("Ace", Find("AchievementUI/Profile/Name").GetComponent<InputField>().text);
+    }
+
+    [Fact]
+    public void FunctionAchievementStepsUpWhenClaimed()
+    {
+        ToMenu();
+        Achievement driver = AchievementsManager.GetAchievementByID("driver");
+        Assert.Equal(5, driver.MaxProgress);
+        AchievementsManager.AddProgress("driver", 5);
+        Assert.True(driver.Unlocked);
+        Assert.Equal(20, driver.RewardedGold);
+        Click("Canvas/MainPanel/Achievements");
+        GameObject row = Find("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "driver").gameObject;
+        Engine.Click(row.transform.Find("Reward").gameObject);
+        Frames(1);
+        Assert.Equal(20, AchievementsManager.CurrentGold);
+        Assert.Equal(10, driver.MaxProgress);
+        Assert.False(driver.Unlocked);
+    }
+
+    [Fact]
+    public void CollectionCardsFillAndOpenInOrder()
+    {
+        ToMenu();
+        Collection.AddFragmentNextCardStatic(3);
+        Collection.AddFragmentNextCardStatic(5);
+        Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card2").CurrentItemState);
+        Click("Canvas/MainPanel/Collection");
+        Transform items = Find("CollectionUI(Clone)/Main/Items").transform;
+        Assert.Equal(3, items.childCount);
+        Engine.Click(items.GetChild(1).gameObject); Frames(1);
+        Assert.Equal("Open the previous cards first", AlertText());
+        Click("AlertWindow(Clone)/Panel/OK");
+        Engine.Click(items.GetChild(0).gameObject); Frames(1);
+        Engine.Click(items.GetChild(1).gameObject); Frames(1);
+        Assert.Equal(CollectionItemState.Open, Collection.GetItemByIDStatic("card2").CurrentItemState);
+        Engine.Click(items.GetChild(2).gameObject); Frames(1);
+        Assert.Equal("Find all the fragments of this card", AlertText());
+        Click("AlertWindow(Clone)/Panel/OK");
+        Assert.Null(Find("AlertWindow(Clone)"));
+
+        Collection.BuyItemStatic("card2");
+        Collection.BuyItemStatic("card3");
+        Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
+    }
+
+    static string AlertText() { return Find("AlertWindow(Clone)").GetComponent<AlertWindow>().messageText.text; }
+
+    [Fact]
+    public void LeaderboardIsSavedAndShowsRowsAroundThePlayer()
+    {
+        typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ToMenu();
+        Click("Canvas/MainPanel/Leaderboard");
+        Transform table = Find("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
+        Assert.Equal(9, table.childCount);
+        Assert.Contains(".New Player</color>", table.GetChild(6).Find("Nick").GetComponent<Text>().text);
+        Assert.StartsWith("<color=\"#FFD600\">1.", table.GetChild(0).Find("Nick").GetComponent<Text>().text);
+        Assert.True(PlayerPrefs.HasKey("Multiplayer_Top_DAY"));
+        var names = Multiplayer.Users.Instance.currentUsers.Select(u => u.name).ToList();
+        Assert.Equal(100, names.Distinct().Count());
+
+        typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Assert.Equal(names, Multiplayer.Users.Instance.currentUsers.Select(u => u.name));
+        Click("MultiplayerPanel(Clone)/Panel/Close");
+        Assert.Null(Find("MultiplayerPanel(Clone)"));
+    }
+
+    [Fact]
+    public void ShopRefusesUnpaidPurchaseAndShareWindowPosts()
+    {
+        ToMenu();
+        Click("Canvas/MainPanel/Shop");
+        Assert.Equal("Gold card", TextOf("ShopUI(Clone)/Panel/Item"));
+        Click("ShopUI(Clone)/Panel/Buy");
+        Assert.Equal("The purchase was not completed", AlertText());
+        Assert.Equal(CollectionItemState.Close, Collection.GetItemByIDStatic("card3").CurrentItemState);
+        Click("AlertWindow(Clone)/Panel/OK");
+        Billing.Paid = true;
+        try { Click("ShopUI(Clone)/Panel/Buy"); }
+        finally { Billing.Paid = false; }
+        Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
+        Assert.Equal("Nothing to buy", TextOf("ShopUI(Clone)/Panel/Item"));
+        Click("ShopUI(Clone)/Panel/Close");
+        Assert.Null(Find("ShopUI(Clone)"));
+
+        Click("Canvas/MainPanel/Achievements");
+        Click("AchievementUI/Profile/Share");
+        Assert.Equal("I got 0 experience points in this game", TextOf("SharingUI(Clone)/Panel/Message"));
+        Click("SharingUI(Clone)/Panel/Share");
+        Assert.Contains(logs, l => l.StartsWith("FB share:") && l.EndsWith("I got 0 experience points in this game"));
+        Assert.Null(Find("SharingUI(Clone)"));
+    }
+
+    [Fact]
+    public void DialogsNotificationsAndCanvasOrder()
+    {
+        ToMenu();
+        bool accepted = false, discarded = false;
+        DialogWindow.Show("Sure?", () => accepted = true, () => discarded = true);
+        Frames(1);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("Sure?", TextOf("DialogWindow(Clone)/Panel/Question"));
+        Click("DialogWindow(Clone)/Panel/Yes");
+        Assert.True(accepted);
+        Assert.False(discarded);
+        Assert.Null(Find("DialogWindow(Clone)"));
+        Frames(1);
+        Assert.Equal(1f, Time.timeScale);
+
+        var output = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Click("Canvas/MainPanel/Rate");
+            Assert.Equal("Did you like our app?", TextOf("DialogWindow(Clone)/Panel/Question"));
+            Assert.True(UIManager.isTopWindow(Find("DialogWindow(Clone)").GetComponent<Canvas>()));
+            Click("DialogWindow(Clone)/Panel/Yes");
+            Click("Canvas/MainPanel/FollowUs");
+        }
+        finally { Console.SetOut(old); }
+        Assert.Contains("OpenURL: https://example.com/app", output.ToString());
+        Assert.Contains("OpenURL: https://example.com/community", output.ToString());
+        Frames(1);
+        Assert.True(UIManager.isTopWindow(Find("Canvas").GetComponent<Canvas>()));
+
+        UINotification.ShowNotification(null, "GoldEarned", 1f, false, null, UINotificationParameters.TopSmall);
+        Frames(1);
+        Assert.Equal("Gold earned", Find("UINotification(Clone)").GetComponent<UINotification>().message.text);
+        Engine.Run(1.1f);
+        Assert.Null(Find("UINotification(Clone)"));
+        bool clicked = false;
+        UINotification.ShowNotification(null, "hello", 0, false, () => clicked = true, UINotificationParameters.TopSmall);
+        Click("UINotification(Clone)/Panel");
+        Assert.True(clicked);
+        Assert.Null(Find("UINotification(Clone)"));
+    }
+
+    [Fact]
+    public void CharacterSelectionIsSavedAndFollowed()
+    {
+        ToMenu();
+        Assert.Equal("Player", TextOf("Canvas/MainPanel/Characters/Name"));
+        Click("Canvas/MainPanel/Characters/Character1");
+        Assert.Equal(1, PlayerPrefs.GetInt("selectedCharacterID"));
+        Assert.Equal("Lisa", TextOf("Canvas/MainPanel/Characters/Name"));
+        Assert.Equal("user_1", Find("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
+        Click("Canvas/MainPanel/Characters/Character0");
+        Assert.Equal("Tony", TextOf("Canvas/MainPanel/Characters/Name"));
+        Load("Menu");
+        Frames(1);
+        Assert.Equal("Tony", TextOf("Canvas/MainPanel/Characters/Name"));
+        Assert.Equal("user_0", Find("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
+    }
+
+    [Fact]
+    public void AdsShowAndRewardAndDisablePeriodsAreSaved()
+    {
+        ToMenu();
+        AdsManager ads = AdsManager.Instance;
+        Click("Canvas/MainPanel/Play");
+        Assert.Contains(logs, l => l.StartsWith("Interstitial shown"));
+        bool rewarded = false;
+        ads.ShowRewardedVideo(() => rewarded = true);
+        Frames(1);
+        Assert.True(rewarded);
+        ads.DisableAds(AdsManager.AdType.Interstitial, AdsManager.PeriodType.Day);
+        Assert.False(ads.showAds);
+        DateTime until = DateTime.Parse(PlayerPrefs.GetString("AdsManager_DisableAd_Time_Inter"));
+        Assert.InRange((until - DateTime.Now).TotalHours, 23.9, 24.1);
+    }
+
+    [Fact]
+    public void XmlParseSavesAndFallsBack()
+    {
+        var levels = new XmlParse("xml/levels").Load<PlayerLevelsInfo>();
+        Assert.Equal(100, levels.levelAMod);
+        levels.levelAMod = 7;
+        new XmlParse("xml/levels").Save(levels);
+        Assert.Equal(7, new XmlParse("xml/levels").Load<PlayerLevelsInfo>().levelAMod);
+        Assert.Empty(new XmlParse("xml/none").Load<List<Achievement>>());
+    }
+}
