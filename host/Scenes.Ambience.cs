@@ -60,17 +60,15 @@ public static partial class Scenes
         AmbienceButton(ui, "OpenCutscene", () => cutscene.SetActive(true));
         AmbienceButton(ui, "CloseCutscene", () => cutscene.SetActive(false));
 
-        // The road path debug view, from a test car to a target over the roads (nav mesh area 3).
+        // The road path debug view, from a test car to a target along the road (nav mesh area 3, from Level1Traffic; registered here if missing).
         var car = new GameObject("NavTestCar").transform;
-        car.position = new Vector3(-290, 0, 10);
+        car.position = new Vector3(-85, 0, 80);
+        car.rotation = Quaternion.Euler(0, 90, 0);
         var target = new GameObject("NavTestTarget").transform;
-        target.position = new Vector3(-110, 0, 190);
+        target.position = new Vector3(85, 0, 80);
         NavMeshHit hit;
         if (!NavMesh.SamplePosition(car.position, out hit, 1, 8) || !NavMesh.SamplePosition(target.position, out hit, 1, 8))
-        {
-            Engine.AddNavMeshRect(new Vector3(-300, 0, 0), new Vector3(-280, 0, 200), 3);
-            Engine.AddNavMeshRect(new Vector3(-300, 0, 180), new Vector3(-100, 0, 200), 3);
-        }
+            Engine.AddNavMeshRect(new Vector3(-90, 0, 76), new Vector3(90, 0, 90), 3);
         var nav = new GameObject("TestNavMesh").AddComponent<TestNavMesh>();
         nav._car = car;
         nav._targetPos = target;

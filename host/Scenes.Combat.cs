@@ -15,7 +15,7 @@ public static partial class Scenes
         if (player != null)
         {
             CombatBones(player);
-            Inventory inventory = player.AddComponent<Inventory>();
+            Inventory inventory = player.GetComponent<Inventory>() ?? player.AddComponent<Inventory>();
             foreach (Weapon.WeaponID id in new[] { Weapon.WeaponID.baseBallWood, Weapon.WeaponID.pistol, Weapon.WeaponID.automatic, Weapon.WeaponID.rocketgun, Weapon.WeaponID.fireBall1 })
                 inventory.AddWeapon(id);
             inventory.AddBullets(Weapon.WeaponID.pistol, 12);
@@ -28,7 +28,17 @@ public static partial class Scenes
         CombatNpc("Bystander1", new Vector3(-40, 0, 40), CharacterFraction.StandartNPC);
         CombatNpc("Bystander2", new Vector3(-43, 0, 40), CharacterFraction.StandartNPC).GetComponent<Inventory>().AddWeapon(Weapon.WeaponID.baseBallWood);
         CombatNpc("Thug1", new Vector3(-35, 0, 50), CharacterFraction.Enemy);
-        CombatNpc("Thug2", new Vector3(-34, 0, 51), CharacterFraction.Enemy);
+        // Thug2's hand gun goes off with each hand strike.
+        GameObject handGun = CombatChild(CombatNpc("Thug2", new Vector3(-34, 0, 51), CharacterFraction.Enemy).transform.Find("RightHand").gameObject, "HandGun", Vector3.zero);
+        handGun.SetActive(false);
+        handGun.AddComponent<AudioSource>();
+        EnemyPistol pistol = handGun.AddComponent<EnemyPistol>();
+        pistol.fire = CombatChild(handGun, "Fire", Vector3.zero).transform;
+        pistol.fire.gameObject.SetActive(false);
+        pistol.sparks = Resources.Load<Transform>("Sparks");
+        pistol.blood = Resources.Load<Transform>("Blood");
+        handGun.transform.localRotation = Quaternion.Euler(0, 90, 0);
+        handGun.SetActive(true);
         Inventory gun = CombatNpc("Gunman", new Vector3(-40, 0, 46), CharacterFraction.Enemy).GetComponent<Inventory>();
         gun.AddWeapon(Weapon.WeaponID.pistol);
         gun.AddBullets(Weapon.WeaponID.pistol, 30);
@@ -45,8 +55,14 @@ public static partial class Scenes
         actor.SetActive(true);
         GameObject dummy = new GameObject("TargetDummy");
         dummy.transform.position = new Vector3(-50, 0, 45);
+        dummy.SetActive(false);
+        dummy.AddComponent<Rigidbody>().isKinematic = true;
         CombatCapsule(dummy);
+        dummy.AddComponent<Animator>();
+        CombatBones(dummy);
+        dummy.AddComponent<GTAThirdPersonCharacter>();
         dummy.AddComponent<CharLife>();
+        dummy.SetActive(true);
     }
 
     static GameObject CombatNpc(string name, Vector3 position, CharacterFraction fraction)

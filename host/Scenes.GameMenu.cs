@@ -75,6 +75,13 @@ public static partial class Scenes
         // The menu's debug keys F1-F5 end the level (won with gold, XP and stars, or lost): the host's way to end it.
         menu.debug = true;
 
+        // The canvas order and banner fitting, woken once its panels are wired.
+        GameObject uiManager = GameMenuNode("UIManager", canvas, false);
+        UIManager ui = uiManager.AddComponent<UIManager>();
+        ui.mainPanel = game.GetComponent<RectTransform>();
+        ui.bannerPanel = GameMenuNode("Banner", canvas, true).GetComponent<RectTransform>();
+        uiManager.SetActive(true);
+
         // The energy counter keeps its own root, which it carries across scene loads.
         GameObject energy = GameMenuNode("Energy", null, true);
         energy.AddComponent<Canvas>();

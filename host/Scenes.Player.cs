@@ -37,7 +37,7 @@ public static partial class Scenes
         player.AddComponent<Rigidbody>().mass = 70;
         CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0, 1, 0);
-        capsule.radius = 0.3f;
+        capsule.radius = 0.4f;
         capsule.height = 1.8f;
         player.AddComponent<Animator>();
         GTAThirdPersonCharacter character = player.AddComponent<GTAThirdPersonCharacter>();

@@ -45,6 +45,7 @@ public static partial class Scenes
                 UIManagebleElement element = QuestsButton("QuestButton", manager.transform.Find("UniversalPanel").gameObject, quests.OfferQuest).AddComponent<UIManagebleElement>();
                 element.type = UIElementType.Button;
                 element.uiType = UIElement.questButton;
+                manager.UIType = manager.UIType;
             }
             else
                 manager.UIElementToButton(UIElement.questButton).GetComponent<Button>().onClick.AddListener(quests.OfferQuest);
@@ -208,7 +209,7 @@ public static partial class Scenes
         GameObject gate = QuestsObj("StartGate", root, new Vector3(30, 0, -30));
         BoxCollider gateTrigger = gate.AddComponent<BoxCollider>();
         gateTrigger.isTrigger = true;
-        gateTrigger.center = new Vector3(0, 1, 0);
+        gateTrigger.center = new Vector3(0, 1.3f, 0);
         gateTrigger.size = new Vector3(4, 2, 6);
         gate.AddComponent<IndicateObjOnMap>();
         QuestsObj("Mesh", gate, gate.transform.position).AddComponent<MeshRenderer>();

@@ -86,7 +86,7 @@ public class AIPresidentController : MonoBehaviour
             {
                 SetAttackForDefenders();
                 // Runs directly away from the hero, 25 units out.
-                target_pos = GetWayPoint(-mainHero.transform.position + transform.position, new_target_dist);
+                target_pos = GetWayPoint((-mainHero.transform.position + transform.position).normalized, new_target_dist);
                 int c = 0;
                 // Falls back to up to 10 random directions at 20–100% of the distance; all failing
                 // leaves the VIP standing.

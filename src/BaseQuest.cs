@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The running quest, on the quest's root object, which stays inactive until GTAQuestSystem starts
 /// it. time counts down the seconds left (a quest started with 0 has no limit) and 0 fails it.
-/// Completed ends it once and deactivates the object.
+/// Completed ends it once, through GTAQuestSystem, and deactivates the object.
 /// </summary>
 public class BaseQuest : MonoBehaviour
 {
@@ -64,8 +64,6 @@ public class BaseQuest : MonoBehaviour
         _completed = true;
         if (GTAQuestSystem.inst)
             GTAQuestSystem.inst.QuestEnded(this, success);
-        if (success && GTAUIManager.Instance)
-            GTAUIManager.Instance.UIType = UIPanelState.missionComplete;
         gameObject.SetActive(false);
     }
 }

@@ -171,6 +171,10 @@ public class CasinoController : MonoBehaviour
     public void Close()
     {
         casinoPanel.gameObject.SetActive(false);
+        if (OnLeaveCasino != null)
+        {
+            OnLeaveCasino();
+        }
     }
 
     /// <summary>
@@ -184,8 +188,8 @@ public class CasinoController : MonoBehaviour
             rate += 25;
         }
 
-        // Invoked without a null check, so it needs at least one subscriber.
-        OnChangeRate(rate);
+        if (OnChangeRate != null)
+            OnChangeRate(rate);
     }
 
     public void RemoveRate()
@@ -195,7 +199,8 @@ public class CasinoController : MonoBehaviour
             rate -= 25;
         }
 
-        OnChangeRate(rate);
+        if (OnChangeRate != null)
+            OnChangeRate(rate);
     }
 
     public void GetBonus()

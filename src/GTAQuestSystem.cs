@@ -22,6 +22,7 @@ public class GTAQuestSystem : MonoBehaviour
 
     private BaseQuest _currentQuest;
     private int _offeredQuest;
+    private bool _showMissionComplete;
 
     public BaseQuest CurrentQuest
     {
@@ -38,6 +39,17 @@ public class GTAQuestSystem : MonoBehaviour
     {
         _missionAcceptWindow.gameObject.SetActive(false);
         GTAUIManager.Instance._missionAcceptWindow = _missionAcceptWindow;
+    }
+
+    // The mission-complete window opens after this frame's physics steps, so that no later step
+    // switches the panels back before its pause holds.
+    void Update()
+    {
+        if (_showMissionComplete)
+        {
+            _showMissionComplete = false;
+            GTAUIManager.Instance.UIType = UIPanelState.missionComplete;
+        }
     }
 
     public void OfferQuest()
@@ -80,7 +92,10 @@ public class GTAQuestSystem : MonoBehaviour
         _currentQuest = null;
         PlayerPrefs.SetInt("CurQuest", -1);
         if (success)
+        {
             _offeredQuest = (_offeredQuest + 1) % quests.Length;
+            _showMissionComplete = true;
+        }
         if (OnQuestCompleted != null)
             OnQuestCompleted(success);
     }

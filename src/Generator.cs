@@ -302,7 +302,7 @@ public class Generator : MonoBehaviour
     {
         List<GameObject> listGameObjects = new List<GameObject>();
         bool isInstance = false;
-        foreach (Transform prefab in prefabs)
+        for (int id = 0; id < prefabs.Length; id++)
         {
             for (int i = 0; i < limit; i++)
             {
@@ -310,9 +310,9 @@ public class Generator : MonoBehaviour
                 dataObject.functionInstanceGameObect = FunctionInstanceGameObect;
                 dataObject.functionResetGameObect = FunctionResetGameObect;
                 dataObject.position = Vector3.zero;
-                dataObject.prefab = prefabs[i];
+                dataObject.prefab = prefabs[id];
                 dataObject.rotation = Quaternion.identity;
-                Transform pollGeneratedGameObject = GetObject(i, dataObject, out isInstance);
+                Transform pollGeneratedGameObject = GetObject(id, dataObject, out isInstance);
                 spawnedObjects.Add(pollGeneratedGameObject);
                 listGameObjects.Add(pollGeneratedGameObject.gameObject);
             }

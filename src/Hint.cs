@@ -58,6 +58,7 @@ public class Hint : MonoBehaviour
     private void Hide()
     {
         countShowing = 0;
+        imagePanel.enabled = false;
         Debug.Log(name + " hidden");
         OnHide.Invoke(this);
     }

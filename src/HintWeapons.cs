@@ -51,7 +51,7 @@ public class HintWeapons : Hint
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         OnShow.RemoveListener(OnHintStartShow);
         OnHide.RemoveListener(OnHintHide);

@@ -33,7 +33,7 @@ public class InventoryQuestItems : MonoBehaviour
     /// </summary>
     public void AddItem(int id, Sprite item, int count)
     {
-        var go = GameObject.Instantiate(goEmpty);
+        var go = GameObject.Instantiate(goEmpty, transform);
         go.GetComponentInChildren<Text>().text = count.ToString();
         go.GetComponent<Image>().sprite = item;
         listItems.Add(new ItemData(item, count, go.gameObject) { id = id });
@@ -63,9 +63,6 @@ public class InventoryQuestItems : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Changes only the stored count; the tile's text set in AddItem keeps its old number.
-    /// </summary>
     public void ChangeCount(int id, int newCount)
     {
         int countIter = -1;
@@ -82,6 +79,7 @@ public class InventoryQuestItems : MonoBehaviour
         if (countIter >= 0)
         {
             listItems[countIter].count = newCount;
+            listItems[countIter].goItem.GetComponentInChildren<Text>().text = newCount.ToString();
         }
         else
         {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Leaderboard colours, from the Resources asset "MultiplayerSettings" if there is one.
-/// </summary>
+// Leaderboard colours, from the Resources asset "MultiplayerSettings" if there is one.
 public class MultiplayerSettings : ScriptableObject
 {
     public Color FirstPlace = new Color(1f, 0.84f, 0f);

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public class PushButtonsTutorialStep : ShortTutorialStep
 {
     int currentPushCount;
+    List<Button> pushedButtons = new List<Button>();
 
     [SerializeField]
     public List<UIElement> buttonsToPush = new List<UIElement>();
@@ -40,6 +41,7 @@ public class PushButtonsTutorialStep : ShortTutorialStep
             {
                 var btn = button.GetComponent<Button>();
                 btn.onClick.AddListener(CountUp);
+                pushedButtons.Add(btn);
             }
 
         }
@@ -56,6 +58,8 @@ public class PushButtonsTutorialStep : ShortTutorialStep
 
     public virtual void EndTutorialStep()
     {
+        foreach (var btn in pushedButtons)
+            btn.onClick.RemoveListener(CountUp);
         _tutorialUI.ClearUI();
         _tutorial.NextStep();
     }

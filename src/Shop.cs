@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Shop settings asset loaded from Resources named "Shop"; useShop shows the shop buttons.
-/// </summary>
+// Shop settings asset loaded from Resources named "Shop"; useShop shows the shop buttons.
 public class Shop : ScriptableObject
 {
     const string ShopAssetName = "Shop";

@@ -267,12 +267,11 @@ public class SimonGame : MonoBehaviour
 
         public void StartGame(Transform panelButtons)
         {
-            // Range(1, childCount) leaves out child 0, so the first child is never picked.
-            var index1 = UnityEngine.Random.Range(1, panelButtons.childCount);
+            var index1 = UnityEngine.Random.Range(0, panelButtons.childCount);
             int index2;
             do
             {
-                index2 = UnityEngine.Random.Range(1, panelButtons.childCount);
+                index2 = UnityEngine.Random.Range(0, panelButtons.childCount);
             }
 
             while (index1 == index2);
@@ -281,7 +280,7 @@ public class SimonGame : MonoBehaviour
             int index3;
             do
             {
-                index3 = UnityEngine.Random.Range(1, panelButtons.childCount);
+                index3 = UnityEngine.Random.Range(0, panelButtons.childCount);
             }
 
             while (index3 == index2);

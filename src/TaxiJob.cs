@@ -209,6 +209,8 @@ public class TaxiJob : MonoBehaviour
         tr_passenger = obj.transform;
 
         botAIChar = obj.GetComponent<AICharacter>();
+        _thirdPersonCharacter = null;
+        _aiCharacter = null;
 
         tr_playerCar = _targetCar;
         if (tr_playerCar)

@@ -269,7 +269,6 @@ public class TaxiPermanently : MonoBehaviour
 
         if (distanceToPlayerCar > 1.5f && distanceToPlayerCar <= 6f)
         {
-            // The cached components stay from the first passenger and are not cleared on respawn.
             if (_thirdPersonCharacter == null)
             {
                 _thirdPersonCharacter = tr_passenger.GetComponent<GTAThirdPersonCharacter>();
@@ -331,6 +330,8 @@ public class TaxiPermanently : MonoBehaviour
         tr_passenger = obj.transform;
 
         botAIChar = obj.GetComponent<AICharacter>();
+        _thirdPersonCharacter = null;
+        _aiCharacter = null;
 
         // Reuses the car the player is already in, if any, so a new passenger can be picked up
         // without leaving the car.

@@ -14,6 +14,13 @@ public class AmbienceTests : World
         return parts.Length == 1 ? root : root.Find(parts[1]);
     }
 
+    // A returning player: the short tutorials, which freeze time, are done.
+    static void LoadLevel1()
+    {
+        for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+        LoadLevel1();
+    }
+
     static void Click(string path) { Assert.True(Engine.Click(At(path).gameObject)); Frames(1); }
 
     static GameObject Tree(float x, float z)
@@ -24,7 +31,7 @@ public class AmbienceTests : World
     [Fact]
     public void TreesFarFromTheCameraAreHidden()
     {
-        Load("Level1");
+        LoadLevel1();
         Frames(60);
         Assert.True(Tree(20, 30).activeInHierarchy);
         Assert.False(Tree(450, 450).activeInHierarchy);
@@ -39,7 +46,7 @@ public class AmbienceTests : World
     [Fact]
     public void LightsFlickerAndMaterialsScroll()
     {
-        Load("Level1");
+        LoadLevel1();
         Light light = At("StreetLamp").GetComponent<Light>();
         var seen = new System.Collections.Generic.HashSet<float>();
         for (int i = 0; i < 10; i++)
@@ -125,7 +132,7 @@ public class AmbienceTests : World
     [Fact]
     public void BackslashSavesAScreenshot()
     {
-        Load("Level1");
+        LoadLevel1();
         Engine.PressKey(KeyCode.Backslash);
         Frames(1);
         Engine.PressKey(KeyCode.Backslash);
@@ -137,7 +144,7 @@ public class AmbienceTests : World
     [Fact]
     public void PauseHelpersDoWhatTheySay()
     {
-        Load("Level1");
+        LoadLevel1();
         Click("AmbienceUI/OpenPause");
         Time.timeScale = 1;
         Frames(1);
@@ -180,7 +187,7 @@ public class AmbienceTests : World
     [Fact]
     public void NoticeHidesAgainEachTimeItIsShown()
     {
-        Load("Level1");
+        LoadLevel1();
         for (int i = 0; i < 2; i++)
         {
             Click("AmbienceUI/ShowNotice");
@@ -193,7 +200,7 @@ public class AmbienceTests : World
     [Fact]
     public void TestNavMeshDrawsTheRoadPathEveryThreeSeconds()
     {
-        Load("Level1");
+        LoadLevel1();
         Transform nav = At("TestNavMesh");
         Transform[] first = nav.Cast<Transform>().ToArray();
         Assert.True(first.Length > 2);
@@ -202,10 +209,10 @@ public class AmbienceTests : World
         Assert.True(Vector3.Distance(first[0].position, At("NavTestCar").position) < 10);
         Assert.True(Vector3.Distance(first.Last().position, At("NavTestTarget").position) < 10);
 
-        At("NavTestTarget").position = new Vector3(-290, 0, 100);
+        At("NavTestTarget").position = new Vector3(0, 0, 80);
         Frames(91);
         Transform[] second = nav.Cast<Transform>().ToArray();
         Assert.All(first, t => Assert.True(t == null));
-        Assert.True(Vector3.Distance(second.Last().position, new Vector3(-290, 0, 100)) < 10);
+        Assert.True(Vector3.Distance(second.Last().position, new Vector3(0, 0, 80)) < 10);
     }
 }

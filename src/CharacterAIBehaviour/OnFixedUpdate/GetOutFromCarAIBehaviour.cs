@@ -7,10 +7,11 @@ namespace CharacterAIBehaviour.OnFixedUpdate
     {
         float _getoutTimer = 0f;
         float _getoutDelay = 3f;
+        bool _abandoned;
 
         /// <summary>
-        /// With no target car, or no human driver in it, the state is abandoned at once, before any
-        /// update.
+        /// With no target car, or no human driver in it, the state is abandoned on the first update
+        /// (changing state here would be overwritten by the ChangeState that builds this behaviour).
         /// </summary>
         public GetOutFromCarAIBehaviour(AICharacter character) : base(character) 
         {
@@ -19,12 +20,17 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                 _characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>().HumanDriver == null)
             {
                 _characterAI.FollowPoint = Vector3.zero;
-                _characterAI.ChangeState(AICharacterState.Neutral);
+                _abandoned = true;
             }
         }
 
         public override void OnFixedUpdate()
         {
+            if (_abandoned)
+            {
+                _characterAI.ChangeState(AICharacterState.Neutral);
+                return;
+            }
             if (_characterAI.FollowTarget == null)
             {
                 _characterAI.ChangeState(_characterAI.PreviousState);
@@ -53,10 +59,11 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                         {
                             if (_characterAI.FollowTarget.GetComponent<Rigidbody>().velocity.magnitude < 5f &&  _characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>() && _characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>().HumanDriver)
                             {
-                                _characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>().HumanDriver.GetComponent<GTAThirdPersonCharacter>().SitInCar(null, false);
+                                Transform driver = _characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>().HumanDriver;
+                                driver.GetComponent<GTAThirdPersonCharacter>().SitInCar(null, false);
                                 
                                 // выбить напавшего из машины.
-                                _characterAI.Attack(_characterAI.FollowTarget.GetComponentInChildren<CarSeatsSystem>().HumanDriver);
+                                _characterAI.Attack(driver);
                             }
                         }
                         _getoutTimer = 0;
