@@ -62,6 +62,7 @@ public static partial class Scenes
         CombatBones(dummy);
         dummy.AddComponent<GTAThirdPersonCharacter>();
         dummy.AddComponent<CharLife>();
+        CombatHealthbar(dummy);
         dummy.SetActive(true);
     }
 
@@ -80,15 +81,20 @@ public static partial class Scenes
         npc.AddComponent<RagdollHelper>();
         AICharacter ai = npc.AddComponent<AICharacter>();
         typeof(AICharacter).GetField("startingState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ai, AICharacterState.None);
-        GameObject bar = CombatChild(npc, "Healthbar", new Vector3(0, 2.3f, 0));
+        CombatHealthbar(npc);
+        npc.SetActive(true);
+        return npc;
+    }
+
+    static void CombatHealthbar(GameObject character)
+    {
+        GameObject bar = CombatChild(character, "Healthbar", new Vector3(0, 2.3f, 0));
         bar.AddComponent<Canvas>();
         Healthbar healthbar = bar.AddComponent<Healthbar>();
         healthbar.inWorld = true;
         healthbar.showTime = 2;
         healthbar.disappearingTime = 1;
         healthbar.healthbar = CombatChild(bar, "Fill", Vector3.zero).AddComponent<Image>();
-        npc.SetActive(true);
-        return npc;
     }
 
     static void CombatCapsule(GameObject go)

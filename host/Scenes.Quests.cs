@@ -24,6 +24,13 @@ public static partial class Scenes
         QuestsSet(eventQuestUi, "_text", QuestsUi("Text", eventPanel).AddComponent<Text>());
         GameObject skip = QuestsButton("NextQuest", ui, null);
         skip.AddComponent<NextQuest>();
+        // The dialogs and the talk panel the quests open leave through UIManager, unless the level has one.
+        if (Object.FindObjectOfType<UIManager>() == null)
+        {
+            UIManager windows = ui.AddComponent<UIManager>();
+            windows.bannerPanel = QuestsUi("Banner", ui).GetComponent<RectTransform>();
+            windows.mainPanel = QuestsUi("Main", ui).GetComponent<RectTransform>();
+        }
         GameObject items = QuestsUi("QuestItems", ui);
         items.AddComponent<InventoryQuestItems>().goEmpty = Resources.Load<GameObject>("QuestItem");
         items.AddComponent<InventoryView>().sorting = true;

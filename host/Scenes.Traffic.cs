@@ -24,7 +24,7 @@ public static partial class Scenes
         Generator walkers = new GameObject("PedestrianGenerator").AddComponent<Generator>();
         walkers.prefabs = new[] { Resources.Load<Transform>("Traffic/Pedestrian") };
         walkers.limit = 4;
-        walkers.spawnDistance = 85;
+        walkers.spawnDistance = 100;
         walkers.enableOnStart = true;
         PlayerSet(walkers, "_areaMask", 1);
         EmptyCarsGenerator cars = new GameObject("EmptyCarsGenerator").AddComponent<EmptyCarsGenerator>();

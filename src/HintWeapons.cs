@@ -55,7 +55,8 @@ public class HintWeapons : Hint
     {
         OnShow.RemoveListener(OnHintStartShow);
         OnHide.RemoveListener(OnHintHide);
-        NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+        if (NPCEventMaster.Instance != null)
+            NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
     }
 
 	void Update ()

@@ -14,11 +14,12 @@ public class AmbienceTests : World
         return parts.Length == 1 ? root : root.Find(parts[1]);
     }
 
-    // A returning player: the short tutorials, which freeze time, are done.
+    // The first-time short tutorials freeze time; these tests take the level without them.
     static void LoadLevel1()
     {
-        for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("TutorialNumber" + i, 1);
-        LoadLevel1();
+        Load("Level1");
+        GameObject tutorials = GameObject.Find("FirstExpirience");
+        if (tutorials != null) tutorials.SetActive(false);
     }
 
     static void Click(string path) { Assert.True(Engine.Click(At(path).gameObject)); Frames(1); }
@@ -132,7 +133,7 @@ public class AmbienceTests : World
     [Fact]
     public void BackslashSavesAScreenshot()
     {
-        LoadLevel1();
+        Load("Level1");
         Engine.PressKey(KeyCode.Backslash);
         Frames(1);
         Engine.PressKey(KeyCode.Backslash);

@@ -17,6 +17,7 @@ public class GameMenuTests : World
 
     static void Play()
     {
+        ReturningPlayer();
         Load("Level1");
         Frames(2);
     }

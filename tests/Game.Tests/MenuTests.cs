@@ -77,6 +77,7 @@ public class MenuTests : World, IDisposable
     [Fact]
     public void LevelsUnlockAndKeepTheirStars()
     {
+        ReturningPlayer();
         ToMenu();
         Click("Canvas/MainPanel/Play");
         Frames(1);

@@ -7,6 +7,13 @@ using Xunit;
 
 public class PlayerTests : World
 {
+    // A returning player: the short tutorials, which freeze the game, are done.
+    public PlayerTests()
+    {
+        for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++)
+            PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+    }
+
     static GameObject Go(string path)
     {
         string[] parts = path.Split(new[] { '/' }, 2);

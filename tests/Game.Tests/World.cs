@@ -19,6 +19,12 @@ public abstract class World : IDisposable
 
     protected static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(1f / 30f); }
 
+    /// The saved state of a returning player: every short tutorial already seen.
+    protected static void ReturningPlayer()
+    {
+        for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++) PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+    }
+
     protected static void Load(string scene) { Engine.LoadSceneNow(scene); Frames(1); }
 
     public void Dispose()

@@ -1,0 +1,199 @@
+using UnityEngine;
+using UnityStandardAssets.Characters.ThirdPerson;
+using Xunit;
+
+public class CombatTests : World
+{
+    GameObject player;
+    GTAThirdPersonCharacter tpc;
+    Inventory inventory;
+
+    // A returning player: the short tutorials, which freeze the game, are done.
+    void LoadLevel()
+    {
+        for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++)
+            PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+        Load("Level1");
+        player = GameObject.FindWithTag("Player");
+        tpc = player.GetComponent<GTAThirdPersonCharacter>();
+        inventory = player.GetComponent<Inventory>();
+    }
+
+    static GameObject Find(string name) { return GameObject.Find(name); }
+
+    static float Health(string name) { return Find(name).GetComponent<CharLife>().CurrentHealth; }
+
+    void PlaceAt(float x, float z)
+    {
+        player.transform.position = new Vector3(x, 0, z);
+        player.transform.rotation = Quaternion.identity;
+    }
+
+    [Fact]
+    public void TakeSwitchAndDropWeapons_AmmoRunsOut()
+    {
+        LoadLevel();
+        PlaceAt(-50, 40);
+        tpc.TakeWeapon(Weapon.WeaponID.automatic);
+        Assert.Equal(Weapon.WeaponID.automatic, tpc.currentWeapon.weaponID);
+        tpc.TakeWeapon(Weapon.WeaponID.pistol);
+        Frames(1);
+        Assert.Equal(Weapon.WeaponID.pistol, tpc.currentWeapon.weaponID);
+        Assert.Single(player.GetComponentsInChildren<Weapon>());
+
+        inventory.RemoveBullets(Weapon.WeaponID.pistol, 10);
+        Assert.Equal(2, tpc.currentWeapon.WeaponAmmo);
+        tpc.Attake();
+        Frames(15);
+        tpc.Attake();
+        Frames(15);
+        Assert.Equal(0, inventory.BulletsCount(Weapon.WeaponID.pistol));
+        Assert.Equal(50f, Health("TargetDummy"));
+        tpc.Attake();
+        Frames(15);
+        Assert.Equal(50f, Health("TargetDummy"));
+
+        inventory.RemoveWeapon(Weapon.WeaponID.pistol);
+        Assert.Equal(Weapon.WeaponID.noWeapon, tpc.currentWeapon.weaponID);
+        tpc.TakeWeapon(Weapon.WeaponID.pistol);
+        Assert.Equal(Weapon.WeaponID.noWeapon, tpc.currentWeapon.weaponID);
+    }
+
+    [Fact]
+    public void GunsRocketAndBatDamageWhatTheyHit()
+    {
+        LoadLevel();
+        PlaceAt(-50, 40);
+        tpc.TakeWeapon(Weapon.WeaponID.automatic);
+        tpc.Attake();
+        Assert.Equal(85f, Health("TargetDummy"));
+
+        PlaceAt(-35, 44);
+        tpc.TakeWeapon(Weapon.WeaponID.rocketgun);
+        tpc.Attake();
+        Frames(10);
+        Assert.Equal(0f, Health("Thug1"));
+        Assert.Equal(0f, Health("Thug2"));
+        Assert.Equal(2, inventory.BulletsCount(Weapon.WeaponID.rocketgun));
+
+        PlaceAt(-43, 38.8f);
+        tpc.TakeWeapon(Weapon.WeaponID.baseBallWood);
+        tpc.Attake(1);
+        Assert.Equal(75f, Health("Bystander2"));
+        Assert.Equal(100f, Health("Bystander1"));
+    }
+
+    [Fact]
+    public void FireballIsCreatedInTheHandThrownAndDamagesTheTarget()
+    {
+        LoadLevel();
+        PlaceAt(-50, 40);
+        tpc.TakeWeapon(Weapon.WeaponID.fireBall1);
+        tpc.AimTargetPos = Find("TargetDummy").transform.position;
+        tpc.Attake();
+        MagicBall ball = Object.FindObjectOfType<MagicBall>();
+        Assert.NotNull(ball);
+        Assert.True(Vector3.Distance(ball.transform.position, player.transform.position) < 1.5f);
+        Frames(90);
+        Assert.Equal(70f, Health("TargetDummy"));
+        Assert.Equal(4, inventory.BulletsCount(Weapon.WeaponID.fireBall1));
+    }
+
+    [Fact]
+    public void UntargetedFireballLeavesTheHand()
+    {
+        LoadLevel();
+        PlaceAt(-30, 30);
+        tpc.TakeWeapon(Weapon.WeaponID.fireBall1);
+        tpc.Attake();
+        MagicBall ball = Object.FindObjectOfType<MagicBall>();
+        Frames(60);
+        Assert.True(ball.transform.position.z > 33f);
+    }
+
+    [Fact]
+    public void FightningControllerLetsOnlyTheNearestEnemiesStrike()
+    {
+        LoadLevel();
+        FightningController fight = player.GetComponent<FightningController>();
+        PlaceAt(-35, 48.8f);
+        Frames(2);
+        Assert.True(fight.PossibleTarget);
+        tpc.Attake(1);
+        Frames(10);
+        GTAThirdPersonCharacter thug1 = Find("Thug1").GetComponent<GTAThirdPersonCharacter>();
+        Assert.Equal(thug1, fight.CurrentEnemy);
+        Assert.Equal(3, fight.Enemies.Count);
+        Assert.True(fight.IsActiveEnemy(thug1));
+        Assert.False(fight.IsActiveEnemy(Find("Gunman").GetComponent<GTAThirdPersonCharacter>()));
+    }
+
+    [Fact]
+    public void HitNpcsFightBackOrFleeAndTheDeadAreRemoved()
+    {
+        LoadLevel();
+        PlaceAt(-40, 37);
+        tpc.TakeWeapon(Weapon.WeaponID.pistol);
+        tpc.Attake();
+        Frames(2);
+        Assert.Equal(AICharacterState.Escape, Find("Bystander1").GetComponent<AICharacter>().CurrentState);
+        Assert.Equal(AICharacterState.Escape, Find("Bystander2").GetComponent<AICharacter>().CurrentState);
+        Assert.Equal(AICharacterState.None, Find("Gunman").GetComponent<AICharacter>().CurrentState);
+
+        PlaceAt(-40, 43);
+        Frames(15);
+        tpc.Attake();
+        Frames(2);
+        AICharacter gunman = Find("Gunman").GetComponent<AICharacter>();
+        AICharacter bystander = Find("Bystander1").GetComponent<AICharacter>();
+        Assert.Equal(AICharacterState.Attack, gunman.CurrentState);
+        Assert.Equal(AICharacterState.Attack, Find("Thug1").GetComponent<AICharacter>().CurrentState);
+        Assert.Equal(AICharacterState.Attack, bystander.CurrentState);
+        Assert.Equal(gunman.transform, bystander.AttackTarget);
+        Engine.Run(3f);
+        Assert.Equal(Weapon.WeaponID.pistol, gunman.TPC.currentWeapon.weaponID);
+        Assert.True(gunman.TPC.currentWeapon.WeaponAmmo < 30);
+
+        GameObject thug = Find("Thug1");
+        thug.GetComponent<CharLife>().TakeDamage(1000f, player);
+        Engine.Run(5f);
+        Assert.True(thug == null);
+    }
+
+    [Fact]
+    public void HandStrikeFiresTheEnemyPistol()
+    {
+        LoadLevel();
+        Frames(20);
+        PlaceAt(-33.8f, 53.5f);
+        GTAThirdPersonCharacter thug2 = Find("Thug2").GetComponent<GTAThirdPersonCharacter>();
+        thug2.GetComponent<AICharacter>().Stop();
+        thug2.Attake(1);
+        Frames(3);
+        Assert.Equal(50f, player.GetComponent<CharLife>().CurrentHealth);
+    }
+
+    [Fact]
+    public void ScriptedCharacterWalksAimsShootsAndSwapsWeapons()
+    {
+        LoadLevel();
+        CutsceneCharacterController actor = Find("CutsceneActor").GetComponent<CutsceneCharacterController>();
+        actor.SetDestination(new Vector3(-50, 0, 35));
+        Engine.Run(5f);
+        Assert.True(Vector3.Distance(actor.transform.position, new Vector3(-50, 0, 35)) < 0.5f);
+        actor.Aim(Find("TargetDummy").transform.position);
+        actor.SetCurrentWeapon(Weapon.WeaponID.pistol);
+        actor.Shoot();
+        Assert.Equal(75f, Health("TargetDummy"));
+        actor.SetCurrentWeapon(Weapon.WeaponID.automatic);
+        Frames(1);
+        Assert.Equal(Weapon.WeaponID.automatic, actor.GetComponentInChildren<Weapon>().weaponID);
+        actor.Shoot();
+        Engine.Run(0.3f);
+        actor.StopShooting();
+        float health = Health("TargetDummy");
+        Assert.True(health < 60f);
+        Engine.Run(0.5f);
+        Assert.Equal(health, Health("TargetDummy"));
+    }
+}

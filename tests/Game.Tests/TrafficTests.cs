@@ -1,0 +1,133 @@
+using System.Linq;
+using UnityEngine;
+using UnityStandardAssets.Characters.ThirdPerson;
+using Xunit;
+
+public class TrafficTests : World
+{
+    static GameObject Find(string name) { return GameObject.Find(name); }
+
+    static AICharacter Ai(string name) { return Find(name).GetComponent<AICharacter>(); }
+
+    static void Seconds(float s) { Engine.Run(s); }
+
+    void LoadLevel()
+    {
+        TutorialTests.ReturningPlayer();
+        Load("Level1");
+    }
+
+    [Fact]
+    public void PedestriansWalkSidewalks_CriminalActs_NpcPullsDriverOut()
+    {
+        LoadLevel();
+        Vector3 start = Find("Walker1").transform.position;
+        GameObject player = GameObject.FindWithTag("Player");
+        GameObject car = Find("Car");
+        player.GetComponent<GTAThirdPersonCharacter>().SitInCar(car.transform, true);
+        Frames(2);
+        Assert.NotNull(player.GetComponent<GTAThirdPersonCharacter>().SitInCarController);
+        Find("Walker2").transform.position = new Vector3(14, 0, 2);
+        Ai("Walker2").GetOutFromCar(car.GetComponent<GTAVehicleAdapter>());
+        Seconds(6);
+        Assert.Null(car.GetComponentInChildren<CarSeatsSystem>().HumanDriver);
+        Assert.Equal(AICharacterState.Attack, Ai("Walker2").CurrentState);
+        Assert.Equal(player.transform, Ai("Walker2").AttackTarget);
+
+        Seconds(10);
+        Vector3 walked = Find("Walker1").transform.position;
+        Assert.True(Vector3.Distance(start, walked) > 1f);
+        Assert.InRange(walked.z, 69f, 77f);
+        GTAThirdPersonCharacter criminal = Find("Criminal").GetComponent<GTAThirdPersonCharacter>();
+        Assert.True(Ai("Criminal").CurrentState == AICharacterState.Attack || criminal.SitInCarController != null);
+    }
+
+    [Fact]
+    public void GetOutFromAnEmptyCar_GivesUpAndWalksOn()
+    {
+        LoadLevel();
+        AICharacter walker = Ai("Walker1");
+        walker.GetOutFromCar(Find("ParkedTrafficCar").GetComponent<GTAVehicleAdapter>());
+        Seconds(1);
+        Assert.Equal(AICharacterState.Neutral, walker.CurrentState);
+        Assert.True(Vector3.Distance(walker.transform.position, Find("ParkedTrafficCar").transform.position) > 8f);
+    }
+
+    [Fact]
+    public void NpcDrivesOnTheRightLane_BrakesForObstacle()
+    {
+        LoadLevel();
+        Transform car = Find("TrafficCar").transform;
+        GameObject player = GameObject.FindWithTag("Player");
+        player.transform.position = new Vector3(0, 0, 80);
+        Seconds(8);
+        Assert.InRange(car.position.x, -20f, -1f);
+        Assert.InRange(car.position.z, 78f, 82f);
+        Assert.True(car.GetComponent<Rigidbody>().velocity.magnitude < 1f);
+        player.transform.position = Vector3.zero;
+        Seconds(2);
+        Assert.True(car.position.x > 0f);
+    }
+
+    [Fact]
+    public void SpawnersFillOutOfSightPlaces_NotInBlockedArea_AndDropFarOnes()
+    {
+        LoadLevel();
+        GameObject player = GameObject.FindWithTag("Player");
+        Seconds(3);
+        Assert.DoesNotContain(Object.FindObjectsOfType<StayCar>(), c => c.name == "Car(Clone)");
+        player.transform.position = new Vector3(40, 0, 0);
+        Seconds(10);
+        StayCar[] parked = Object.FindObjectsOfType<StayCar>().Where(c => c.name == "Car(Clone)").ToArray();
+        Assert.InRange(parked.Length, 1, 2);
+        Assert.All(parked, c => Assert.InRange(c.transform.position.z, 76f, 90f));
+        Assert.Contains(Object.FindObjectsOfType<AICharacter>(), c => c.name == "Pedestrian(Clone)");
+        player.transform.position = new Vector3(0, 0, -150);
+        Seconds(3);
+        Assert.DoesNotContain(Object.FindObjectsOfType<StayCar>(), c => c.name == "Car(Clone)");
+        Assert.DoesNotContain(Object.FindObjectsOfType<AICharacter>(), c => c.name == "Pedestrian(Clone)");
+    }
+
+    [Fact]
+    public void FarNpcIsRemovedByCameraDistance()
+    {
+        LoadLevel();
+        GameObject npc = Object.Instantiate(Resources.Load<GameObject>("Traffic/Pedestrian"), new Vector3(0, 0, 60), Quaternion.identity);
+        Seconds(11);
+        Assert.True(npc == null);
+    }
+
+    [Fact]
+    public void VipFleesThePlayer_DefendersAttack()
+    {
+        LoadLevel();
+        GameObject player = GameObject.FindWithTag("Player");
+        Transform vip = Find("VIP").transform;
+        player.transform.position = new Vector3(65, 0, -45);
+        float before = Vector3.Distance(player.transform.position, vip.position);
+        Seconds(3);
+        Assert.True(Vector3.Distance(player.transform.position, vip.position) > before + 2f);
+        AICharacter[] defenders = Object.FindObjectsOfType<AICharacter>().Where(a => a.name == "Defender(Clone)").ToArray();
+        Assert.Equal(2, defenders.Length);
+        Assert.All(defenders, d => Assert.Equal(player.transform, d.AttackTarget));
+    }
+
+    [Fact]
+    public void WaypointToolPlacesAndLinks_ThenClears()
+    {
+        LoadLevel();
+        GameObject placer = Find("WaypointPlacer");
+        placer.GetComponent<TrafficContextMenu>().Run("PlaceSpawnPoints");
+        CarWayPoint[] waypoints = Object.FindObjectsOfType<CarWayPoint>();
+        Assert.Equal(2, Object.FindObjectsOfType<Peshehod_mark>().Length);
+        Assert.Equal(2, placer.transform.Find("CarPlaces").childCount);
+        Assert.Equal(4, waypoints.Length);
+        Assert.All(waypoints, w => Assert.True(w.mark == CarWayPoint.Mark.down || w.mark == CarWayPoint.Mark.upper));
+        CarWayPoint east = waypoints.Where(w => w.mark == CarWayPoint.Mark.down).OrderBy(w => w.transform.position.x).First();
+        Assert.Single(east.list_otm);
+        Assert.True(east.list_otm[0].transform.position.x > east.transform.position.x);
+        placer.GetComponent<TrafficContextMenu>().Run("ClearWaypoints");
+        Assert.Empty(Object.FindObjectsOfType<CarWayPoint>());
+        Assert.Empty(Object.FindObjectsOfType<Peshehod_mark>());
+    }
+}
