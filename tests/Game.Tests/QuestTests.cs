@@ -93,6 +93,24 @@ public class QuestTests : World
     }
 
     [Fact]
+    public void ATimedQuestFailsAtZeroAndTheSkipButtonCompletesTheRunningQuest()
+    {
+        LoadLevel();
+        BaseQuest quest = StartQuest(0);
+        quest.time = 0.5f;
+        Engine.Run(1);
+        Assert.False(quest.gameObject.activeSelf);
+        Assert.EndsWith("Quest failed: FireQuest", Log(DataDir));
+        Assert.Null(Go("MissionCompleteWindow(Clone)"));
+
+        StartQuest(0);
+        Assert.Equal(120f, quest.time, 0);
+        Click("QuestsUI/NextQuest");
+        Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
+        Assert.Null(GTAQuestSystem.inst.CurrentQuest);
+    }
+
+    [Fact]
     public void TaxiCarriesEachPassengerInOrderThenCompletes()
     {
         LoadLevel();
@@ -404,4 +422,79 @@ public class QuestTests : World
         Assert.False(Go("GunShopUI/GunShopPanel").activeSelf);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void BombMemoryGameReplaysEachStageChecksPressesAndWinsAfterThree()
+    {
+        LoadLevel();
+        BaseQuest quest = StartQuest(8);
+        Assert.Equal(0f, Time.timeScale);
+        Click("BombQuest/BombPanel/Hint/Start");
+        Assert.Equal(1f, Time.timeScale);
+        List<GameObject> sequence = Blinks(3);
+        Assert.Single(sequence);
+        Transform lamps = Get<Transform>("BombQuest/BombPanel/Lamps");
+        for (int stage = 1; stage <= 3; stage++)
+        {
+            foreach (GameObject button in sequence)
+                Assert.True(Engine.Click(button));
+            if (stage < 3)
+            {
+                Frames(20);
+                sequence = Blinks(6);
+                Assert.Equal(stage + 1, sequence.Count);
+            }
+            Frames(1);
+            Assert.Equal(stage, lamps.Cast<Transform>().Count(l => l.gameObject.activeSelf));
+        }
+        Engine.Run(1);
+        Assert.False(quest.gameObject.activeSelf);
+        Assert.EndsWith("Quest completed: BombQuest", Log(DataDir));
+    }
+
+    [Fact]
+    public void EventQuestRunsItsStepsInOrderAndPaysWhenAllAreDone()
+    {
+        LoadLevel();
+        Assert.Equal("Clear the yard", Get<Text>("QuestsUI/EventQuestUI/Panel/Text").text);
+        Go("Player").transform.position = new Vector3(-60, 0, -60);
+        Engine.Run(2);
+        CharLife[] enemies = Object.FindObjectsOfType<CharLife>().Where(c => c.name == "Gangster(Clone)").ToArray();
+        Assert.Equal(2, enemies.Length);
+        Assert.All(enemies, e => Assert.Equal(JoinArrow.ColorArrow.RED, e.GetComponent<TargetArrowNPC>().type));
+        int gold = AchievementsManager.CurrentGold;
+        foreach (CharLife enemy in enemies)
+            enemy.TakeDamage(1000);
+        Engine.Run(7);
+        Assert.Null(Go("KillEnemy(Clone)"));
+        Assert.NotNull(Go("DefuseBomb(Clone)"));
+        Assert.NotNull(Go("EventQuest"));
+        Go("Player").transform.position = new Vector3(-95, 0, -95);
+        Frames(3);
+        Assert.Null(Go("EventQuest"));
+        Assert.Equal(gold + 100, AchievementsManager.CurrentGold);
+    }
+
+    [Fact]
+    public void TailingTooCloseOrTooFarTooLongFails()
+    {
+        LoadLevel();
+        StartQuest(3);
+        Go("Player").transform.position = new Vector3(60, 0, -11);
+        Frames(3);
+        Assert.Equal("You were seen", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
+        Engine.Run(3.5f);
+        Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
+
+        LoadLevel();
+        StartQuest(3);
+        Go("Player").transform.position = new Vector3(60, 0, 2);
+        Frames(3);
+        Go("Player").transform.position = new Vector3(60, 0, 40);
+        Frames(3);
+        Assert.Equal("You are too far", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
+        Engine.Run(11);
+        Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
+    }
+
 }
