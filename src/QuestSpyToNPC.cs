@@ -87,6 +87,7 @@ public class QuestSpyToNPC : MonoBehaviour
                 _textMessage = item;
             }
         }
+        HideMessage();
     }
 
     private void FaileQuest()

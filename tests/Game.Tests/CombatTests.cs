@@ -68,6 +68,12 @@ public class CombatTests : World
         tpc.Attake();
         Assert.Equal(85f, Health("TargetDummy"));
 
+        PlaceAt(-43, 38.8f);
+        tpc.TakeWeapon(Weapon.WeaponID.baseBallWood);
+        tpc.Attake(1);
+        Assert.Equal(75f, Health("Bystander2"));
+        Assert.Equal(100f, Health("Bystander1"));
+
         PlaceAt(-35, 44);
         tpc.TakeWeapon(Weapon.WeaponID.rocketgun);
         tpc.Attake();
@@ -75,12 +81,6 @@ public class CombatTests : World
         Assert.Equal(0f, Health("Thug1"));
         Assert.Equal(0f, Health("Thug2"));
         Assert.Equal(2, inventory.BulletsCount(Weapon.WeaponID.rocketgun));
-
-        PlaceAt(-43, 38.8f);
-        tpc.TakeWeapon(Weapon.WeaponID.baseBallWood);
-        tpc.Attake(1);
-        Assert.Equal(75f, Health("Bystander2"));
-        Assert.Equal(100f, Health("Bystander1"));
     }
 
     [Fact]

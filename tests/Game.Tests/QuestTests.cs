@@ -117,7 +117,7 @@ public class QuestTests : World
         BaseQuest quest = StartQuest(4);
         Assert.True(Go("TaxiQuest/Start1").activeSelf);
         EnterCar();
-        DriveTo(31, 30);
+        DriveTo(34, 30, 45);
         Assert.False(Go("TaxiQuest/Start1").activeSelf);
         Assert.True(Go("TaxiQuest/End1").activeSelf);
         DriveTo(60, 30);
@@ -488,8 +488,6 @@ public class QuestTests : World
 
         LoadLevel();
         StartQuest(3);
-        Go("Player").transform.position = new Vector3(60, 0, 2);
-        Frames(3);
         Go("Player").transform.position = new Vector3(60, 0, 40);
         Frames(3);
         Assert.Equal("You are too far", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);

@@ -30,6 +30,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         private bool _ranThisStep;
         private bool _inAir;
         private float _verticalSpeed;
+        private Vector3 _velocity;
         private float _groundY;
         private Rigidbody _rigidbody;
         private Animator _animator;
@@ -127,8 +128,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 if (_animator)
                     _animator.SetTrigger("Jump");
             }
-            velocity.y = _inAir ? _verticalSpeed : 0f;
-            _rigidbody.velocity = velocity;
+            _velocity = velocity;
 
             if (_animator)
             {
@@ -136,6 +136,14 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 _animator.SetBool("Crouch", crouch);
                 _animator.SetBool("OnGround", !_inAir);
             }
+        }
+
+        // As with root motion, the frame's last Move drives the body, whether an AI gave it in
+        // FixedUpdate or a quest script in Update.
+        void LateUpdate()
+        {
+            if (_rigidbody != null && !_rigidbody.isKinematic && (_sitInCarController == null || _sitInCarController.Vehicle == null))
+                _rigidbody.velocity = new Vector3(_velocity.x, _inAir ? _verticalSpeed : 0f, _velocity.z);
         }
 
         void FixedUpdate()
@@ -173,7 +181,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 CarSeatsSystem seats = car.GetComponentInChildren<CarSeatsSystem>();
                 if (seats == null || seats.HumanDriver != null)
                     return;
-                _rigidbody.velocity = Vector3.zero;
+                _rigidbody.velocity = _velocity = Vector3.zero;
                 _sitInCarController = gameObject.AddComponent<CharSitInCarController>();
                 _sitInCarController.GetIn(car, instantly);
             }
@@ -193,7 +201,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             CharPickingUpObject picking = PickUpObjectController;
             if (picking == null)
                 return;
-            _rigidbody.velocity = Vector3.zero;
+            _rigidbody.velocity = _velocity = Vector3.zero;
             if (_animator)
                 _animator.SetTrigger("PickUpObject");
             picking.GetPicked(m_PickUpPoint);
