@@ -75,9 +75,13 @@ public static class Program
         bool sent = false;
         foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
         {
-            var m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            // One argument takes the whole rest of the line; a method of more parameters takes a word each.
+            var ms = mb.GetType().GetMethods().Where(x => x.Name == method).ToArray();
+            string[] words = arg == null ? new string[0] : arg.Split(' ');
+            var m = ms.FirstOrDefault(x => x.GetParameters().Length == (arg == null ? 0 : 1)) ?? ms.FirstOrDefault(x => x.GetParameters().Length == words.Length);
             if (m == null) continue;
-            object[] a = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+            var ps = m.GetParameters();
+            object[] a = ps.Length == 0 ? null : ps.Length == 1 ? new[] { Convert(arg, ps[0].ParameterType) } : words.Select((w, i) => Convert(w, ps[i].ParameterType)).ToArray();
             try { m.Invoke(mb, a); }
             catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
             sent = true;
@@ -87,6 +91,7 @@ public static class Program
     static object Convert(string s, Type t)
     {
         if (t == typeof(string)) return s;
+        if (s == "null" && !t.IsValueType) return null;
         if (t.IsEnum) return Enum.Parse(t, s);
         if (t == typeof(Vector3)) { float[] v = s.Split(' ', ',').Where(x => x != "").Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
         if (t == typeof(bool)) return bool.Parse(s);
@@ -117,6 +122,7 @@ public static class Program
             else if (c is Slider sl) s += " =" + sl.value.ToString("0.##", CultureInfo.InvariantCulture);
             else if (c is Toggle tg) s += tg.isOn ? " [x]" : " [ ]";
             else if (c is Image i && i.fillAmount < 1f) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+            else if (c is Image lit && lit.color == Color.yellow) s += " lit";
             else if (c is Button bt) s += bt.interactable ? " (button)" : " (button, off)";
         }
         return s;

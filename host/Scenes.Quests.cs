@@ -341,6 +341,8 @@ public static partial class Scenes
         MagazBtn magazBtn = button.AddComponent<MagazBtn>();
         magazBtn.magaz = magaz.transform;
         button.GetComponent<Button>().onClick.AddListener(magazBtn.OnClick);
+        // The game stays paused in the shop until Leave resumes it; walking out closes the panel.
+        QuestsButton("Leave", panel, () => AppInfo.Instance.Pause = false);
         QuestsSet(canvas.AddComponent<GunShopUIController>(), "_uiPanel", panel.transform);
         canvas.SetActive(true);
     }

@@ -416,7 +416,8 @@ public class QuestTests : World
         Assert.True(Go("GunShopUI/GunShopPanel/Magaz").activeSelf);
         Click("GunShopUI/GunShopPanel/MagazBtn");
         Assert.False(Go("GunShopUI/GunShopPanel/Magaz").activeSelf);
-        AppInfo.Instance.Pause = false;
+        Click("GunShopUI/GunShopPanel/Leave");
+        Assert.Equal(1f, Time.timeScale);
         Go("Player").transform.position = new Vector3(0, 0, 50);
         Frames(3);
         Assert.False(Go("GunShopUI/GunShopPanel").activeSelf);
