@@ -11,8 +11,7 @@ public class CombatTests : World
     // A returning player: the short tutorials, which freeze the game, are done.
     void LoadLevel()
     {
-        for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++)
-            PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+        ReturningPlayer();
         Load("Level1");
         player = GameObject.FindWithTag("Player");
         tpc = player.GetComponent<GTAThirdPersonCharacter>();

@@ -10,8 +10,7 @@ public class PlayerTests : World
     // A returning player: the short tutorials, which freeze the game, are done.
     public PlayerTests()
     {
-        for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++)
-            PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+        ReturningPlayer();
     }
 
     static GameObject Go(string path)

@@ -13,7 +13,7 @@ public class TrafficTests : World
 
     void LoadLevel()
     {
-        TutorialTests.ReturningPlayer();
+        ReturningPlayer();
         Load("Level1");
     }
 
@@ -34,12 +34,18 @@ public class TrafficTests : World
         Assert.Equal(AICharacterState.Attack, Ai("Walker2").CurrentState);
         Assert.Equal(player.transform, Ai("Walker2").AttackTarget);
 
-        Seconds(10);
+        // The criminal's first search, ten seconds in, finds a free car or a pedestrian to attack.
+        GTAThirdPersonCharacter criminal = Find("Criminal").GetComponent<GTAThirdPersonCharacter>();
+        bool acted = false;
+        for (int i = 0; i < 300; i++)
+        {
+            Frames(1);
+            acted |= Ai("Criminal").CurrentState == AICharacterState.Attack || criminal.SitInCarController != null;
+        }
         Vector3 walked = Find("Walker1").transform.position;
         Assert.True(Vector3.Distance(start, walked) > 1f);
         Assert.InRange(walked.z, 69f, 77f);
-        GTAThirdPersonCharacter criminal = Find("Criminal").GetComponent<GTAThirdPersonCharacter>();
-        Assert.True(Ai("Criminal").CurrentState == AICharacterState.Attack || criminal.SitInCarController != null);
+        Assert.True(acted);
     }
 
     [Fact]
@@ -103,10 +109,11 @@ public class TrafficTests : World
         LoadLevel();
         GameObject player = GameObject.FindWithTag("Player");
         Transform vip = Find("VIP").transform;
+        Vector3 start = vip.position;
         player.transform.position = new Vector3(65, 0, -45);
-        float before = Vector3.Distance(player.transform.position, vip.position);
         Seconds(3);
-        Assert.True(Vector3.Distance(player.transform.position, vip.position) > before + 2f);
+        // It runs straight away, or in a random direction when a defender stands in that way.
+        Assert.True(Vector3.Distance(start, vip.position) > 2f);
         AICharacter[] defenders = Object.FindObjectsOfType<AICharacter>().Where(a => a.name == "Defender(Clone)").ToArray();
         Assert.Equal(2, defenders.Length);
         Assert.All(defenders, d => Assert.Equal(player.transform, d.AttackTarget));

@@ -7,14 +7,6 @@ using Xunit;
 
 public class TutorialTests : World
 {
-    /// The saved state of a returning player: every short tutorial done (PlayerPrefs "TutorialNumber<i>" = 1).
-    /// Call before Load("Level1") so that no tutorial freezes the game.
-    public static void ReturningPlayer()
-    {
-        for (int i = 0; i < Enum.GetValues(typeof(ShortTutorialType)).Length; i++)
-            PlayerPrefs.SetInt("TutorialNumber" + i, 1);
-    }
-
     static GameObject Find(string name) { return GameObject.Find(name); }
 
     static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
