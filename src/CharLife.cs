@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A character's health. Damage with a source is reported through NPCEventMaster.OnNPCDamaged,
-/// the death once through OnNPCDied.
+/// the death once through OnNPCDied. The player's death loses the level (GameMenu.OnEnd), and a
+/// replay bought there brings the player back to full health.
 /// </summary>
 public class CharLife : DestroyableObject
 {
@@ -23,9 +24,18 @@ public class CharLife : DestroyableObject
         charlifes.Remove(this);
     }
 
+    protected override void Start()
+    {
+        base.Start();
+        if (CompareTag("Player") && GameMenu.Instance != null)
+            GameMenu.Instance.OnReplaySuccess += RestoreHealth;
+    }
+
     protected override void OnDestroy()
     {
         charlifes.Remove(this);
+        if (CompareTag("Player") && GameMenu.Instance != null)
+            GameMenu.Instance.OnReplaySuccess -= RestoreHealth;
         base.OnDestroy();
     }
 
@@ -46,6 +56,8 @@ public class CharLife : DestroyableObject
             charlifes.Remove(this);
             if (NPCEventMaster.Instance != null && NPCEventMaster.Instance.OnNPCDied != null)
                 NPCEventMaster.Instance.OnNPCDied(this);
+            if (CompareTag("Player") && GameMenu.Instance != null)
+                GameMenu.Instance.OnEnd(false);
         }
     }
 

@@ -131,6 +131,10 @@ public class CombatTests : World
     public void HitNpcsFightBackOrFleeAndTheDeadAreRemoved()
     {
         LoadLevel();
+        // The player outlives the fight here: its death would end the level and pause the game.
+        CharLife life = player.GetComponent<CharLife>();
+        life.MaxHealth = 10000;
+        life.RestoreHealth();
         PlaceAt(-40, 37);
         tpc.TakeWeapon(Weapon.WeaponID.pistol);
         tpc.Attake();

@@ -66,10 +66,11 @@ public class GameMenuTests : World
     }
 
     [Fact]
-    public void LossOffersOneReplayByRewardedVideo()
+    public void ThePlayersDeathLosesAndOneReplayByRewardedVideoRevives()
     {
         Play();
-        Menu.OnEnd(false);
+        CharLife player = GameObject.FindWithTag("Player").GetComponent<CharLife>();
+        player.TakeDamage(1000);
         Assert.True(Menu.replayRequestPanel.activeSelf);
         Assert.True(Menu.RewardedVideoButton.activeSelf);
         Click(Menu.replayRequestPanel, "RewardedVideo");
@@ -78,9 +79,10 @@ public class GameMenuTests : World
         Assert.True(UserProfile.RewardedVideoShowed);
         Click(Menu.replayDonePanel, "Continue");
         Assert.True(Menu.gamePanel.activeSelf);
+        Assert.Equal(player.MaxHealth, player.CurrentHealth);
 
-        // The one replay is spent: the next loss goes to the end screen.
-        Menu.OnEnd(false);
+        // The one replay is spent: the next death goes to the end screen.
+        player.TakeDamage(1000);
         Assert.False(Menu.replayRequestPanel.activeSelf);
         Engine.Run(Menu.endDelay);
         Frames(1);

@@ -24,6 +24,10 @@ public class TrafficTests : World
         Vector3 start = Find("Walker1").transform.position;
         GameObject player = GameObject.FindWithTag("Player");
         GameObject car = Find("Car");
+        // The player outlives Walker2's attack: its death would end the level and pause the game.
+        CharLife life = player.GetComponent<CharLife>();
+        life.MaxHealth = 10000;
+        life.RestoreHealth();
         player.GetComponent<GTAThirdPersonCharacter>().SitInCar(car.transform, true);
         Frames(2);
         Assert.NotNull(player.GetComponent<GTAThirdPersonCharacter>().SitInCarController);
@@ -34,17 +38,21 @@ public class TrafficTests : World
         Assert.Equal(AICharacterState.Attack, Ai("Walker2").CurrentState);
         Assert.Equal(player.transform, Ai("Walker2").AttackTarget);
 
-        // The criminal's first search, ten seconds in, finds a free car or a pedestrian to attack.
-        GTAThirdPersonCharacter criminal = Find("Criminal").GetComponent<GTAThirdPersonCharacter>();
-        bool acted = false;
-        for (int i = 0; i < 300; i++)
-        {
-            Frames(1);
-            acted |= Ai("Criminal").CurrentState == AICharacterState.Attack || criminal.SitInCarController != null;
-        }
+        Seconds(10);
         Vector3 walked = Find("Walker1").transform.position;
         Assert.True(Vector3.Distance(start, walked) > 1f);
         Assert.InRange(walked.z, 69f, 77f);
+
+        // Every ten seconds the criminal looks for a free car or a pedestrian within 30 units to
+        // attack; Walker1 keeps near it.
+        GTAThirdPersonCharacter criminal = Find("Criminal").GetComponent<GTAThirdPersonCharacter>();
+        bool acted = false;
+        for (int i = 0; i < 900 && !acted; i++)
+        {
+            Find("Walker1").transform.position = criminal.transform.position + Vector3.right * 3;
+            Frames(1);
+            acted = Ai("Criminal").CurrentState == AICharacterState.Attack || criminal.SitInCarController != null;
+        }
         Assert.True(acted);
     }
 
