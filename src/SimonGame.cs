@@ -74,6 +74,8 @@ public class SimonGame : MonoBehaviour
 
     private void OnGameOver()
     {
+        // Presses wait for the new game's replay, so a second wrong press is not a second game over.
+        _workingCoroutine = true;
         StartCoroutine(ProcessGameOver());
     }
 

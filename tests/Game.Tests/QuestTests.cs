@@ -293,6 +293,7 @@ public class QuestTests : World
         GameObject wrong = Go("BombQuest/BombPanel/Buttons").transform.Cast<Transform>().First(b => b.gameObject != first).gameObject;
         float before = quest.time;
         Assert.True(Engine.Click(wrong));
+        Assert.True(Engine.Click(wrong));
         Engine.Run(3);
         Assert.InRange(before - quest.time, 15f, 18.5f);
         Assert.True(quest.gameObject.activeSelf);
