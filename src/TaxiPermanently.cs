@@ -109,6 +109,10 @@ public class TaxiPermanently : MonoBehaviour
                 taxiMiniMapMark.SetColor(Color.white);
             }
         }
+        else if (taxiMiniMapMark != null)
+        {
+            taxiMiniMapMark.Target = null;
+        }
         // During the pause after a drop-off nothing else runs; the next passenger spawns once the
         // accumulated time reaches delayNextCar.
         if (isWaitNextCar)

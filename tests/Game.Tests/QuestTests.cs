@@ -154,7 +154,10 @@ public class QuestTests : World
         StartQuest(5);
         EnterCar();
         int gold = AchievementsManager.CurrentGold;
+        Transform passenger = Go("Passenger(Clone)").transform;
+        Assert.Contains(Object.FindObjectsOfType<MiniMapMark>(), m => m.Target == passenger);
         DriveTo(81, -10);
+        Assert.DoesNotContain(Object.FindObjectsOfType<MiniMapMark>(), m => m.Target == passenger);
         DriveTo(80, 20);
         Assert.Equal(gold + 100, AchievementsManager.CurrentGold);
         Assert.False(Go("TaxiEndlessQuest/Start2").activeSelf);
