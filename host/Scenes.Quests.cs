@@ -11,27 +11,27 @@ public static partial class Scenes
     static void Level1Quests()
     {
         // The quest UI: the accept window, the skip button, the event text, the quest items.
-        GameObject ui = QuestsUi("QuestsUI", null);
+        GameObject ui = MenuNode("QuestsUI", null, true);
         ui.SetActive(false);
         ui.AddComponent<Canvas>();
-        GameObject accept = QuestsUi("MissionAcceptWindow", ui);
+        GameObject accept = MenuNode("MissionAcceptWindow", ui, true);
         accept.AddComponent<UIManageblePanel>().pauseNeeded = true;
-        Text missionText = QuestsUi("Text", accept).AddComponent<Text>();
-        GameObject eventUi = QuestsUi("EventQuestUI", ui);
-        GameObject eventPanel = QuestsUi("Panel", eventUi);
+        Text missionText = MenuNode("Text", accept, true).AddComponent<Text>();
+        GameObject eventUi = MenuNode("EventQuestUI", ui, true);
+        GameObject eventPanel = MenuNode("Panel", eventUi, true);
         EventQuestUI eventQuestUi = eventUi.AddComponent<EventQuestUI>();
         QuestsSet(eventQuestUi, "_panel", eventPanel);
-        QuestsSet(eventQuestUi, "_text", QuestsUi("Text", eventPanel).AddComponent<Text>());
-        GameObject skip = QuestsButton("NextQuest", ui, null);
+        QuestsSet(eventQuestUi, "_text", MenuNode("Text", eventPanel, true).AddComponent<Text>());
+        GameObject skip = MenuButton("NextQuest", ui, null);
         skip.AddComponent<NextQuest>();
         // The dialogs and the talk panel the quests open leave through UIManager, unless the level has one.
         if (Object.FindObjectOfType<UIManager>() == null)
         {
             UIManager windows = ui.AddComponent<UIManager>();
-            windows.bannerPanel = QuestsUi("Banner", ui).GetComponent<RectTransform>();
-            windows.mainPanel = QuestsUi("Main", ui).GetComponent<RectTransform>();
+            windows.bannerPanel = MenuNode("Banner", ui, true).GetComponent<RectTransform>();
+            windows.mainPanel = MenuNode("Main", ui, true).GetComponent<RectTransform>();
         }
-        GameObject items = QuestsUi("QuestItems", ui);
+        GameObject items = MenuNode("QuestItems", ui, true);
         items.AddComponent<InventoryQuestItems>().goEmpty = Resources.Load<GameObject>("QuestItem");
         items.AddComponent<InventoryView>().sorting = true;
 
@@ -40,8 +40,8 @@ public static partial class Scenes
         GTAQuestSystem quests = system.AddComponent<GTAQuestSystem>();
         QuestsSet(quests, "_missionAcceptWindow", accept.GetComponent<UIManageblePanel>());
         QuestsSet(quests, "_missionText", missionText);
-        QuestsButton("Accept", accept, quests.AcceptQuest);
-        QuestsButton("Decline", accept, quests.DeclineQuest);
+        MenuButton("Accept", accept, quests.AcceptQuest);
+        MenuButton("Decline", accept, quests.DeclineQuest);
 
         // The HUD's quest button and the mission-complete window, unless the HUD has them.
         GTAUIManager manager = Object.FindObjectOfType<GTAUIManager>();
@@ -49,7 +49,7 @@ public static partial class Scenes
         {
             if (manager.UIElementToButton(UIElement.questButton) == null)
             {
-                UIManagebleElement element = QuestsButton("QuestButton", manager.transform.Find("UniversalPanel").gameObject, quests.OfferQuest).AddComponent<UIManagebleElement>();
+                UIManagebleElement element = MenuButton("QuestButton", manager.transform.Find("UniversalPanel").gameObject, quests.OfferQuest).AddComponent<UIManagebleElement>();
                 element.type = UIElementType.Button;
                 element.uiType = UIElement.questButton;
                 manager.UIType = manager.UIType;
@@ -167,11 +167,11 @@ public static partial class Scenes
         BaseQuest quest = QuestsRoot("RaceQuest", 0);
         GameObject root = quest.gameObject;
         root.AddComponent<AudioSource>();
-        GameObject canvas = QuestsUi("RaceUI", root);
+        GameObject canvas = MenuNode("RaceUI", root, true);
         canvas.AddComponent<Canvas>();
-        Text position = QuestsUi("Position", canvas).AddComponent<Text>();
-        Text startTime = QuestsUi("StartTime", canvas).AddComponent<Text>();
-        GameObject startTimePosition = QuestsUi("StartTimePosition", canvas);
+        Text position = MenuNode("Position", canvas, true).AddComponent<Text>();
+        Text startTime = MenuNode("StartTime", canvas, true).AddComponent<Text>();
+        GameObject startTimePosition = MenuNode("StartTimePosition", canvas, true);
 
         GameObject points = QuestsObj("CheckPoints", root, Vector3.zero);
         Vector3[] at = { new Vector3(30, 0, -50), new Vector3(30, 0, -70), new Vector3(50, 0, -70) };
@@ -209,7 +209,7 @@ public static partial class Scenes
         race.carsInRace = new[] { rival };
         race.OnStartRace = new UnityEvent();
         race.OnStartRace.AddListener(() => rivalAi.enabled = true);
-        GameObject timer = QuestsUi("Timer", canvas);
+        GameObject timer = MenuNode("Timer", canvas, true);
         timer.AddComponent<Text>().enabled = false;
         timer.AddComponent<RaceTimer>().timeInSeconds = 120;
 
@@ -233,30 +233,30 @@ public static partial class Scenes
     static BaseQuest QuestsCasino()
     {
         // The casino itself stays in the world; the quest only listens to it.
-        GameObject canvas = QuestsUi("Casino", null);
+        GameObject canvas = MenuNode("Casino", null, true);
         canvas.AddComponent<Canvas>();
-        GameObject panel = QuestsUi("CasinoPanel", canvas);
+        GameObject panel = MenuNode("CasinoPanel", canvas, true);
         panel.SetActive(false);
-        GameObject barrels = QuestsUi("Barrels", panel);
+        GameObject barrels = MenuNode("Barrels", panel, true);
         for (int b = 0; b < 5; b++)
         {
-            GameObject barrel = QuestsUi("Barrel" + b, barrels);
+            GameObject barrel = MenuNode("Barrel" + b, barrels, true);
             Barrel strip = barrel.AddComponent<Barrel>();
             strip.cellSize = 100;
             for (int e = 1; e <= 5; e++)
             {
-                GameObject element = QuestsUi(e.ToString(), barrel);
+                GameObject element = MenuNode(e.ToString(), barrel, true);
                 element.AddComponent<Image>();
                 element.AddComponent<BarrelElement>();
             }
         }
         CasinoController casino = canvas.AddComponent<CasinoController>();
         casino.casinoPanel = panel.GetComponent<RectTransform>();
-        QuestsButton("Play", panel, casino.PlayButton);
-        QuestsButton("RateUp", panel, casino.AddRate);
-        QuestsButton("RateDown", panel, casino.RemoveRate);
-        QuestsButton("Bonus", panel, casino.GetBonus);
-        QuestsButton("Close", panel, casino.Close);
+        MenuButton("Play", panel, casino.PlayButton);
+        MenuButton("RateUp", panel, casino.AddRate);
+        MenuButton("RateDown", panel, casino.RemoveRate);
+        MenuButton("Bonus", panel, casino.GetBonus);
+        MenuButton("Close", panel, casino.Close);
 
         GameObject trigger = QuestsObj("CasinoTrigger", null, new Vector3(-30, 0, -30));
         BoxCollider box = trigger.AddComponent<BoxCollider>();
@@ -273,28 +273,28 @@ public static partial class Scenes
     static BaseQuest QuestsBomb()
     {
         BaseQuest quest = QuestsRoot("BombQuest", 120);
-        GameObject canvas = QuestsUi("BombPanel", quest.gameObject);
+        GameObject canvas = MenuNode("BombPanel", quest.gameObject, true);
         canvas.AddComponent<Canvas>();
-        QuestsUi("Timer", canvas).AddComponent<Text>().gameObject.AddComponent<TimerBomb>();
-        GameObject buttons = QuestsUi("Buttons", canvas);
+        MenuNode("Timer", canvas, true).AddComponent<Text>().gameObject.AddComponent<TimerBomb>();
+        GameObject buttons = MenuNode("Buttons", canvas, true);
         for (int i = 0; i < 9; i++)
         {
-            GameObject button = QuestsButton("B" + i, buttons, null);
+            GameObject button = MenuButton("B" + i, buttons, null);
             button.AddComponent<SelectImage>();
         }
-        GameObject lamps = QuestsUi("Lamps", canvas);
+        GameObject lamps = MenuNode("Lamps", canvas, true);
         GameObject[] lit = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            lit[i] = QuestsUi("Lamp" + (i + 1), lamps);
+            lit[i] = MenuNode("Lamp" + (i + 1), lamps, true);
             lit[i].AddComponent<Image>();
             lit[i].SetActive(false);
         }
         PanelLamps panelLamps = lamps.AddComponent<PanelLamps>();
         QuestsSet(panelLamps, "_lamps", lit);
-        GameObject hint = QuestsUi("Hint", canvas);
+        GameObject hint = MenuNode("Hint", canvas, true);
         hint.AddComponent<Text>().text = "Repeat the sequence";
-        GameObject lockPanel = QuestsUi("Lock", canvas);
+        GameObject lockPanel = MenuNode("Lock", canvas, true);
         lockPanel.SetActive(false);
         SimonGame simon = canvas.AddComponent<SimonGame>();
         QuestsSet(simon, "_panelButtons", buttons.GetComponent<RectTransform>());
@@ -303,7 +303,7 @@ public static partial class Scenes
         QuestsSet(simon, "_panelLock", lockPanel);
         CompleteBaseQuest complete = quest.GetComponent<CompleteBaseQuest>();
         simon.onGameComplete.AddListener(() => complete.Complete(true));
-        QuestsButton("Start", hint, simon.OnCliclTutorialBtn).GetComponent<Button>().onClick.AddListener(simon.StartGame);
+        MenuButton("Start", hint, simon.OnCliclTutorialBtn).GetComponent<Button>().onClick.AddListener(simon.StartGame);
         return quest;
     }
 
@@ -330,19 +330,19 @@ public static partial class Scenes
         box.size = new Vector3(4, 2, 4);
         trigger.AddComponent<GunShopPlayerTrigger>();
 
-        GameObject canvas = QuestsUi("GunShopUI", null);
+        GameObject canvas = MenuNode("GunShopUI", null, true);
         canvas.SetActive(false);
         canvas.AddComponent<Canvas>();
-        GameObject panel = QuestsUi("GunShopPanel", canvas);
-        QuestsUi("Text", panel).AddComponent<Text>().text = "Gun shop";
-        GameObject magaz = QuestsUi("Magaz", panel);
+        GameObject panel = MenuNode("GunShopPanel", canvas, true);
+        MenuNode("Text", panel, true).AddComponent<Text>().text = "Gun shop";
+        GameObject magaz = MenuNode("Magaz", panel, true);
         magaz.SetActive(false);
-        GameObject button = QuestsButton("MagazBtn", panel, null);
+        GameObject button = MenuButton("MagazBtn", panel, null);
         MagazBtn magazBtn = button.AddComponent<MagazBtn>();
         magazBtn.magaz = magaz.transform;
         button.GetComponent<Button>().onClick.AddListener(magazBtn.OnClick);
         // The game stays paused in the shop until Leave resumes it; walking out closes the panel.
-        QuestsButton("Leave", panel, () => AppInfo.Instance.Pause = false);
+        MenuButton("Leave", panel, () => AppInfo.Instance.Pause = false);
         QuestsSet(canvas.AddComponent<GunShopUIController>(), "_uiPanel", panel.transform);
         canvas.SetActive(true);
     }
@@ -368,25 +368,6 @@ public static partial class Scenes
         if (parent != null)
             go.transform.SetParent(parent.transform, false);
         go.transform.position = position;
-        return go;
-    }
-
-    static GameObject QuestsUi(string name, GameObject parent)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null)
-            go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static GameObject QuestsButton(string name, GameObject parent, UnityAction call)
-    {
-        GameObject go = QuestsUi(name, parent);
-        go.AddComponent<Image>();
-        Button button = go.AddComponent<Button>();
-        if (call != null)
-            button.onClick.AddListener(call);
         return go;
     }
 
