@@ -108,7 +108,7 @@ public static partial class Scenes
     // The HUD: GTAUIManager and UIChanger switch the panels; bars, kits and drinks, the minimap.
     static void PlayerHud(GameObject player)
     {
-        GameObject hud = PlayerUi("HUD", null);
+        GameObject hud = MenuNode("HUD", null, true);
         hud.SetActive(false);
         hud.AddComponent<Canvas>();
         GTAUIManager manager = hud.AddComponent<GTAUIManager>();
@@ -117,11 +117,11 @@ public static partial class Scenes
         UIManageblePanel universal = PlayerPanel("UniversalPanel", hud, false);
         PlayerButton("CarEnter", universal.gameObject, UIElement.carEnterButton, () => Engine.PressButton("Submit"));
         PlayerButton("PickUp", universal.gameObject, UIElement.superPowerButton, () => Engine.PressButton("PickUpObject"));
-        PlayerUi("LifeIndicator", universal.gameObject).AddComponent<Image>().gameObject.AddComponent<LifeIndicator>();
-        PlayerUi("StaminaIndicator", universal.gameObject).AddComponent<Image>().gameObject.AddComponent<StaminaIndicator>();
-        GameObject healthA = PlayerUi("HealthbarA", universal.gameObject);
+        MenuNode("LifeIndicator", universal.gameObject, true).AddComponent<Image>().gameObject.AddComponent<LifeIndicator>();
+        MenuNode("StaminaIndicator", universal.gameObject, true).AddComponent<Image>().gameObject.AddComponent<StaminaIndicator>();
+        GameObject healthA = MenuNode("HealthbarA", universal.gameObject, true);
         HealthbarA barA = healthA.AddComponent<HealthbarA>();
-        barA.healthbar = PlayerUi("Fill", healthA).AddComponent<Image>();
+        barA.healthbar = MenuNode("Fill", healthA, true).AddComponent<Image>();
         barA.dObj = player.GetComponent<CharLife>();
         barA.showTime = 2;
         barA.disappearingTime = 1;
@@ -130,22 +130,22 @@ public static partial class Scenes
 
         UIManageblePanel move = PlayerPanel("CharMovePanel", hud, true);
         PlayerButton("Jump", move.gameObject, null, () => Engine.PressButton("Jump"));
-        PlayerUi("ImageCurExp", move.gameObject).AddComponent<Image>().gameObject.AddComponent<ImageCurExp>();
+        MenuNode("ImageCurExp", move.gameObject, true).AddComponent<Image>().gameObject.AddComponent<ImageCurExp>();
         UIManageblePanel fightPanel = PlayerPanel("CharFightPanel", hud, true);
         PlayerButton("Hit", fightPanel.gameObject, UIElement.hitButton, () => Engine.PressButton("Fire1"));
         UIManageblePanel carPanel = PlayerPanel("CarPanel", hud, true);
-        PlayerUi("Drive", carPanel.gameObject).AddComponent<Text>().text = "Drive";
+        MenuNode("Drive", carPanel.gameObject, true).AddComponent<Text>().text = "Drive";
         UIManageblePanel charPanel = PlayerPanel("CharPanel", hud, false);
         UIManageblePanel joystick = PlayerPanel("JoystickPanel", hud, false);
 
         // The minimap: the map image turns and slides under the camera; marks sit above it.
-        GameObject minimap = PlayerUi("MiniMap", hud);
+        GameObject minimap = MenuNode("MiniMap", hud, true);
         minimap.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
-        GameObject map = PlayerUi("Map", minimap);
+        GameObject map = MenuNode("Map", minimap, true);
         map.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 500);
         map.AddComponent<RawImage>();
         map.AddComponent<MiniMapSpriteController>();
-        GameObject marks = PlayerUi("Marks", minimap);
+        GameObject marks = MenuNode("Marks", minimap, true);
         marks.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
         MiniMapMarksController marksController = minimap.AddComponent<MiniMapMarksController>();
         PlayerSet(marksController, "_markPrefab", Resources.Load<MiniMapMark>("MiniMapMark"));
@@ -168,24 +168,16 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject PlayerUi(string name, GameObject parent)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     static UIManageblePanel PlayerPanel(string name, GameObject hud, bool minimap)
     {
-        UIManageblePanel panel = PlayerUi(name, hud).AddComponent<UIManageblePanel>();
+        UIManageblePanel panel = MenuNode(name, hud, true).AddComponent<UIManageblePanel>();
         panel.useMinimapKostil = minimap;
         return panel;
     }
 
     static GameObject PlayerButton(string name, GameObject parent, UIElement? type, UnityAction call)
     {
-        GameObject go = PlayerUi(name, parent);
+        GameObject go = MenuNode(name, parent, true);
         go.AddComponent<Image>();
         go.AddComponent<Button>().onClick.AddListener(call);
         if (type == null)
@@ -199,13 +191,13 @@ public static partial class Scenes
     // A kit or drink button: the count, or the video offer when none are left.
     static void PlayerItemButton<T>(string name, GameObject parent) where T : MonoBehaviour
     {
-        GameObject go = PlayerUi(name, parent);
+        GameObject go = MenuNode(name, parent, true);
         go.AddComponent<Image>();
         go.AddComponent<Button>();
-        GameObject amount = PlayerUi("Amount", go);
+        GameObject amount = MenuNode("Amount", go, true);
         Image amountImage = amount.AddComponent<Image>();
-        PlayerUi("Text", amount).AddComponent<Text>();
-        GameObject ads = PlayerUi("Ads", go);
+        MenuNode("Text", amount, true).AddComponent<Text>();
+        GameObject ads = MenuNode("Ads", go, true);
         Image adsImage = ads.AddComponent<Image>();
         ads.SetActive(false);
         T item = go.AddComponent<T>();
