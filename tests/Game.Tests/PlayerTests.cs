@@ -13,18 +13,6 @@ public class PlayerTests : World
         ReturningPlayer();
     }
 
-    static GameObject Go(string path)
-    {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        foreach (GameObject root in Engine.Roots)
-            if (root.name == parts[0])
-            {
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (t != null) return t.gameObject;
-            }
-        return null;
-    }
-
     static GTAThirdPersonCharacter Player { get { return GameObject.FindWithTag("Player").GetComponent<GTAThirdPersonCharacter>(); } }
 
     static void Wait(float seconds) { Engine.Run(seconds); }

@@ -8,18 +8,6 @@ using Xunit;
 
 public class QuestTests : World
 {
-    static GameObject Go(string path)
-    {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        foreach (GameObject root in Engine.Roots.OrderBy(g => g.activeSelf ? 0 : 1))
-            if (root.name == parts[0])
-            {
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (t != null) return t.gameObject;
-            }
-        return null;
-    }
-
     // A returning player: the first-time tutorials that pause the game are done.
     static void LoadLevel()
     {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,19 @@ public abstract class World : IDisposable
     protected static void ReturningPlayer()
     {
         for (int i = 0; i < System.Enum.GetValues(typeof(ShortTutorialType)).Length; i++) PlayerPrefs.SetInt("TutorialNumber" + i, 1);
+    }
+
+    /// An object by its hierarchy path from a root, active roots first, or null.
+    protected static GameObject Go(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        foreach (GameObject root in Engine.Roots.OrderBy(g => g.activeSelf ? 0 : 1))
+            if (root.name == parts[0])
+            {
+                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                if (t != null) return t.gameObject;
+            }
+        return null;
     }
 
     protected static void Load(string scene) { Engine.LoadSceneNow(scene); Frames(1); }
