@@ -23,22 +23,11 @@ public class MenuTests : World, IDisposable
 
     public new void Dispose() { Debug.Logged -= OnLog; base.Dispose(); }
 
-    static GameObject Find(string path)
-    {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        foreach (GameObject r in Engine.Roots.Where(g => g.name == parts[0]))
-        {
-            Transform t = parts.Length == 1 ? r.transform : r.transform.Find(parts[1]);
-            if (t != null) return t.gameObject;
-        }
-        return null;
-    }
+    static void Click(string path) { Assert.True(Engine.Click(Go(path)), path); Frames(1); }
 
-    static void Click(string path) { Assert.True(Engine.Click(Find(path)), path); Frames(1); }
+    static bool Active(string path) { GameObject go = Go(path); return go != null && go.activeInHierarchy; }
 
-    static bool Active(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
-
-    static string TextOf(string path) { return Find(path).GetComponent<Text>().text; }
+    static string TextOf(string path) { return Go(path).GetComponent<Text>().text; }
 
     static void ToMenu()
     {
@@ -81,7 +70,7 @@ public class MenuTests : World, IDisposable
         ToMenu();
         Click("Canvas/MainPanel/Play");
         Frames(1);
-        Assert.False(Find("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
+        Assert.False(Go("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
         Click("Canvas/LevelsPanel/Grid/level2");
         Assert.False(Active("Canvas/LoadingPanel"));
         Click("Canvas/LevelsPanel/Grid/level1");
@@ -103,8 +92,8 @@ public class MenuTests : World, IDisposable
         Click("Canvas/MainPanel/Play");
         Frames(1);
         Assert.Equal("2", TextOf("Canvas/LevelsPanel/Grid/level2/Label"));
-        Assert.True(Find("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
-        var stars = Find("Canvas/LevelsPanel/Grid/level1").GetComponent<LevelButton>().stars;
+        Assert.True(Go("Canvas/LevelsPanel/Grid/level2/Label").GetComponent<Text>().enabled);
+        var stars = Go("Canvas/LevelsPanel/Grid/level1").GetComponent<LevelButton>().stars;
         Assert.Equal(new[] { "StarFill", "StarFill", "StarEmpty" }, stars.Select(s => s.sprite.name));
     }
 
@@ -113,7 +102,7 @@ public class MenuTests : World, IDisposable
     {
         ToMenu();
         Click("Canvas/MainPanel/Settings");
-        var sound = Find("Canvas/SettingsPanel").GetComponent<SoundSettings>();
+        var sound = Go("Canvas/SettingsPanel").GetComponent<SoundSettings>();
         Click("Canvas/SettingsPanel/Sound");
         Assert.True(Active("Canvas/SettingsPanel/Sound/Off"));
         Assert.Equal(0f, MSound.volume);
@@ -128,7 +117,7 @@ public class MenuTests : World, IDisposable
 
         Load("Menu");
         Click("Canvas/MainPanel/Settings");
-        sound = Find("Canvas/SettingsPanel").GetComponent<SoundSettings>();
+        sound = Go("Canvas/SettingsPanel").GetComponent<SoundSettings>();
         Assert.Equal(0.3f, sound.musicVolume.value, 3);
         Assert.Equal(0.5f, MSound.volume, 3);
         Click("Canvas/SettingsPanel/Music");
@@ -147,7 +136,7 @@ public class MenuTests : World, IDisposable
             ToMenu();
             Assert.Equal("Russian", XLocalization.language);
             Assert.Equal("Игрок", TextOf("Canvas/MainPanel/Characters/Name"));
-            Assert.Equal("RussianFont", Find("Canvas/MainPanel/Play/Text").GetComponent<Text>().font.name);
+            Assert.Equal("RussianFont", Go("Canvas/MainPanel/Play/Text").GetComponent<Text>().font.name);
             Assert.Equal("no_such_key", XLocalization.Get("no_such_key"));
         }
         finally
@@ -164,9 +153,9 @@ public class MenuTests : World, IDisposable
     {
         Load("Menu");
         Click("Canvas/SocialPanel/Email");
-        Engine.TypeText(Find("Canvas/EmailPanel/Input"), "not-an-address");
+        Engine.TypeText(Go("Canvas/EmailPanel/Input"), "not-an-address");
         Click("Canvas/EmailPanel/Confirm");
-        Assert.Equal("Invalid e-mail...", Find("Canvas/EmailPanel/Input").GetComponent<InputField>().text);
+        Assert.Equal("Invalid e-mail...", Go("Canvas/EmailPanel/Input").GetComponent<InputField>().text);
         Assert.False(AppUsers.IsRegistered);
         Click("Canvas/EmailPanel/Back");
         Click("Canvas/SocialPanel/Facebook");
@@ -178,7 +167,7 @@ public class MenuTests : World, IDisposable
         typeof(MainMenu).GetField("socialPanelShowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Load("Menu");
         Click("Canvas/SocialPanel/Email");
-        Engine.TypeText(Find("Canvas/EmailPanel/Input"), "player@example.com");
+        Engine.TypeText(Go("Canvas/EmailPanel/Input"), "player@example.com");
         Click("Canvas/EmailPanel/Confirm");
         Assert.True(Active("Canvas/MainPanel"));
         Assert.Equal("player@example.com", PlayerPrefs.GetString("UserLogin"));
@@ -205,20 +194,20 @@ public class MenuTests : World, IDisposable
         Click("Canvas/MainPanel/Achievements");
         Assert.True(Active("AchievementUI/Profile"));
         Assert.Equal("3", TextOf("AchievementUI/Profile/Level"));
-        GameObject row = Find("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "first_win").gameObject;
+        GameObject row = Go("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "first_win").gameObject;
         Assert.Equal("+50", row.transform.Find("Reward/Text").GetComponent<Text>().text);
         Assert.True(Engine.Click(row.transform.Find("Reward").gameObject));
         Frames(1);
         Assert.Equal(50, AchievementsManager.CurrentGold);
         Assert.Equal("50", TextOf("AchievementUI/Profile/Gold"));
 
-        Engine.TypeText(Find("AchievementUI/Profile/Name"), "Ace");
+        Engine.TypeText(Go("AchievementUI/Profile/Name"), "Ace");
         Click("AchievementUI/Profile/Close");
         Assert.False(Active("AchievementUI/Profile"));
         Assert.Equal(1f, Time.timeScale);
         Load("Menu");
         Click("Canvas/MainPanel/Achievements");
-        Assert.Equal("Ace", Find("AchievementUI/Profile/Name").GetComponent<InputField>().text);
+        Assert.Equal("Ace", Go("AchievementUI/Profile/Name").GetComponent<InputField>().text);
     }
 
     [Fact]
@@ -231,7 +220,7 @@ public class MenuTests : World, IDisposable
         Assert.True(driver.Unlocked);
         Assert.Equal(20, driver.RewardedGold);
         Click("Canvas/MainPanel/Achievements");
-        GameObject row = Find("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "driver").gameObject;
+        GameObject row = Go("AchievementUI/Profile/List").transform.Cast<Transform>().First(t => t.GetComponent<AchievementPanel>().achievement.id == "driver").gameObject;
         Engine.Click(row.transform.Find("Reward").gameObject);
         Frames(1);
         Assert.Equal(20, AchievementsManager.CurrentGold);
@@ -247,7 +236,7 @@ public class MenuTests : World, IDisposable
         Collection.AddFragmentNextCardStatic(5);
         Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card2").CurrentItemState);
         Click("Canvas/MainPanel/Collection");
-        Transform items = Find("CollectionUI(Clone)/Main/Items").transform;
+        Transform items = Go("CollectionUI(Clone)/Main/Items").transform;
         Assert.Equal(3, items.childCount);
         Engine.Click(items.GetChild(1).gameObject); Frames(1);
         Assert.Equal("Open the previous cards first", AlertText());
@@ -258,14 +247,14 @@ public class MenuTests : World, IDisposable
         Engine.Click(items.GetChild(2).gameObject); Frames(1);
         Assert.Equal("Find all the fragments of this card", AlertText());
         Click("AlertWindow(Clone)/Panel/OK");
-        Assert.Null(Find("AlertWindow(Clone)"));
+        Assert.Null(Go("AlertWindow(Clone)"));
 
         Collection.BuyItemStatic("card2");
         Collection.BuyItemStatic("card3");
         Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
     }
 
-    static string AlertText() { return Find("AlertWindow(Clone)").GetComponent<AlertWindow>().messageText.text; }
+    static string AlertText() { return Go("AlertWindow(Clone)").GetComponent<AlertWindow>().messageText.text; }
 
     [Fact]
     public void LeaderboardIsSavedAndShowsRowsAroundThePlayer()
@@ -273,7 +262,7 @@ public class MenuTests : World, IDisposable
         typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ToMenu();
         Click("Canvas/MainPanel/Leaderboard");
-        Transform table = Find("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
+        Transform table = Go("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
         Assert.Equal(9, table.childCount);
         Assert.Contains(".New Player</color>", table.GetChild(6).Find("Nick").GetComponent<Text>().text);
         Assert.StartsWith("<color=\"#FFD600\">1.", table.GetChild(0).Find("Nick").GetComponent<Text>().text);
@@ -284,7 +273,7 @@ public class MenuTests : World, IDisposable
         typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Assert.Equal(names, Multiplayer.Users.Instance.currentUsers.Select(u => u.name));
         Click("MultiplayerPanel(Clone)/Panel/Close");
-        Assert.Null(Find("MultiplayerPanel(Clone)"));
+        Assert.Null(Go("MultiplayerPanel(Clone)"));
     }
 
     [Fact]
@@ -303,14 +292,14 @@ public class MenuTests : World, IDisposable
         Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
         Assert.Equal("Nothing to buy", TextOf("ShopUI(Clone)/Panel/Item"));
         Click("ShopUI(Clone)/Panel/Close");
-        Assert.Null(Find("ShopUI(Clone)"));
+        Assert.Null(Go("ShopUI(Clone)"));
 
         Click("Canvas/MainPanel/Achievements");
         Click("AchievementUI/Profile/Share");
         Assert.Equal("I got 0 experience points in this game", TextOf("SharingUI(Clone)/Panel/Message"));
         Click("SharingUI(Clone)/Panel/Share");
         Assert.Contains(logs, l => l.StartsWith("FB share:") && l.EndsWith("I got 0 experience points in this game"));
-        Assert.Null(Find("SharingUI(Clone)"));
+        Assert.Null(Go("SharingUI(Clone)"));
     }
 
     [Fact]
@@ -325,7 +314,7 @@ public class MenuTests : World, IDisposable
         Click("DialogWindow(Clone)/Panel/Yes");
         Assert.True(accepted);
         Assert.False(discarded);
-        Assert.Null(Find("DialogWindow(Clone)"));
+        Assert.Null(Go("DialogWindow(Clone)"));
         Frames(1);
         Assert.Equal(1f, Time.timeScale);
 
@@ -336,7 +325,7 @@ public class MenuTests : World, IDisposable
         {
             Click("Canvas/MainPanel/Rate");
             Assert.Equal("Did you like our app?", TextOf("DialogWindow(Clone)/Panel/Question"));
-            Assert.True(UIManager.isTopWindow(Find("DialogWindow(Clone)").GetComponent<Canvas>()));
+            Assert.True(UIManager.isTopWindow(Go("DialogWindow(Clone)").GetComponent<Canvas>()));
             Click("DialogWindow(Clone)/Panel/Yes");
             Click("Canvas/MainPanel/FollowUs");
         }
@@ -344,18 +333,18 @@ public class MenuTests : World, IDisposable
         Assert.Contains("OpenURL: https://example.com/app", output.ToString());
         Assert.Contains("OpenURL: https://example.com/community", output.ToString());
         Frames(1);
-        Assert.True(UIManager.isTopWindow(Find("Canvas").GetComponent<Canvas>()));
+        Assert.True(UIManager.isTopWindow(Go("Canvas").GetComponent<Canvas>()));
 
         UINotification.ShowNotification(null, "GoldEarned", 1f, false, null, UINotificationParameters.TopSmall);
         Frames(1);
-        Assert.Equal("Gold earned", Find("UINotification(Clone)").GetComponent<UINotification>().message.text);
+        Assert.Equal("Gold earned", Go("UINotification(Clone)").GetComponent<UINotification>().message.text);
         Engine.Run(1.1f);
-        Assert.Null(Find("UINotification(Clone)"));
+        Assert.Null(Go("UINotification(Clone)"));
         bool clicked = false;
         UINotification.ShowNotification(null, "hello", 0, false, () => clicked = true, UINotificationParameters.TopSmall);
         Click("UINotification(Clone)/Panel");
         Assert.True(clicked);
-        Assert.Null(Find("UINotification(Clone)"));
+        Assert.Null(Go("UINotification(Clone)"));
     }
 
     [Fact]
@@ -366,13 +355,13 @@ public class MenuTests : World, IDisposable
         Click("Canvas/MainPanel/Characters/Character1");
         Assert.Equal(1, PlayerPrefs.GetInt("selectedCharacterID"));
         Assert.Equal("Lisa", TextOf("Canvas/MainPanel/Characters/Name"));
-        Assert.Equal("user_1", Find("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
+        Assert.Equal("user_1", Go("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
         Click("Canvas/MainPanel/Characters/Character0");
         Assert.Equal("Tony", TextOf("Canvas/MainPanel/Characters/Name"));
         Load("Menu");
         Frames(1);
         Assert.Equal("Tony", TextOf("Canvas/MainPanel/Characters/Name"));
-        Assert.Equal("user_0", Find("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
+        Assert.Equal("user_0", Go("Canvas/MainPanel/Characters/Picture").GetComponent<Image>().overrideSprite.name);
     }
 
     [Fact]
