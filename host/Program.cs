@@ -49,6 +49,10 @@ public static class Program
             case "move": Find(w[1]).position = new Vector3(Num(w[2]), Num(w[3]), Num(w[4])); break;
             case "show": Show(w.Length > 1 ? Find(rest) : null); break;
             case "prefs": foreach (var p in PlayerPrefs.Dump()) Console.WriteLine(p.Key + " = " + p.Value); break;
+            case "gui":
+                if (!Engine.PressGui(rest)) Console.WriteLine("! no GUI button " + rest);
+                Frames(1);
+                break;
             case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]); Frames(1); break;
             default: Console.WriteLine("! unknown command " + w[0]); break;
         }
@@ -108,6 +112,7 @@ public static class Program
     {
         if (!t.gameObject.activeSelf) return;
         Console.WriteLine(new string(' ', depth * 2) + t.name + Describe(t));
+        foreach (string g in Engine.Gui(t.gameObject)) Console.WriteLine(new string(' ', depth * 2 + 2) + "GUI " + g);
         foreach (Transform c in t) Show(c, depth + 1);
     }
     static string Describe(Transform t)

@@ -17,6 +17,8 @@ public static partial class Scenes
         Object.Instantiate(Resources.Load<GameObject>("AppUsers")).name = "AppUsers";
         if (AchievementsUI.Instance == null)
             Object.Instantiate(Resources.Load<GameObject>("AchievementUI")).name = "AchievementUI";
+        // Its debug panel (OnGUI): a button per achievement adds progress, two more add XP and gold.
+        AchievementsUI.Instance.debug = true;
 
         // The canvas is built inactive and woken once wired, as a scene loads its objects.
         GameObject canvas = MenuNode("Canvas", null, true);

@@ -254,11 +254,19 @@ namespace UnityEngine
             if (Updating != null) Guard(Updating);
             Guard(AI.NavMeshAgent.StepAll);
             foreach (MonoBehaviour mb in live) if (mb.started && Alive(mb)) Send(mb, "LateUpdate", new object[0]);
+            // OnGUI runs once per GUI event: a pending button press, then the repaint.
+            if (GUI.press != null) { OnGui(live); GUI.press = null; }
+            OnGui(live);
             RunCoroutines("end");
 
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); if (!p.Key.destroyed) DestroyNow(p.Key); }
             Input.EndFrame();
+        }
+        static void OnGui(MonoBehaviour[] live)
+        {
+            GUI.drawn.Clear();
+            foreach (MonoBehaviour mb in live) if (mb.started && Alive(mb)) { GUI.owner = mb.go; Send(mb, "OnGUI", new object[0]); }
         }
         static bool Alive(MonoBehaviour mb) { return !mb.destroyed && mb.enabledRaw && mb.go != null && mb.go.activeInHierarchy; }
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -339,6 +347,16 @@ namespace UnityEngine
             return true;
         }
 
+        /// What OnGUI drew on the object in the last pass: labels as "text", buttons as [text].
+        public static IEnumerable<string> Gui(GameObject go) { return GUI.drawn.Where(d => d.owner == go).Select(d => d.button ? "[" + d.text + "]" : "\"" + d.text + "\""); }
+
+        /// Presses the GUI button of the last pass whose text begins with text: it answers true in the next OnGUI pass.
+        public static bool PressGui(string text)
+        {
+            GUI.press = GUI.drawn.Any(d => d.button && d.text.StartsWith(text)) ? text : null;
+            return GUI.press != null;
+        }
+
         /// Adds a walkable rectangle to the navigation mesh: corners min and max, the floor at min.y, an area index.
         public static void AddNavMeshRect(Vector3 min, Vector3 max, int area) { AI.NavMesh.AddRect(min, max, area); }
 
@@ -346,7 +364,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-            objects.Clear(); pendingDestroy.Clear(); tracked.Clear(); pendingOps.Clear(); Exceptions.Clear();
+            objects.Clear(); pendingDestroy.Clear(); tracked.Clear(); pendingOps.Clear(); Exceptions.Clear(); GUI.drawn.Clear();
             pendingScene = null; activeScene = ""; fixedAccumulator = 0;
             Time.ResetClock(); Input.ResetAll(); Physics.ClearPairs(); PlayerPrefs.Forget(); Resources.Forget();
             if (Resetting != null) Resetting();

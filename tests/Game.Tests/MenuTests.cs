@@ -181,8 +181,10 @@ public class MenuTests : World, IDisposable
     public void AchievementsXPAndProfile()
     {
         ToMenu();
-        AchievementsManager.AddProgress("first_win", 1);
+        // The debug panel (OnGUI): a button per achievement adds progress.
+        Assert.True(Engine.PressGui("first_win"));
         Frames(1);
+        Assert.Contains("[first_win : 1/1]", Engine.Gui(Go("AchievementUI")));
         Assert.Contains(Engine.Roots, g => g.name == "UINotification(Clone)" && g.GetComponent<UINotification>().message.text == "Achievement obtained\nFirst win");
         Assert.Equal(100, AchievementsManager.CurrentXP);
         var levels = new List<int>();
@@ -200,6 +202,9 @@ public class MenuTests : World, IDisposable
         Frames(1);
         Assert.Equal(50, AchievementsManager.CurrentGold);
         Assert.Equal("50", TextOf("AchievementUI/Profile/Gold"));
+        Assert.True(Engine.PressGui("Gold"));
+        Frames(1);
+        Assert.Equal(10050, PlayerPrefs.GetInt("PlayerGold"));
 
         Engine.TypeText(Go("AchievementUI/Profile/Name"), "Ace");
         Click("AchievementUI/Profile/Close");
