@@ -108,6 +108,9 @@ public static partial class Scenes
         fonts.fontMap.langfontpairs = new List<LangFontPair>();
         foreach (string lang in new[] { "English", "Russian", "Spanish", "Chinese", "Japanese" })
             fonts.fontMap.langfontpairs.Add(new LangFontPair { lang = lang, font = new Font(lang + "Font") });
+        // Labels whose keys the localization table holds follow the language, as the character row's name does.
+        foreach (Text label in canvas.GetComponentsInChildren<Text>(true))
+            if (label.text == "Play" || label.text == "Settings" || label.text == "Back") label.gameObject.AddComponent<XLocalize>().Key = label.text;
 
         canvas.SetActive(true);
     }

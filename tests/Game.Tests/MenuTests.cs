@@ -136,7 +136,11 @@ public class MenuTests : World, IDisposable
             ToMenu();
             Assert.Equal("Russian", XLocalization.language);
             Assert.Equal("Игрок", TextOf("Canvas/MainPanel/Characters/Name"));
+            Assert.Equal("Играть", TextOf("Canvas/MainPanel/Play/Text"));
             Assert.Equal("RussianFont", Go("Canvas/MainPanel/Play/Text").GetComponent<Text>().font.name);
+            // Texts of prefabs loaded by component type too: the level buttons.
+            Click("Canvas/MainPanel/Play");
+            Assert.Equal("RussianFont", Go("Canvas/LevelsPanel/Grid/level1/Label").GetComponent<Text>().font.name);
             Assert.Equal("no_such_key", XLocalization.Get("no_such_key"));
         }
         finally
