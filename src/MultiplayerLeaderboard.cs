@@ -306,17 +306,17 @@ public class MultiplayerLeaderboard : MonoBehaviour
 
                 if (t.name == "Nick")
                 {
-                    // Rows below the player use indices position - 1 and position - 2; a position
-                    // of 0 or 1 puts these indices below zero.
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 1).ToString() + "." + currentUsers[position - 1].name + "</color>";
+                    // Rows below the player use indices position and position - 1 (the player's row
+                    // is drawn above index position); a position of 0 puts the second below zero.
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 1).ToString() + "." + currentUsers[position].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].level + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position].level + "</color>";
                 }
                 if (t.name == "Score")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].score + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position].score + "</color>";
                 }
                 t.transform.localScale = tTableInst8.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
@@ -340,15 +340,15 @@ public class MultiplayerLeaderboard : MonoBehaviour
             {
                 if (t.name == "Nick")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 2).ToString() + "." + currentUsers[position - 2].name + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 2).ToString() + "." + currentUsers[position - 1].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 2].level + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].level + "</color>";
                 }
                 if (t.name == "Score")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 2].score + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].score + "</color>";
                 }
                 t.transform.localScale = tTableInst9.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }

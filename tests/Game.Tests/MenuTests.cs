@@ -274,6 +274,8 @@ public class MenuTests : World, IDisposable
         Transform table = Go("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
         Assert.Equal(9, table.childCount);
         Assert.Contains(".New Player</color>", table.GetChild(6).Find("Nick").GetComponent<Text>().text);
+        var users = Multiplayer.Users.Instance;
+        Assert.Contains("." + users.currentUsers[users.GetCurrentPositionRealPlayer()].name + "<", table.GetChild(7).Find("Nick").GetComponent<Text>().text);
         Assert.StartsWith("<color=\"#FFD600\">1.", table.GetChild(0).Find("Nick").GetComponent<Text>().text);
         Assert.True(PlayerPrefs.HasKey("Multiplayer_Top_DAY"));
         var names = Multiplayer.Users.Instance.currentUsers.Select(u => u.name).ToList();
