@@ -65,6 +65,9 @@ public class AdsManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        // A period saved by DisableAds in an earlier launch keeps interstitials off until its end.
+        if (LoadTimeDisableAds(keyDisableTimeInter) > DateTime.Now)
+            showAds = false;
         Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
         RequestAdMobBanner();
         RequestAdmobInter();
@@ -193,6 +196,8 @@ public class AdsManager : MonoBehaviour
 
     public void ShowInterstitial()
     {
+        if (!showAds)
+            return;
         if (interstitial.IsLoaded())
         {
             interstitial.Show();

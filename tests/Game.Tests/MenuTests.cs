@@ -393,6 +393,25 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void InterstitialsStayOffUntilTheSavedEndTimeAcrossLaunches()
+    {
+        ToMenu();
+        AdsManager.Instance.DisableAds(AdsManager.AdType.Interstitial, AdsManager.PeriodType.Day);
+        Click("Canvas/MainPanel/Play");
+        // The next launches: before the end time, then after it.
+        Engine.Reset();
+        Load("Menu");
+        Click("Canvas/MainPanel/Play");
+        Assert.DoesNotContain(logs, l => l.StartsWith("Interstitial shown"));
+        PlayerPrefs.SetString("AdsManager_DisableAd_Time_Inter", DateTime.Now.AddMinutes(-1).ToString());
+        PlayerPrefs.Save();
+        Engine.Reset();
+        Load("Menu");
+        Click("Canvas/MainPanel/Play");
+        Assert.Contains(logs, l => l.StartsWith("Interstitial shown"));
+    }
+
+    [Fact]
     public void XmlParseSavesAndFallsBack()
     {
         var levels = new XmlParse("xml/levels").Load<PlayerLevelsInfo>();
