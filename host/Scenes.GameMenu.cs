@@ -82,11 +82,14 @@ public static partial class Scenes
         ui.bannerPanel = MenuNode("Banner", canvas, true).GetComponent<RectTransform>();
         uiManager.SetActive(true);
 
-        // The energy counter keeps its own root, which it carries across scene loads.
-        GameObject energy = MenuNode("Energy", null, true);
-        energy.AddComponent<Canvas>();
-        Text energyLabel = MenuText("Label", energy, "");
-        energy.AddComponent<Energy>().label = energyLabel;
+        // The energy counter keeps its own root, which it carries across scene loads: built once, as the menu's AdsManager.
+        if (Energy.Instance == null)
+        {
+            GameObject energy = MenuNode("Energy", null, true);
+            energy.AddComponent<Canvas>();
+            Text energyLabel = MenuText("Label", energy, "");
+            energy.AddComponent<Energy>().label = energyLabel;
+        }
 
         new GameObject("QuestLogSystem").AddComponent<QuestLogSystem>();
         GameMenuSet(logButton, "_questLogWindow", Resources.Load<QuestLogWindow>("QuestLogWindow"));

@@ -154,6 +154,7 @@ public class GameMenuTests : World
         Load("Level1");
         Assert.Same(energy, Energy.Instance);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Energy>());
+        Assert.Single(Engine.Roots, g => g.name == "Energy");
 
         Engine.Reset();
         Scenes.Register();
