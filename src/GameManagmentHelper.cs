@@ -123,8 +123,7 @@ public class GameManagmentHelper
         }
 
         float p = Mathf.Max(0, Mathf.Min(1,rest));
-        // When random is false, only the fraction p, between 0 and 1, is subtracted, not p times
-        // sum.
-        return sum - (random ? Random.Range(0,Mathf.RoundToInt(sum*p)) : p); 
+        // Subtracts the fraction p of the sum, or with random a random whole amount below it.
+        return sum - (random ? Random.Range(0,Mathf.RoundToInt(sum*p)) : sum*p); 
     }
 }

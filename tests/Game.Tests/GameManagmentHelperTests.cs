@@ -28,7 +28,7 @@ public class GameManagmentHelperTests
         Assert.Equal(19f, quad.getAward(3));
         // 30 / 4 = 7 steps: sum of 1 + 2*gc^2 for gc = 1..7
         Assert.Equal(287f, quad.getItemCost(1, 4));
-        Assert.Equal(286.5f, quad.getItemCost(1, 4, 0.5f));
+        Assert.Equal(143.5f, quad.getItemCost(1, 4, 0.5f));
         Assert.Equal(6f, Helper(GameManagmentHelper.AWARD_LINEAR, 2f).getAward(3));
         Assert.Equal(0f, Helper(7, 2f).getAward(3));
     }
