@@ -17,6 +17,8 @@ public static partial class Scenes
         Object.Instantiate(Resources.Load<GameObject>("AppUsers")).name = "AppUsers";
         if (AchievementsUI.Instance == null)
             Object.Instantiate(Resources.Load<GameObject>("AchievementUI")).name = "AchievementUI";
+        // Its debug panel (OnGUI): a button per achievement adds progress, two more add XP and gold.
+        AchievementsUI.Instance.debug = true;
 
         // The canvas is built inactive and woken once wired, as a scene loads its objects.
         GameObject canvas = MenuNode("Canvas", null, true);
@@ -106,6 +108,9 @@ public static partial class Scenes
         fonts.fontMap.langfontpairs = new List<LangFontPair>();
         foreach (string lang in new[] { "English", "Russian", "Spanish", "Chinese", "Japanese" })
             fonts.fontMap.langfontpairs.Add(new LangFontPair { lang = lang, font = new Font(lang + "Font") });
+        // Labels whose keys the localization table holds follow the language, as the character row's name does.
+        foreach (Text label in canvas.GetComponentsInChildren<Text>(true))
+            if (label.text == "Play" || label.text == "Settings" || label.text == "Back") label.gameObject.AddComponent<XLocalize>().Key = label.text;
 
         canvas.SetActive(true);
     }

@@ -136,7 +136,11 @@ public class MenuTests : World, IDisposable
             ToMenu();
             Assert.Equal("Russian", XLocalization.language);
             Assert.Equal("Игрок", TextOf("Canvas/MainPanel/Characters/Name"));
+            Assert.Equal("Играть", TextOf("Canvas/MainPanel/Play/Text"));
             Assert.Equal("RussianFont", Go("Canvas/MainPanel/Play/Text").GetComponent<Text>().font.name);
+            // Texts of prefabs loaded by component type too: the level buttons.
+            Click("Canvas/MainPanel/Play");
+            Assert.Equal("RussianFont", Go("Canvas/LevelsPanel/Grid/level1/Label").GetComponent<Text>().font.name);
             Assert.Equal("no_such_key", XLocalization.Get("no_such_key"));
         }
         finally
@@ -181,8 +185,10 @@ public class MenuTests : World, IDisposable
     public void AchievementsXPAndProfile()
     {
         ToMenu();
-        AchievementsManager.AddProgress("first_win", 1);
+        // The debug panel (OnGUI): a button per achievement adds progress.
+        Assert.True(Engine.PressGui("first_win"));
         Frames(1);
+        Assert.Contains("[first_win : 1/1]", Engine.Gui(Go("AchievementUI")));
         Assert.Contains(Engine.Roots, g => g.name == "UINotification(Clone)" && g.GetComponent<UINotification>().message.text == "Achievement obtained\nFirst win");
         Assert.Equal(100, AchievementsManager.CurrentXP);
         var levels = new List<int>();
@@ -200,6 +206,9 @@ public class MenuTests : World, IDisposable
         Frames(1);
         Assert.Equal(50, AchievementsManager.CurrentGold);
         Assert.Equal("50", TextOf("AchievementUI/Profile/Gold"));
+        Assert.True(Engine.PressGui("Gold"));
+        Frames(1);
+        Assert.Equal(10050, PlayerPrefs.GetInt("PlayerGold"));
 
         Engine.TypeText(Go("AchievementUI/Profile/Name"), "Ace");
         Click("AchievementUI/Profile/Close");
@@ -265,6 +274,8 @@ public class MenuTests : World, IDisposable
         Transform table = Go("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
         Assert.Equal(9, table.childCount);
         Assert.Contains(".New Player</color>", table.GetChild(6).Find("Nick").GetComponent<Text>().text);
+        var users = Multiplayer.Users.Instance;
+        Assert.Contains("." + users.currentUsers[users.GetCurrentPositionRealPlayer()].name + "<", table.GetChild(7).Find("Nick").GetComponent<Text>().text);
         Assert.StartsWith("<color=\"#FFD600\">1.", table.GetChild(0).Find("Nick").GetComponent<Text>().text);
         Assert.True(PlayerPrefs.HasKey("Multiplayer_Top_DAY"));
         var names = Multiplayer.Users.Instance.currentUsers.Select(u => u.name).ToList();
@@ -379,6 +390,25 @@ public class MenuTests : World, IDisposable
         Assert.False(ads.showAds);
         DateTime until = DateTime.Parse(PlayerPrefs.GetString("AdsManager_DisableAd_Time_Inter"));
         Assert.InRange((until - DateTime.Now).TotalHours, 23.9, 24.1);
+    }
+
+    [Fact]
+    public void InterstitialsStayOffUntilTheSavedEndTimeAcrossLaunches()
+    {
+        ToMenu();
+        AdsManager.Instance.DisableAds(AdsManager.AdType.Interstitial, AdsManager.PeriodType.Day);
+        Click("Canvas/MainPanel/Play");
+        // The next launches: before the end time, then after it.
+        Engine.Reset();
+        Load("Menu");
+        Click("Canvas/MainPanel/Play");
+        Assert.DoesNotContain(logs, l => l.StartsWith("Interstitial shown"));
+        PlayerPrefs.SetString("AdsManager_DisableAd_Time_Inter", DateTime.Now.AddMinutes(-1).ToString());
+        PlayerPrefs.Save();
+        Engine.Reset();
+        Load("Menu");
+        Click("Canvas/MainPanel/Play");
+        Assert.Contains(logs, l => l.StartsWith("Interstitial shown"));
     }
 
     [Fact]
