@@ -1,6 +1,6 @@
 // Scene part: Level1's quests and mini-games.
-// GTAQuestSystem offers the quests (inactive until started) in this order: Fire, Talk, Trail, Tail, Taxi,
-// TaxiEndless, Race, Casino, Bomb. The event quest, the casino and the gun shop wait in the world.
+// GTAQuestSystem offers the quests (inactive templates; each start runs a fresh copy) in this order: Fire, Talk,
+// Trail, Tail, Taxi, TaxiEndless, Race, Casino, Bomb. The event quest, the casino and the gun shop wait in the world.
 using Quest.Racing;
 using UnityEngine;
 using UnityEngine.Events;

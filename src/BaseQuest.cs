@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The running quest, on the quest's root object, which stays inactive until GTAQuestSystem starts
-/// it. time counts down the seconds left (a quest started with 0 has no limit) and 0 fails it.
+/// The running quest, on the quest's root object (GTAQuestSystem starts a fresh copy of the inactive
+/// template). time counts down the seconds left (a quest started with 0 has no limit) and 0 fails it.
 /// Completed ends it once, through GTAQuestSystem, and deactivates the object.
 /// </summary>
 public class BaseQuest : MonoBehaviour
@@ -10,22 +10,13 @@ public class BaseQuest : MonoBehaviour
     public string questName = "Quest";
     public float time;
 
-    private float _startTime;
     private bool _timed;
     private bool _paused;
     private bool _completed;
 
     void Awake()
     {
-        _startTime = time;
-    }
-
-    void OnEnable()
-    {
-        time = _startTime;
         _timed = time > 0;
-        _paused = false;
-        _completed = false;
     }
 
     void Update()

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Offers the quests in order through the HUD's quest button and the mission-accept window, starts
-/// the accepted one and reports its start and end (PlayerPrefs "CurQuest", the quest log, the
-/// static events).
+/// a fresh copy of the accepted one (the quests are inactive templates), removes it when it ends and
+/// reports its start and end (PlayerPrefs "CurQuest", the quest log, the static events).
 /// </summary>
 public class GTAQuestSystem : MonoBehaviour
 {
@@ -76,7 +76,8 @@ public class GTAQuestSystem : MonoBehaviour
         if (_currentQuest != null)
             return;
         _offeredQuest = index;
-        _currentQuest = quests[index];
+        _currentQuest = Instantiate(quests[index]);
+        _currentQuest.name = quests[index].name;
         PlayerPrefs.SetInt("CurQuest", index);
         AddLogEntry("Quest started: ");
         _currentQuest.gameObject.SetActive(true);
@@ -89,6 +90,7 @@ public class GTAQuestSystem : MonoBehaviour
         if (quest != _currentQuest)
             return;
         AddLogEntry(success ? "Quest completed: " : "Quest failed: ");
+        Destroy(quest.gameObject);
         _currentQuest = null;
         PlayerPrefs.SetInt("CurQuest", -1);
         if (success)

@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -27,7 +29,7 @@ namespace UnityEngine.Events
                 catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
-        // Instantiate copies the listeners; one bound to an object inside the copy is bound to that object's copy.
+        // Instantiate copies the listeners; one bound to an object inside the copy, or a lambda that captured one, is bound to that object's copy.
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
@@ -35,6 +37,12 @@ namespace UnityEngine.Events
             {
                 Object target = d.Target as Object, mapped;
                 if (!ReferenceEquals(target, null) && map.TryGetValue(target, out mapped)) copy.listeners.Add(Delegate.CreateDelegate(d.GetType(), mapped, d.Method));
+                else if (d.Target != null && d.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+                {
+                    object closure = RuntimeHelpers.GetUninitializedObject(d.Target.GetType());
+                    foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) f.SetValue(closure, f.GetValue(d.Target) is Object o && map.TryGetValue(o, out mapped) ? mapped : f.GetValue(d.Target));
+                    copy.listeners.Add(Delegate.CreateDelegate(d.GetType(), closure, d.Method));
+                }
                 else copy.listeners.Add(d);
             }
             return copy;

@@ -91,8 +91,7 @@ public class QuestTests : World
         Assert.EndsWith("Quest failed: FireQuest", Log(DataDir));
         Assert.Null(Go("MissionCompleteWindow(Clone)"));
 
-        StartQuest(0);
-        Assert.Equal(120f, quest.time, 0);
+        Assert.Equal(120f, StartQuest(0).time, 0);
         Click("QuestsUI/NextQuest");
         Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
         Assert.Null(GTAQuestSystem.inst.CurrentQuest);
@@ -193,10 +192,12 @@ public class QuestTests : World
         DriveTo(50, -70);
         Assert.EndsWith("Quest failed: RaceQuest", Log(DataDir));
 
-        LoadLevel();
+        // Taken again, the race starts afresh at its gate, with its rival.
         StartQuest(6);
         Get<RaceTimer>("RaceQuest/RaceUI/Timer").timeInSeconds = 2;
-        RaceGame.instance.StartRacing();
+        DriveTo(30, -30, 45);
+        Engine.Run(3);
+        Assert.NotEqual(new Vector3(35, 0, -30), Go("RaceQuest/RivalCar").transform.position);
         Engine.Run(2.5f);
         Assert.EndsWith("Quest failed: RaceQuest", Log(DataDir));
     }
@@ -479,9 +480,8 @@ public class QuestTests : World
         Engine.Run(3.5f);
         Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
 
-        LoadLevel();
-        StartQuest(3);
         Go("Player").transform.position = new Vector3(60, 0, 40);
+        StartQuest(3);
         Frames(3);
         Assert.Equal("You are too far", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
         Engine.Run(11);
