@@ -72,20 +72,22 @@ public static partial class Scenes
         QuestsGunShop();
     }
 
-    static BaseQuest QuestsRoot(string name, float time)
+    static BaseQuest QuestsRoot(string name, float time, int gold, int xp)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
         BaseQuest quest = go.AddComponent<BaseQuest>();
         quest.questName = name;
         quest.time = time;
+        QuestsSet(quest, "_rewardGold", gold);
+        QuestsSet(quest, "_rewardXP", xp);
         go.AddComponent<CompleteBaseQuest>();
         return quest;
     }
 
     static BaseQuest QuestsFire()
     {
-        BaseQuest quest = QuestsRoot("FireQuest", 120);
+        BaseQuest quest = QuestsRoot("FireQuest", 120, 150, 100);
         GameObject fire = QuestsObj("Fire", quest.gameObject, new Vector3(40, 0, 10));
         fire.AddComponent<SphereCollider>().radius = 1;
         fire.AddComponent<ParticleSystem>();
@@ -97,7 +99,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsTalk()
     {
-        BaseQuest quest = QuestsRoot("TalkQuest", 0);
+        BaseQuest quest = QuestsRoot("TalkQuest", 0, 50, 50);
         GameObject npc = QuestsNpc("TalkingNpc", "Npc/Passenger", quest.gameObject, new Vector3(-50, 0, -10));
         SphereCollider zone = npc.AddComponent<SphereCollider>();
         zone.isTrigger = true;
@@ -115,7 +117,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsTrail()
     {
-        BaseQuest quest = QuestsRoot("TrailQuest", 0);
+        BaseQuest quest = QuestsRoot("TrailQuest", 0, 100, 100);
         GameObject start = QuestsObj("TrailStart", quest.gameObject, new Vector3(-40, 0, 10));
         start.AddComponent<MeshRenderer>();
         GameObject trail = QuestsObj("Trail", quest.gameObject, Vector3.zero);
@@ -128,7 +130,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsTail()
     {
-        BaseQuest quest = QuestsRoot("TailQuest", 0);
+        BaseQuest quest = QuestsRoot("TailQuest", 0, 200, 150);
         GameObject path = QuestsObj("TailPath", quest.gameObject, Vector3.zero);
         QuestsObj("T0", path, new Vector3(60, 0, -20));
         QuestsObj("T1", path, new Vector3(60, 0, -40));
@@ -140,7 +142,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsTaxi()
     {
-        BaseQuest quest = QuestsRoot("TaxiQuest", 0);
+        BaseQuest quest = QuestsRoot("TaxiQuest", 0, 250, 150);
         TaxiJob taxi = quest.gameObject.AddComponent<TaxiJob>();
         taxi.positions = new[]
         {
@@ -152,7 +154,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsTaxiEndless()
     {
-        BaseQuest quest = QuestsRoot("TaxiEndlessQuest", 0);
+        BaseQuest quest = QuestsRoot("TaxiEndlessQuest", 0, 100, 100);
         TaxiPermanently taxi = quest.gameObject.AddComponent<TaxiPermanently>();
         taxi.positions = new[]
         {
@@ -164,7 +166,7 @@ public static partial class Scenes
 
     static BaseQuest QuestsRace()
     {
-        BaseQuest quest = QuestsRoot("RaceQuest", 0);
+        BaseQuest quest = QuestsRoot("RaceQuest", 0, 300, 200);
         GameObject root = quest.gameObject;
         root.AddComponent<AudioSource>();
         GameObject canvas = MenuNode("RaceUI", root, true);
@@ -265,14 +267,14 @@ public static partial class Scenes
         box.size = new Vector3(3, 2, 3);
         trigger.AddComponent<CasinoTrigger>();
 
-        BaseQuest quest = QuestsRoot("CasinoQuest", 0);
+        BaseQuest quest = QuestsRoot("CasinoQuest", 0, 100, 100);
         quest.gameObject.AddComponent<CasinoQuest>().wonCount = 100;
         return quest;
     }
 
     static BaseQuest QuestsBomb()
     {
-        BaseQuest quest = QuestsRoot("BombQuest", 120);
+        BaseQuest quest = QuestsRoot("BombQuest", 120, 300, 200);
         GameObject canvas = MenuNode("BombPanel", quest.gameObject, true);
         canvas.AddComponent<Canvas>();
         MenuNode("Timer", canvas, true).AddComponent<Text>().gameObject.AddComponent<TimerBomb>();

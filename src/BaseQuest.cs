@@ -3,12 +3,18 @@ using UnityEngine;
 /// <summary>
 /// The running quest, on the quest's root object (GTAQuestSystem starts a fresh copy of the inactive
 /// template). time counts down the seconds left (a quest started with 0 has no limit) and 0 fails it.
-/// Completed ends it once, through GTAQuestSystem, and deactivates the object.
+/// Completed ends it once, pays the reward on success, reports through GTAQuestSystem, and
+/// deactivates the object.
 /// </summary>
 public class BaseQuest : MonoBehaviour
 {
     public string questName = "Quest";
     public float time;
+
+    [SerializeField]
+    private int _rewardGold = 100;
+    [SerializeField]
+    private int _rewardXP = 100;
 
     private bool _timed;
     private bool _paused;
@@ -53,6 +59,11 @@ public class BaseQuest : MonoBehaviour
         if (_completed)
             return;
         _completed = true;
+        if (success)
+        {
+            AchievementsManager.AddXP(_rewardXP);
+            AchievementsManager.AddGold(_rewardGold);
+        }
         if (GTAQuestSystem.inst)
             GTAQuestSystem.inst.QuestEnded(this, success);
         gameObject.SetActive(false);

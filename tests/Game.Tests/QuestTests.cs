@@ -90,6 +90,7 @@ public class QuestTests : World
         Assert.False(quest.gameObject.activeSelf);
         Assert.EndsWith("Quest failed: FireQuest", Log(DataDir));
         Assert.Null(Go("MissionCompleteWindow(Clone)"));
+        Assert.Equal(0, AchievementsManager.CurrentGold);
 
         Assert.Equal(120f, StartQuest(0).time, 0);
         Click("QuestsUI/NextQuest");
@@ -236,7 +237,7 @@ public class QuestTests : World
             int pay = 0;
             foreach (var group in symbols.GroupBy(x => x))
                 pay += new[] { 0, 0, 75 + 37, 150, 375, 1500 }[group.Count()];
-            Assert.Equal(gold - 75 + pay, AchievementsManager.CurrentGold);
+            Assert.Equal(gold - 75 + pay + (session < 100 ? 0 : 100), AchievementsManager.CurrentGold);
             if (Go("DialogWindow(Clone)") != null)
                 Click("DialogWindow(Clone)/Panel/No");
             Assert.Equal(session < 100, quest.gameObject.activeSelf);
@@ -355,6 +356,8 @@ public class QuestTests : World
         fire.DealFireDamage(4);
         Assert.False(quest.gameObject.activeSelf);
         Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
+        Assert.Equal(150, AchievementsManager.CurrentGold);
+        Assert.Equal(100, AchievementsManager.CurrentXP);
     }
 
     [Fact]
