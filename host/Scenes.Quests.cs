@@ -88,7 +88,7 @@ public static partial class Scenes
     static BaseQuest QuestsFire()
     {
         BaseQuest quest = QuestsRoot("FireQuest", 120, 150, 100);
-        GameObject fire = QuestsObj("Fire", quest.gameObject, new Vector3(40, 0, 10));
+        GameObject fire = QuestsObj("Fire", quest.gameObject, new Vector3(40, 1, 10));
         fire.AddComponent<SphereCollider>().radius = 1;
         fire.AddComponent<ParticleSystem>();
         FlameObject flame = fire.AddComponent<FlameObject>();

@@ -1,3 +1,4 @@
 public interface IFire
 {
+    void DealFireDamage(float damage);
 }

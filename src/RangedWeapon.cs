@@ -39,6 +39,11 @@ public class RangedWeapon : Weapon
             {
                 target.TakeDamage(damage, shooter.gameObject);
             }
+            IFire fire = hit.collider.GetComponent<IFire>();
+            if (fire != null)
+            {
+                fire.DealFireDamage(damage);
+            }
             break;
         }
     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Quest.Racing;
+using UnityStandardAssets.Characters.ThirdPerson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -342,12 +343,11 @@ public class QuestTests : World
     }
 
     [Fact]
-    public void FireLosesItsResistanceFirstThenItsHealthPutsItOut()
+    public void FireLosesItsResistanceFirstThenItsHealthPaysAndTakenAgainIsPutOutByShots()
     {
         LoadLevel();
         BaseQuest quest = StartQuest(0);
         FlameObject fire = Get<FlameObject>("FireQuest/Fire");
-        Assert.IsAssignableFrom<IFire>(fire);
         fire.DealFireDamage(4);
         Assert.Equal(1f, fire.FireResistance);
         Assert.True(quest.gameObject.activeSelf);
@@ -358,6 +358,18 @@ public class QuestTests : World
         Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
         Assert.Equal(150, AchievementsManager.CurrentGold);
         Assert.Equal(100, AchievementsManager.CurrentXP);
+
+        Frames(2);
+        Click("MissionCompleteWindow(Clone)/Continue");
+        StartQuest(0);
+        GTAThirdPersonCharacter player = Get<GTAThirdPersonCharacter>("Player");
+        player.transform.position = new Vector3(40, 0, 0);
+        player.TakeWeapon(Weapon.WeaponID.pistol);
+        player.Attake();
+        Assert.True(Get<FlameObject>("FireQuest/Fire").FireResistance < 0);
+        Engine.Run(0.5f);
+        player.Attake();
+        Assert.Equal(300, AchievementsManager.CurrentGold);
     }
 
     [Fact]
