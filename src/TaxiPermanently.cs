@@ -128,11 +128,10 @@ public class TaxiPermanently : MonoBehaviour
             return;
         }
 
-        // With no living passenger the quest stalls here; nothing in this method spawns a
-        // replacement.
+        // With no living passenger the next one follows after delayNextCar, as after a drop-off.
         if (passenger_charLige == null || passenger_charLige.CurrentHealth <= 0)
         {
-            indexPosition = 0;
+            isWaitNextCar = true;
             return;
         }
         // NONE means the player has not entered a car since this passenger spawned: the passenger

@@ -156,6 +156,11 @@ public class QuestTests : World
         DriveTo(80, 70);
         Assert.Equal(gold + 200, AchievementsManager.CurrentGold);
         Assert.NotNull(GTAQuestSystem.inst.CurrentQuest);
+
+        DriveTo(80, 0, 170);
+        Object.FindObjectOfType<TargetArrowNPC>().GetComponent<CharLife>().TakeDamage(1000);
+        Engine.Run(5.5f);
+        Assert.True(Go("TaxiEndlessQuest/Start2").activeSelf);
     }
 
     [Fact]
