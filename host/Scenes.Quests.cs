@@ -254,6 +254,9 @@ public static partial class Scenes
         }
         CasinoController casino = canvas.AddComponent<CasinoController>();
         casino.casinoPanel = panel.GetComponent<RectTransform>();
+        Text rate = MenuNode("Rate", panel, true).AddComponent<Text>();
+        rate.text = casino.startRate.ToString();
+        casino.OnChangeRate += value => rate.text = value.ToString();
         MenuButton("Play", panel, casino.PlayButton);
         MenuButton("RateUp", panel, casino.AddRate);
         MenuButton("RateDown", panel, casino.RemoveRate);

@@ -229,6 +229,7 @@ public class QuestTests : World
         for (int i = 0; i < 4; i++)
             Click("Casino/CasinoPanel/RateDown");
         Click("Casino/CasinoPanel/RateUp");
+        Assert.Equal("75", Get<Text>("Casino/CasinoPanel/Rate").text);
 
         int session = 0;
         CasinoController.Instance.OnWonMoney += (win, total) => session = total;
