@@ -29,7 +29,7 @@ public class DialogWindow : MonoBehaviour {
         window.transform.SetAsLastSibling();
 
         // The callback runs before the window closes, so it still sees the game paused. Closing
-        // then clears the pause even if another window had set it.
+        // then clears the pause, unless a window that keeps the game paused (SetPause) is open.
         window.acceptButton.onClick.AddListener(() =>
         {
             if (OnAccept != null) OnAccept();
@@ -50,7 +50,7 @@ public class DialogWindow : MonoBehaviour {
     private void Close()
     {
         UIManager.Remove(GetComponent<Canvas>());
-        AppInfo.Instance.Pause = false;
+        AppInfo.Instance.Pause = FindObjectOfType<SetPause>() != null;
         Destroy(this.gameObject);
     }
 }

@@ -251,6 +251,7 @@ public class QuestTests : World
             AchievementsManager.AddGold(75);
         }
         Assert.False(quest.gameObject.activeSelf);
+        Assert.True(Go("MissionCompleteWindow(Clone)").activeSelf);
     }
 
     [Fact]
