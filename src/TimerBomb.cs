@@ -27,8 +27,8 @@ public class TimerBomb : MonoBehaviour
     {
         var time = _baseQuest.time;
 
-        int minunts = (int)(time / 60f);
-        float seconds = (time - minunts * 60);
+        int minunts = Mathf.CeilToInt(time) / 60;
+        int seconds = Mathf.CeilToInt(time) % 60;
         _text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
         _baseQuest.ContinueTimer();
     }
@@ -46,8 +46,8 @@ public class TimerBomb : MonoBehaviour
         if (Mathf.Abs(_lastTime - _baseQuest.time) >= 1)
         {
             var time = _lastTime = _baseQuest.time;
-            int minunts = (int)(time / 60f);
-            float seconds = (time - minunts * 60);
+            int minunts = Mathf.CeilToInt(time) / 60;
+            int seconds = Mathf.CeilToInt(time) % 60;
             _text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
 
             // At zero the component turns itself off; only DecreaseTime clears _workingCorutine.
@@ -90,8 +90,8 @@ public class TimerBomb : MonoBehaviour
             _baseQuest.time = Mathf.MoveTowards(_baseQuest.time, endValue, Time.deltaTime * 10);
 
             //update display
-            int minunts = (int)(_baseQuest.time / 60f);
-            float seconds = (_baseQuest.time - (minunts * 60));
+            int minunts = Mathf.CeilToInt(_baseQuest.time) / 60;
+            int seconds = Mathf.CeilToInt(_baseQuest.time) % 60;
             _text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
 
             yield return new WaitForEndOfFrame();
@@ -107,8 +107,8 @@ public class TimerBomb : MonoBehaviour
     {
         // Changes the default as well as the current quest time.
         _baseQuest.time = timeDefault = newTime;
-        int minunts = (int)(_baseQuest.time / 60f);
-        float seconds = (_baseQuest.time - (minunts * 60));
+        int minunts = Mathf.CeilToInt(_baseQuest.time) / 60;
+        int seconds = Mathf.CeilToInt(_baseQuest.time) % 60;
         _text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
     }
 }

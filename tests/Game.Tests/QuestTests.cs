@@ -169,6 +169,7 @@ public class QuestTests : World
         LoadLevel();
         StartQuest(6);
         EnterCar();
+        Assert.Equal("02:00", Get<Text>("RaceQuest/RaceUI/Timer").text);
         DriveTo(30, -30, 45);
         Assert.Equal("2", Get<Text>("RaceQuest/RaceUI/StartTime").text);
         Engine.Run(3);

@@ -39,11 +39,10 @@ namespace Quest.Racing
 
         void Start()
         {
-            // 100 seconds gives minutes 1 and seconds 40, so "1:40"; this first text has no zero
-            // padding.
+            // 100 seconds gives minutes 1 and seconds 40, so "01:40".
             int minunts = (int)(timeInSeconds / 60f);
             float seconds = timeInSeconds - minunts * 60;
-            text.text = string.Format("{0}:{1}", minunts, seconds);
+            text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
         }
 
         void Update()
