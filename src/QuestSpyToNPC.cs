@@ -163,7 +163,7 @@ public class QuestSpyToNPC : MonoBehaviour
                         _aiCharacter.Attack(_player.transform);
                         HideMessage();
                         ShowMessage(2);
-                        CompleteQuest(false);
+                        Invoke("FaileQuest", 3);
                         return;
                     }
                     break;
@@ -185,7 +185,7 @@ public class QuestSpyToNPC : MonoBehaviour
                         _aiCharacter.Attack(_player.transform);
                         HideMessage();
                         ShowMessage(3);
-                        CompleteQuest(false);
+                        Invoke("FaileQuest", 3);
                        enabled = false;
                      }
 

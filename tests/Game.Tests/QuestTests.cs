@@ -508,6 +508,8 @@ public class QuestTests : World
         Frames(3);
         Assert.Equal("You are too far", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
         Engine.Run(11);
+        Assert.Equal("You have lost your target", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
+        Engine.Run(3);
         Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
     }
 
