@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Quest.Racing;
+using UnityStandardAssets.Characters.ThirdPerson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -90,9 +91,9 @@ public class QuestTests : World
         Assert.False(quest.gameObject.activeSelf);
         Assert.EndsWith("Quest failed: FireQuest", Log(DataDir));
         Assert.Null(Go("MissionCompleteWindow(Clone)"));
+        Assert.Equal(0, AchievementsManager.CurrentGold);
 
-        StartQuest(0);
-        Assert.Equal(120f, quest.time, 0);
+        Assert.Equal(120f, StartQuest(0).time, 0);
         Click("QuestsUI/NextQuest");
         Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
         Assert.Null(GTAQuestSystem.inst.CurrentQuest);
@@ -155,6 +156,11 @@ public class QuestTests : World
         DriveTo(80, 70);
         Assert.Equal(gold + 200, AchievementsManager.CurrentGold);
         Assert.NotNull(GTAQuestSystem.inst.CurrentQuest);
+
+        DriveTo(80, 0, 170);
+        Object.FindObjectOfType<TargetArrowNPC>().GetComponent<CharLife>().TakeDamage(1000);
+        Engine.Run(5.5f);
+        Assert.True(Go("TaxiEndlessQuest/Start2").activeSelf);
     }
 
     [Fact]
@@ -163,6 +169,7 @@ public class QuestTests : World
         LoadLevel();
         StartQuest(6);
         EnterCar();
+        Assert.Equal("02:00", Get<Text>("RaceQuest/RaceUI/Timer").text);
         DriveTo(30, -30, 45);
         Assert.Equal("2", Get<Text>("RaceQuest/RaceUI/StartTime").text);
         Engine.Run(3);
@@ -193,10 +200,12 @@ public class QuestTests : World
         DriveTo(50, -70);
         Assert.EndsWith("Quest failed: RaceQuest", Log(DataDir));
 
-        LoadLevel();
+        // Taken again, the race starts afresh at its gate, with its rival.
         StartQuest(6);
         Get<RaceTimer>("RaceQuest/RaceUI/Timer").timeInSeconds = 2;
-        RaceGame.instance.StartRacing();
+        DriveTo(30, -30, 45);
+        Engine.Run(3);
+        Assert.NotEqual(new Vector3(35, 0, -30), Go("RaceQuest/RivalCar").transform.position);
         Engine.Run(2.5f);
         Assert.EndsWith("Quest failed: RaceQuest", Log(DataDir));
     }
@@ -221,6 +230,7 @@ public class QuestTests : World
         for (int i = 0; i < 4; i++)
             Click("Casino/CasinoPanel/RateDown");
         Click("Casino/CasinoPanel/RateUp");
+        Assert.Equal("75", Get<Text>("Casino/CasinoPanel/Rate").text);
 
         int session = 0;
         CasinoController.Instance.OnWonMoney += (win, total) => session = total;
@@ -235,13 +245,14 @@ public class QuestTests : World
             int pay = 0;
             foreach (var group in symbols.GroupBy(x => x))
                 pay += new[] { 0, 0, 75 + 37, 150, 375, 1500 }[group.Count()];
-            Assert.Equal(gold - 75 + pay, AchievementsManager.CurrentGold);
+            Assert.Equal(gold - 75 + pay + (session < 100 ? 0 : 100), AchievementsManager.CurrentGold);
             if (Go("DialogWindow(Clone)") != null)
                 Click("DialogWindow(Clone)/Panel/No");
             Assert.Equal(session < 100, quest.gameObject.activeSelf);
             AchievementsManager.AddGold(75);
         }
         Assert.False(quest.gameObject.activeSelf);
+        Assert.True(Go("MissionCompleteWindow(Clone)").activeSelf);
     }
 
     [Fact]
@@ -340,12 +351,11 @@ public class QuestTests : World
     }
 
     [Fact]
-    public void FireLosesItsResistanceFirstThenItsHealthPutsItOut()
+    public void FireLosesItsResistanceFirstThenItsHealthPaysAndTakenAgainIsPutOutByShots()
     {
         LoadLevel();
         BaseQuest quest = StartQuest(0);
         FlameObject fire = Get<FlameObject>("FireQuest/Fire");
-        Assert.IsAssignableFrom<IFire>(fire);
         fire.DealFireDamage(4);
         Assert.Equal(1f, fire.FireResistance);
         Assert.True(quest.gameObject.activeSelf);
@@ -354,6 +364,20 @@ public class QuestTests : World
         fire.DealFireDamage(4);
         Assert.False(quest.gameObject.activeSelf);
         Assert.EndsWith("Quest completed: FireQuest", Log(DataDir));
+        Assert.Equal(150, AchievementsManager.CurrentGold);
+        Assert.Equal(100, AchievementsManager.CurrentXP);
+
+        Frames(2);
+        Click("MissionCompleteWindow(Clone)/Continue");
+        StartQuest(0);
+        GTAThirdPersonCharacter player = Get<GTAThirdPersonCharacter>("Player");
+        player.transform.position = new Vector3(40, 0, 0);
+        player.TakeWeapon(Weapon.WeaponID.pistol);
+        player.Attake();
+        Assert.True(Get<FlameObject>("FireQuest/Fire").FireResistance < 0);
+        Engine.Run(0.5f);
+        player.Attake();
+        Assert.Equal(300, AchievementsManager.CurrentGold);
     }
 
     [Fact]
@@ -479,12 +503,13 @@ public class QuestTests : World
         Engine.Run(3.5f);
         Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
 
-        LoadLevel();
-        StartQuest(3);
         Go("Player").transform.position = new Vector3(60, 0, 40);
+        StartQuest(3);
         Frames(3);
         Assert.Equal("You are too far", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
         Engine.Run(11);
+        Assert.Equal("You have lost your target", Get<Text>("CanvasTextMessage(Clone)/Spy_BottomMessage").text);
+        Engine.Run(3);
         Assert.EndsWith("Quest failed: TailQuest", Log(DataDir));
     }
 
