@@ -265,9 +265,9 @@ public class CharPickingUpObject : MonoBehaviour
             }
             else
             {
-                // Off-centre pivots also get a shift by the character-to-collider-centre
-                // difference so the collider, not the pivot, follows the carry point.
-                CurrentObject.transform.position = _parent.transform.position + _initialOffset * lerp + CurrentObject.Offset * (1 - lerp) + (transform.position - CurrentObject.MainCollider.bounds.center);
+                // Off-centre pivots also get a shift by the pivot-to-collider-centre difference
+                // so the collider, not the pivot, follows the carry point.
+                CurrentObject.transform.position = _parent.transform.position + _initialOffset * lerp + CurrentObject.Offset * (1 - lerp) + (CurrentObject.transform.position - CurrentObject.MainCollider.bounds.center);
             }
             Vector3 newRotation= new Vector3(0,_initialRotation.y+_parent.root.eulerAngles.y,0);
             CurrentObject.transform.rotation = Quaternion.Euler(newRotation);
