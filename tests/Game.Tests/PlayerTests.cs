@@ -124,6 +124,18 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void OutOfStaminaThePlayerWalksUntilAJumpsCostIsBack()
+    {
+        Load("Level1");
+        Player.staminaParam = 0;
+        Engine.SetAxis("Vertical", 1);
+        Wait(1);
+        Assert.InRange(Player.transform.position.z, 2f, 3f);
+        Wait(1.5f);
+        Assert.InRange(Player.transform.position.z, 6.5f, 8f);
+    }
+
+    [Fact]
     public void DamageShowsOnTheBarsAndAidKitsRestoreHealth()
     {
         Load("Level1");

@@ -28,6 +28,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         private float _stamina;
         private bool _isStandable = true;
         private bool _ranThisStep;
+        private bool _winded;
         private bool _inAir;
         private float _verticalSpeed;
         private Vector3 _velocity;
@@ -98,10 +99,14 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             move.y = 0f;
             if (move.magnitude > 1f)
                 move.Normalize();
-            // Without stamina the character can only walk.
+            // Without stamina the character can only walk, until a jump's cost has refilled.
+            if (_stamina <= 0f)
+                _winded = true;
+            else if (_stamina >= m_JumpStaminaCost)
+                _winded = false;
             if (move.magnitude > 0.75f)
             {
-                if (_stamina > 0f)
+                if (!_winded)
                 {
                     staminaParam -= m_RunStaminaCost * Time.deltaTime;
                     _ranThisStep = true;
