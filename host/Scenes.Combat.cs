@@ -100,7 +100,7 @@ public static partial class Scenes
     static void CombatCapsule(GameObject go)
     {
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
-        capsule.center = new Vector3(0, 1, 0);
+        capsule.center = new Vector3(0, 0.9f, 0);
         capsule.radius = 0.4f;
         capsule.height = 1.8f;
     }

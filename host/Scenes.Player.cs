@@ -17,7 +17,7 @@ public static partial class Scenes
 
         GameObject floor = new GameObject("Floor");
         floor.transform.position = new Vector3(0, -0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+        floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
 
         // The camera rig: the car camera and the character camera take turns; the pick-up camera waits.
         GameObject rig = new GameObject("CameraRig");
@@ -36,7 +36,7 @@ public static partial class Scenes
         player.tag = "Player";
         player.AddComponent<Rigidbody>().mass = 70;
         CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
-        capsule.center = new Vector3(0, 1, 0);
+        capsule.center = new Vector3(0, 0.9f, 0);
         capsule.radius = 0.4f;
         capsule.height = 1.8f;
         player.AddComponent<Animator>();

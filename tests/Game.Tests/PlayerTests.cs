@@ -51,6 +51,8 @@ public class PlayerTests : World
     {
         Load("Level1");
         GTAThirdPersonCharacter player = Player;
+        // Clear of the box, which a jump would land on.
+        player.transform.position = new Vector3(-5, 0, 0);
         Engine.SetAxis("Vertical", 0.5f);
         Wait(1);
         float walked = player.transform.position.z;
@@ -121,6 +123,14 @@ public class PlayerTests : World
         Assert.Null(Player.PickUpObjectController);
         Assert.True(box.GetComponent<Rigidbody>().velocity.magnitude > 5f);
         Assert.False(box.GetComponent<Collider>().isTrigger);
+
+        // It falls to the floor and can be lifted again.
+        Wait(3);
+        Assert.Equal(0f, box.position.y);
+        Go("Player").transform.position = box.position + Vector3.left * 2;
+        Press("PickUpObject");
+        Wait(5);
+        Assert.Equal(CharPickingUpObject.PickingState.holding, Player.PickUpObjectController.PickingUpState);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders (world bounds from position and scale, rotation ignored), Rigidbody, Rigidbody2D and joints.
+// Stand-in for Unity's colliders (world bounds from position and scale, rotation ignored), Rigidbody (falls with useGravity), Rigidbody2D and joints.
 
 namespace UnityEngine
 {
@@ -19,13 +19,12 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Bounds bounds
+        public Bounds bounds { get { return At(transform.position); } }
+        // The bounds the collider would have at that position.
+        internal Bounds At(Vector3 position)
         {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return Shape(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            }
+            Vector3 s = transform.lossyScale;
+            return Shape(position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
         }
         internal virtual Bounds Shape(Vector3 position, Vector3 scale) { return new Bounds(position, Vector3.zero); }
     }
@@ -68,6 +67,7 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
         public float drag { get; set; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Physics (plain): raycasts and overlaps on collider bounds, rigidbodies moved by velocity, trigger messages.
+// Stand-in for Unity's Physics (plain): raycasts and overlaps on collider bounds, rigidbodies moved by velocity and gravity
+// and resting on what is under them, trigger messages.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -56,14 +57,24 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        // One fixed step: free rigidbodies move by their velocity (slowed by their drag), then trigger pairs are updated and told.
+        // One fixed step: free rigidbodies fall (with useGravity) and move by their velocity (slowed by their drag),
+        // a falling one coming to rest on a solid collider under it; then trigger pairs are updated and told.
         internal static void Step()
         {
+            KeyValuePair<Collider, Bounds>[] solids = null;
             foreach (Rigidbody rb in Engine.FindAll(typeof(Rigidbody), false).ToArray())
                 if (!rb.isKinematic && rb.GetComponent<Joint>() == null)
                 {
+                    if (rb.useGravity) rb.velocity += new Vector3(0f, -9.81f, 0f) * Time.fixedDeltaTime;
                     if (rb.drag > 0) rb.velocity *= Mathf.Clamp01(1f - rb.drag * Time.fixedDeltaTime);
-                    rb.transform.position += rb.velocity * Time.fixedDeltaTime;
+                    Vector3 next = rb.transform.position + rb.velocity * Time.fixedDeltaTime;
+                    if (rb.velocity.y < 0f)
+                    {
+                        solids = solids ?? Live(AllLayers, QueryTriggerInteraction.Ignore).Select(c => new KeyValuePair<Collider, Bounds>(c, c.bounds)).ToArray();
+                        float floor = Floor(rb, next.y, solids);
+                        if (floor > next.y) { next.y = floor; rb.velocity = new Vector3(rb.velocity.x, 0f, rb.velocity.z); }
+                    }
+                    rb.transform.position = next;
                 }
 
             Collider[] live = Live(AllLayers, QueryTriggerInteraction.Collide).ToArray();
@@ -82,6 +93,25 @@ namespace UnityEngine
             pairs = now;
             foreach (var p in before) if (!now.ContainsKey(p.Key)) Tell(p.Value, "OnTriggerExit");
             foreach (var p in now) Tell(p.Value, before.ContainsKey(p.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+        }
+
+        // The lowest height the body falls to from y: where one of its solid colliders meets the top of another under it
+        // (solids: the step's solid colliders with their bounds).
+        static float Floor(Rigidbody rb, float y, KeyValuePair<Collider, Bounds>[] solids)
+        {
+            foreach (Collider c in rb.GetComponentsInChildren<Collider>())
+            {
+                if (!c.enabled || c.isTrigger || c.attachedRigidbody != rb) continue;
+                Bounds b = c.bounds;
+                float feet = c.At(c.transform.position - rb.transform.position).min.y;
+                foreach (var other in solids)
+                {
+                    Bounds o = other.Value;
+                    if (o.max.y <= b.min.y + 1e-4f && b.min.x < o.max.x && o.min.x < b.max.x && b.min.z < o.max.z && o.min.z < b.max.z && other.Key.attachedRigidbody != rb)
+                        y = Mathf.Max(y, o.max.y - feet);
+                }
+            }
+            return y;
         }
         static long Key(Collider a, Collider b)
         {

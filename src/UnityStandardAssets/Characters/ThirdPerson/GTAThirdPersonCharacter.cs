@@ -18,7 +18,6 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         [SerializeField] private float m_MoveSpeed = 5f;
         [SerializeField] private float m_TurnSpeed = 720f;
         [SerializeField] private float m_JumpPower = 5f;
-        [SerializeField] private float m_Gravity = 9.81f;
         public float staminaMaxParam = 100f;
         [SerializeField] private float m_RunStaminaCost = 10f;
         [SerializeField] private float m_JumpStaminaCost = 10f;
@@ -29,10 +28,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         private bool _isStandable = true;
         private bool _ranThisStep;
         private bool _winded;
-        private bool _inAir;
-        private float _verticalSpeed;
         private Vector3 _velocity;
-        private float _groundY;
         private Rigidbody _rigidbody;
         private Animator _animator;
         private CharSitInCarController _sitInCarController;
@@ -124,12 +120,12 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             }
             Vector3 velocity = move * forwardAmount * m_MoveSpeed;
 
-            if (jump && !_inAir && _stamina >= m_JumpStaminaCost && !crouch)
+            // The engine stops a body that lands, so a still vertical speed means the feet are down.
+            bool onGround = _rigidbody.velocity.y == 0f;
+            if (jump && onGround && _stamina >= m_JumpStaminaCost && !crouch)
             {
                 staminaParam -= m_JumpStaminaCost;
-                _inAir = true;
-                _groundY = transform.position.y;
-                _verticalSpeed = m_JumpPower;
+                _rigidbody.velocity = new Vector3(velocity.x, m_JumpPower, velocity.z);
                 if (_animator)
                     _animator.SetTrigger("Jump");
             }
@@ -139,16 +135,16 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             {
                 _animator.SetFloat("Forward", move.magnitude * forwardAmount);
                 _animator.SetBool("Crouch", crouch);
-                _animator.SetBool("OnGround", !_inAir);
+                _animator.SetBool("OnGround", onGround);
             }
         }
 
-        // As with root motion, the frame's last Move drives the body, whether an AI gave it in
-        // FixedUpdate or a quest script in Update.
+        // As with root motion, the frame's last Move drives the body along the ground, whether an
+        // AI gave it in FixedUpdate or a quest script in Update; the engine's gravity keeps the rest.
         void LateUpdate()
         {
             if (_rigidbody != null && !_rigidbody.isKinematic && (_sitInCarController == null || _sitInCarController.Vehicle == null))
-                _rigidbody.velocity = new Vector3(_velocity.x, _inAir ? _verticalSpeed : 0f, _velocity.z);
+                _rigidbody.velocity = new Vector3(_velocity.x, _rigidbody.velocity.y, _velocity.z);
         }
 
         void FixedUpdate()
@@ -156,21 +152,6 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             if (!_ranThisStep)
                 staminaParam += m_StaminaRefill * Time.fixedDeltaTime;
             _ranThisStep = false;
-
-            // The engine has no gravity: a jump falls back to the height it started from.
-            if (_inAir && _rigidbody != null)
-            {
-                _verticalSpeed -= m_Gravity * Time.fixedDeltaTime;
-                if (_verticalSpeed < 0f && transform.position.y + _verticalSpeed * Time.fixedDeltaTime <= _groundY)
-                {
-                    _inAir = false;
-                    _verticalSpeed = 0f;
-                    transform.position = new Vector3(transform.position.x, _groundY, transform.position.z);
-                }
-                Vector3 velocity = _rigidbody.velocity;
-                velocity.y = _verticalSpeed;
-                _rigidbody.velocity = velocity;
-            }
         }
 
         /// <summary>
