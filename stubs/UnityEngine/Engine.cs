@@ -275,7 +275,7 @@ namespace UnityEngine
             {
                 if (i.time > Time.time || !mb.invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.time += i.repeat; else mb.invokes.Remove(i);
-                if (mb.go.activeInHierarchy) CallByName(mb, i.method, new object[0]);
+                CallByName(mb, i.method, new object[0]);
             }
         }
 

@@ -238,6 +238,18 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void TheHydrantHidesFarFromTheCameraAndComesBack()
+    {
+        Load("Level1");
+        Go("Player").transform.position = new Vector3(0, 0, -60);
+        Wait(2);
+        Assert.False(Go("Hydrant").activeSelf);
+        Go("Player").transform.position = Vector3.zero;
+        Wait(2);
+        Assert.True(Go("Hydrant").activeSelf);
+    }
+
+    [Fact]
     public void MistakesAreHarmless()
     {
         Load("Level1");
