@@ -262,7 +262,13 @@ public class AICharacter : MonoBehaviour
 
 	private void OnNPCDied(CharLife charLife)
 	{
-		
+		// The dead stop acting and moving; what they were doing (AttackTarget) stays readable.
+		if (charLife == this.charLife)
+		{
+			tpc.StopAttake();
+			tpc.Move(Vector3.zero, false, false);
+			enabled = false;
+		}
 	}
 
 	/// <summary>

@@ -164,6 +164,20 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheDeadStopActing()
+    {
+        LoadLevel();
+        GameObject thug = Find("Thug1");
+        thug.GetComponent<AICharacter>().Attack(Find("Bystander1").transform);
+        Frames(30);
+        thug.GetComponent<CharLife>().TakeDamage(1000f);
+        Vector3 at = thug.transform.position;
+        Engine.Run(2.5f);
+        Assert.True(Vector3.Distance(at, thug.transform.position) < 0.5f);
+        Assert.Equal(100f, Health("Bystander1"));
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();
