@@ -28,8 +28,9 @@ public static partial class Scenes
         CombatNpc("Bystander1", new Vector3(-40, 0, 40), CharacterFraction.StandartNPC);
         CombatNpc("Bystander2", new Vector3(-43, 0, 40), CharacterFraction.StandartNPC).GetComponent<Inventory>().AddWeapon(Weapon.WeaponID.baseBallWood);
         CombatNpc("Thug1", new Vector3(-35, 0, 50), CharacterFraction.Enemy);
-        // Thug2's hand gun goes off with each hand strike.
-        GameObject handGun = CombatChild(CombatNpc("Thug2", new Vector3(-34, 0, 51), CharacterFraction.Enemy).transform.Find("RightHand").gameObject, "HandGun", Vector3.zero);
+        // Thug2's hand gun goes off with each hand strike. Its shot starts a metre or more ahead of
+        // the gun, so the gun sits behind the hand and the shot starts at the body, short of a target in reach.
+        GameObject handGun = CombatChild(CombatNpc("Thug2", new Vector3(-34, 0, 51), CharacterFraction.Enemy).transform.Find("RightHand").gameObject, "HandGun", new Vector3(0, 0, -1.3f));
         handGun.SetActive(false);
         handGun.AddComponent<AudioSource>();
         EnemyPistol pistol = handGun.AddComponent<EnemyPistol>();

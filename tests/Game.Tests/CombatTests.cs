@@ -182,12 +182,13 @@ public class CombatTests : World
     {
         LoadLevel();
         Frames(20);
-        PlaceAt(-33.8f, 53.5f);
+        PlaceAt(-33.8f, 52f);
         GTAThirdPersonCharacter thug2 = Find("Thug2").GetComponent<GTAThirdPersonCharacter>();
         thug2.GetComponent<AICharacter>().Stop();
         thug2.Attake(1);
         Frames(3);
-        Assert.Equal(50f, player.GetComponent<CharLife>().CurrentHealth);
+        // The fist's 10 and the shot's 50.
+        Assert.Equal(40f, player.GetComponent<CharLife>().CurrentHealth);
     }
 
     [Fact]
