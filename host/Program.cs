@@ -40,7 +40,10 @@ public static class Program
                 break;
             case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
             case "axis": Engine.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), Num(w[w.Length - 1])); break;
-            case "button": Engine.PressButton(w[1]); Frames(1); break;
+            case "button":
+                if (w.Length > 2) Engine.HoldButton(w[1], w[2] == "on");
+                else { Engine.PressButton(w[1]); Frames(1); }
+                break;
             case "type":
                 if (!Engine.TypeText(Find(w[1]).gameObject, rest.Substring(w[1].Length).Trim())) Console.WriteLine("! no InputField at " + w[1]);
                 Frames(1);

@@ -7,5 +7,6 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         public static float GetAxis(string name) { return Input.GetAxis(name); }
         public static bool GetButtonDown(string name) { return Input.GetButtonDown(name); }
+        public static bool GetButtonUp(string name) { return Input.GetButtonUp(name); }
     }
 }

@@ -309,6 +309,7 @@ namespace UnityEngine
         public static void HoldKey(KeyCode key, bool held) { Input.Hold(key, held); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void PressButton(string name) { Input.PressButton(name); }
+        public static void HoldButton(string name, bool held) { Input.HoldButton(name, held); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
         /// Clicks a UI object as a tap would: its pointer handlers, then its Button or Toggle.

@@ -71,7 +71,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), queued = new HashSet<KeyCode>();
-        static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsQueued = new HashSet<string>();
+        static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsQueued = new HashSet<string>(), buttonsHeld = new HashSet<string>(), buttonsUp = new HashSet<string>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; set; }
         public static bool anyKey { get { return held.Count > 0 || down.Count > 0; } }
@@ -81,13 +81,18 @@ namespace UnityEngine
         internal static void Press(KeyCode k) { queued.Add(k); }
         internal static void Hold(KeyCode k, bool on) { if (on) { if (held.Add(k)) queued.Add(k); } else if (held.Remove(k)) up.Add(k); }
         internal static void PressButton(string name) { buttonsQueued.Add(name); }
+        internal static void HoldButton(string name, bool on) { if (on) { if (buttonsHeld.Add(name)) buttonsQueued.Add(name); } else if (buttonsHeld.Remove(name)) buttonsUp.Add(name); }
         internal static void BeginFrame()
         {
             down.Clear(); down.UnionWith(queued); queued.Clear();
             buttonsDown.Clear(); buttonsDown.UnionWith(buttonsQueued); buttonsQueued.Clear();
         }
-        internal static void EndFrame() { up.Clear(); foreach (KeyCode k in down) if (!held.Contains(k)) up.Add(k); }
-        internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); queued.Clear(); buttonsDown.Clear(); buttonsQueued.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void EndFrame()
+        {
+            up.Clear(); foreach (KeyCode k in down) if (!held.Contains(k)) up.Add(k);
+            buttonsUp.Clear(); foreach (string b in buttonsDown) if (!buttonsHeld.Contains(b)) buttonsUp.Add(b);
+        }
+        internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); queued.Clear(); buttonsDown.Clear(); buttonsQueued.Clear(); buttonsHeld.Clear(); buttonsUp.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -100,9 +105,9 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return Mathf.Round(GetAxis(axisName)); }
-        public static bool GetButton(string buttonName) { return buttonsDown.Contains(buttonName); }
+        public static bool GetButton(string buttonName) { return buttonsHeld.Contains(buttonName) || buttonsDown.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return false; }
+        public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }

@@ -83,6 +83,22 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheAutomaticFiresWhileFire1IsHeld()
+    {
+        LoadLevel();
+        PlaceAt(-50, 40);
+        tpc.TakeWeapon(Weapon.WeaponID.automatic);
+        Engine.HoldButton("Fire1", true);
+        Engine.Run(0.5f);
+        Engine.HoldButton("Fire1", false);
+        Frames(1);
+        float health = Health("TargetDummy");
+        Assert.True(health < 50f);
+        Engine.Run(0.5f);
+        Assert.Equal(health, Health("TargetDummy"));
+    }
+
+    [Fact]
     public void FireballIsCreatedInTheHandThrownAndDamagesTheTarget()
     {
         LoadLevel();

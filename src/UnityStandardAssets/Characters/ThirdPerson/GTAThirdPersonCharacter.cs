@@ -152,6 +152,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             if (!_ranThisStep)
                 staminaParam += m_StaminaRefill * Time.fixedDeltaTime;
             _ranThisStep = false;
+            // The holder steps its weapon, so an automatic keeps firing until StopAttake.
+            if (currentWeapon)
+                currentWeapon.ManualUpdate(Time.fixedDeltaTime);
         }
 
         /// <summary>

@@ -6,9 +6,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
     /// <summary>
     /// The player's input: Horizontal/Vertical move the character relative to the camera (run from
     /// 0.75 of full tilt), Jump jumps, Submit gets into a car nearby or out of the current one,
-    /// PickUpObject lifts a prop nearby or throws the one held, Fire1 strikes, NextWeapon
-    /// takes the next weapon of the Inventory (after the last, none). While seated the axes
-    /// drive the car: Vertical forward is throttle, back is brake.
+    /// PickUpObject lifts a prop nearby or throws the one held, Fire1 strikes (an automatic fires
+    /// until it is released), NextWeapon takes the next weapon of the Inventory (after the last,
+    /// none). While seated the axes drive the car: Vertical forward is throttle, back is brake.
     /// </summary>
     [RequireComponent(typeof(GTAThirdPersonCharacter))]
     public class GTAThirdPersonUserControl : MonoBehaviour
@@ -38,6 +38,8 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 return;
             if (CrossPlatformInputManager.GetButtonDown("Fire1"))
                 m_Character.Attake(1);
+            if (CrossPlatformInputManager.GetButtonUp("Fire1"))
+                m_Character.StopAttake();
             if (CrossPlatformInputManager.GetButtonDown("NextWeapon"))
                 NextWeapon();
         }
