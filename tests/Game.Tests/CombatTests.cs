@@ -144,6 +144,18 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheStrikeTurnsToTheCurrentEnemyInReach()
+    {
+        LoadLevel();
+        PlaceAt(-50, 43.8f);
+        tpc.Attake(1);
+        Frames(30);
+        player.transform.rotation = Quaternion.Euler(0, 180, 0);
+        tpc.Attake(1);
+        Assert.Equal(80f, Health("TargetDummy"));
+    }
+
+    [Fact]
     public void HitNpcsFightBackOrFleeAndTheDeadAreRemoved()
     {
         LoadLevel();

@@ -104,6 +104,12 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 Attake();
                 return;
             }
+            // The strike turns to the current enemy when it is within reach.
+            FightningController fight = GetComponent<FightningController>();
+            if (fight && fight.CurrentEnemy && Vector3.Distance(transform.position, fight.CurrentEnemy.transform.position) <= currentWeapon.range)
+            {
+                CombatFace(fight.CurrentEnemy.transform.position);
+            }
             currentWeapon.SingleAttack(0f);
             if (animator && !animator.GetBool("KickHand"))
             {
@@ -207,11 +213,16 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             CharLife target = _aimed ? CombatAimedCharLife() : null;
             if (target)
             {
-                Vector3 look = target.transform.position;
-                look.y = transform.position.y;
-                transform.LookAt(look);
+                CombatFace(target.transform.position);
             }
             magic.OnThrowMagicBall(target);
+        }
+
+        // Turns about the vertical axis to face the point.
+        private void CombatFace(Vector3 point)
+        {
+            point.y = transform.position.y;
+            transform.LookAt(point);
         }
 
         // The living character nearest the aim, if it stands there and has a spine to aim at.
