@@ -206,6 +206,16 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void AnArmedNpcAimsAtAWalkersSpine()
+    {
+        LoadLevel();
+        Find("Gunman").GetComponent<AICharacter>().Attack(Find("Walker1").transform);
+        Engine.Run(8f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();
