@@ -127,6 +127,8 @@ public static class Program
             else if (c is Image i && i.fillAmount < 1f) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
             else if (c is Image lit && lit.color == Color.yellow) s += " lit";
             else if (c is Button bt) s += bt.interactable ? " (button)" : " (button, off)";
+            else if (c is MiniMapMark) s += " at " + ((RectTransform)t).anchoredPosition;
+            else if (c is MiniMapSpriteController) s += " pivot " + ((RectTransform)t).pivot.ToString("F3") + " roll " + t.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture);
         }
         return s;
     }
