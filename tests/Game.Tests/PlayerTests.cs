@@ -198,6 +198,9 @@ public class PlayerTests : World
     public void XpBarShowsProgressToTheNextLevel()
     {
         Load("Level1");
+        // Without the Menu before it, the level table comes with the AchievementUI that GameMenu's
+        // Start makes, which starts a frame later.
+        Frames(1);
         AchievementsManager.AddXP((AchievementsManager.PlayerLevels[1] - AchievementsManager.PlayerLevels[0]) / 2);
         GameObject bar = Go("HUD/CharMovePanel/ImageCurExp");
         bar.SetActive(false);
