@@ -209,8 +209,9 @@ public class CombatTests : World
     public void AnArmedNpcAimsAtAWalkersSpine()
     {
         LoadLevel();
+        Find("Walker1").transform.position = new Vector3(-40, 0, 56);
         Find("Gunman").GetComponent<AICharacter>().Attack(Find("Walker1").transform);
-        Engine.Run(8f);
+        Engine.Run(3f);
         Assert.Empty(Engine.Exceptions);
         Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
     }
