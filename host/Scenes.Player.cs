@@ -126,7 +126,10 @@ public static partial class Scenes
         barA.showTime = 2;
         barA.disappearingTime = 1;
         PlayerItemButton<UseAid>("UseAid", universal.gameObject);
-        PlayerItemButton<UseEnergetic>("UseEnergetic", universal.gameObject);
+        // With no drinks left, the drink button asks (DialogWindowExpPoint) before its video; the kit's shows it at once.
+        UseEnergetic drink = PlayerItemButton<UseEnergetic>("UseEnergetic", universal.gameObject);
+        PlayerSet(drink, "_showAdsType", ShowADSType.once);
+        PlayerSet(drink, "_showAmount", 1);
 
         UIManageblePanel move = PlayerPanel("CharMovePanel", hud, true);
         PlayerButton("Jump", move.gameObject, null, () => Engine.PressButton("Jump"));
@@ -189,7 +192,7 @@ public static partial class Scenes
     }
 
     // A kit or drink button: the count, or the video offer when none are left.
-    static void PlayerItemButton<T>(string name, GameObject parent) where T : MonoBehaviour
+    static T PlayerItemButton<T>(string name, GameObject parent) where T : MonoBehaviour
     {
         GameObject go = MenuNode(name, parent, true);
         go.AddComponent<Image>();
@@ -205,6 +208,7 @@ public static partial class Scenes
         PlayerSet(item, "_adsImage", adsImage);
         PlayerSet(item, "_addOnAdsAmount", 3);
         typeof(T).GetField("EnableRewardVideo").SetValue(item, true);
+        return item;
     }
 
     // A car: body collider and renderer, seats (with a seat, door and enter point when seated), the adapter, life.

@@ -255,10 +255,13 @@ namespace UnityEngine
             Guard(AI.NavMeshAgent.StepAll);
             foreach (MonoBehaviour mb in live) if (mb.started && Alive(mb)) Send(mb, "LateUpdate", new object[0]);
             RunCoroutines("end");
-
+            DestroyDue();
+            Input.EndFrame();
+        }
+        static void DestroyDue()
+        {
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); if (!p.Key.destroyed) DestroyNow(p.Key); }
-            Input.EndFrame();
         }
         static bool Alive(MonoBehaviour mb) { return !mb.destroyed && mb.enabledRaw && mb.go != null && mb.go.activeInHierarchy; }
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -312,7 +315,8 @@ namespace UnityEngine
         public static void HoldButton(string name, bool held) { Input.HoldButton(name, held); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
-        /// Clicks a UI object as a tap would: its pointer handlers, then its Button or Toggle.
+        /// Clicks a UI object as a tap would: its pointer handlers, then its Button or Toggle. The tap ends the frame
+        /// that last ran, so what it destroys is gone before the next one.
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
@@ -327,6 +331,7 @@ namespace UnityEngine
                 if (c is IPointerClickHandler h) { Guard(() => h.OnPointerClick(data)); handled = true; }
                 if (c is ISubmitHandler sh) { handled = true; }
             }
+            DestroyDue();
             return handled;
         }
 

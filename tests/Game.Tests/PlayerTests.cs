@@ -179,8 +179,10 @@ public class PlayerTests : World
 
         Frames(2);
         Engine.Click(drink);
+        Assert.True(Engine.Click(Go("DialogWindowExpPoint(Clone)/Panel/Yes")));
         Wait(1);
         Assert.Equal(3, Go("Player").GetComponent<CharInventory>().EnergyDrink);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
