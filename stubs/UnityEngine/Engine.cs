@@ -258,10 +258,13 @@ namespace UnityEngine
             if (GUI.press != null) { OnGui(live); GUI.press = null; }
             OnGui(live);
             RunCoroutines("end");
-
+            DestroyDue();
+            Input.EndFrame();
+        }
+        static void DestroyDue()
+        {
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); if (!p.Key.destroyed) DestroyNow(p.Key); }
-            Input.EndFrame();
         }
         static void OnGui(MonoBehaviour[] live)
         {
@@ -283,7 +286,7 @@ namespace UnityEngine
             {
                 if (i.time > Time.time || !mb.invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.time += i.repeat; else mb.invokes.Remove(i);
-                if (mb.go.activeInHierarchy) CallByName(mb, i.method, new object[0]);
+                CallByName(mb, i.method, new object[0]);
             }
         }
 
@@ -317,9 +320,11 @@ namespace UnityEngine
         public static void HoldKey(KeyCode key, bool held) { Input.Hold(key, held); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void PressButton(string name) { Input.PressButton(name); }
+        public static void HoldButton(string name, bool held) { Input.HoldButton(name, held); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
-        /// Clicks a UI object as a tap would: its pointer handlers, then its Button or Toggle.
+        /// Clicks a UI object as a tap would: its pointer handlers, then its Button or Toggle. The tap ends the frame
+        /// that last ran, so what it destroys is gone before the next one.
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
@@ -334,6 +339,7 @@ namespace UnityEngine
                 if (c is IPointerClickHandler h) { Guard(() => h.OnPointerClick(data)); handled = true; }
                 if (c is ISubmitHandler sh) { handled = true; }
             }
+            DestroyDue();
             return handled;
         }
 

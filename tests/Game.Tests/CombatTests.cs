@@ -83,6 +83,22 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheAutomaticFiresWhileFire1IsHeld()
+    {
+        LoadLevel();
+        PlaceAt(-50, 40);
+        tpc.TakeWeapon(Weapon.WeaponID.automatic);
+        Engine.HoldButton("Fire1", true);
+        Engine.Run(0.5f);
+        Engine.HoldButton("Fire1", false);
+        Frames(1);
+        float health = Health("TargetDummy");
+        Assert.True(health < 50f);
+        Engine.Run(0.5f);
+        Assert.Equal(health, Health("TargetDummy"));
+    }
+
+    [Fact]
     public void FireballIsCreatedInTheHandThrownAndDamagesTheTarget()
     {
         LoadLevel();
@@ -128,6 +144,18 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheStrikeTurnsToTheCurrentEnemyInReach()
+    {
+        LoadLevel();
+        PlaceAt(-50, 43.8f);
+        tpc.Attake(1);
+        Frames(30);
+        player.transform.rotation = Quaternion.Euler(0, 180, 0);
+        tpc.Attake(1);
+        Assert.Equal(80f, Health("TargetDummy"));
+    }
+
+    [Fact]
     public void HitNpcsFightBackOrFleeAndTheDeadAreRemoved()
     {
         LoadLevel();
@@ -164,16 +192,42 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheDeadStopActing()
+    {
+        LoadLevel();
+        GameObject thug = Find("Thug1");
+        thug.GetComponent<AICharacter>().Attack(Find("Bystander1").transform);
+        Frames(30);
+        thug.GetComponent<CharLife>().TakeDamage(1000f);
+        Vector3 at = thug.transform.position;
+        Engine.Run(2.5f);
+        Assert.True(Vector3.Distance(at, thug.transform.position) < 0.5f);
+        Assert.Equal(100f, Health("Bystander1"));
+    }
+
+    [Fact]
+    public void AnArmedNpcAimsAtAWalkersSpine()
+    {
+        LoadLevel();
+        Find("Walker1").transform.position = new Vector3(-40, 0, 56);
+        Find("Gunman").GetComponent<AICharacter>().Attack(Find("Walker1").transform);
+        Engine.Run(3f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();
         Frames(20);
-        PlaceAt(-33.8f, 53.5f);
+        PlaceAt(-33.8f, 52f);
         GTAThirdPersonCharacter thug2 = Find("Thug2").GetComponent<GTAThirdPersonCharacter>();
         thug2.GetComponent<AICharacter>().Stop();
         thug2.Attake(1);
         Frames(3);
-        Assert.Equal(50f, player.GetComponent<CharLife>().CurrentHealth);
+        // The fist's 10 and the shot's 50.
+        Assert.Equal(40f, player.GetComponent<CharLife>().CurrentHealth);
     }
 
     [Fact]

@@ -51,6 +51,8 @@ public class PlayerTests : World
     {
         Load("Level1");
         GTAThirdPersonCharacter player = Player;
+        // Clear of the box, which a jump would land on.
+        player.transform.position = new Vector3(-5, 0, 0);
         Engine.SetAxis("Vertical", 0.5f);
         Wait(1);
         float walked = player.transform.position.z;
@@ -121,6 +123,26 @@ public class PlayerTests : World
         Assert.Null(Player.PickUpObjectController);
         Assert.True(box.GetComponent<Rigidbody>().velocity.magnitude > 5f);
         Assert.False(box.GetComponent<Collider>().isTrigger);
+
+        // It falls to the floor and can be lifted again.
+        Wait(3);
+        Assert.Equal(0f, box.position.y);
+        Go("Player").transform.position = box.position + Vector3.left * 2;
+        Press("PickUpObject");
+        Wait(5);
+        Assert.Equal(CharPickingUpObject.PickingState.holding, Player.PickUpObjectController.PickingUpState);
+    }
+
+    [Fact]
+    public void OutOfStaminaThePlayerWalksUntilAJumpsCostIsBack()
+    {
+        Load("Level1");
+        Player.staminaParam = 0;
+        Engine.SetAxis("Vertical", 1);
+        Wait(1);
+        Assert.InRange(Player.transform.position.z, 2f, 3f);
+        Wait(1.5f);
+        Assert.InRange(Player.transform.position.z, 6.5f, 8f);
     }
 
     [Fact]
@@ -157,8 +179,10 @@ public class PlayerTests : World
 
         Frames(2);
         Engine.Click(drink);
+        Assert.True(Engine.Click(Go("DialogWindowExpPoint(Clone)/Panel/Yes")));
         Wait(1);
         Assert.Equal(3, Go("Player").GetComponent<CharInventory>().EnergyDrink);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -176,6 +200,9 @@ public class PlayerTests : World
     public void XpBarShowsProgressToTheNextLevel()
     {
         Load("Level1");
+        // Without the Menu before it, the level table comes with the AchievementUI that GameMenu's
+        // Start makes, which starts a frame later.
+        Frames(1);
         AchievementsManager.AddXP((AchievementsManager.PlayerLevels[1] - AchievementsManager.PlayerLevels[0]) / 2);
         GameObject bar = Go("HUD/CharMovePanel/ImageCurExp");
         bar.SetActive(false);
@@ -213,6 +240,18 @@ public class PlayerTests : World
         Frames(2);
         Assert.True(Go("Hydrant/Spray").activeSelf);
         Assert.NotNull(Go("Sign").GetComponent<PickableObject>());
+    }
+
+    [Fact]
+    public void TheHydrantHidesFarFromTheCameraAndComesBack()
+    {
+        Load("Level1");
+        Go("Player").transform.position = new Vector3(0, 0, -60);
+        Wait(2);
+        Assert.False(Go("Hydrant").activeSelf);
+        Go("Player").transform.position = Vector3.zero;
+        Wait(2);
+        Assert.True(Go("Hydrant").activeSelf);
     }
 
     [Fact]
