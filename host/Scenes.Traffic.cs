@@ -32,12 +32,13 @@ public static partial class Scenes
         cars.limit = 2;
         cars.spawnDistance = 85;
         cars.enableOnStart = true;
+        PlayerSet(cars, "_distFromAreaEdge", -4f);
 
         // Walking NPCs, a criminal beside a parked car, a driver on the eastbound lane.
         TrafficNpc("Walker1", new Vector3(5, 0, 73), CharacterFraction.StandartNPC);
         TrafficNpc("Walker2", new Vector3(-15, 0, 93), CharacterFraction.StandartNPC);
         TrafficNpc("Criminal", new Vector3(15, 0, 73), CharacterFraction.Enemy);
-        TrafficCar("ParkedTrafficCar", new Vector3(20, 0, 87), 0);
+        TrafficCar("ParkedTrafficCar", new Vector3(20, 0, 72), 90);
         GameObject drivingCar = TrafficCar("TrafficCar", new Vector3(-60, 0, 80), 90);
         TrafficNpc("Driver", drivingCar.transform.position, CharacterFraction.StandartNPC)
             .GetComponent<GTAThirdPersonCharacter>().SitInCar(drivingCar.transform, true);

@@ -94,7 +94,9 @@ public class TrafficTests : World
         Seconds(10);
         StayCar[] parked = Object.FindObjectsOfType<StayCar>().Where(c => c.name == "Car(Clone)").ToArray();
         Assert.InRange(parked.Length, 1, 2);
-        Assert.All(parked, c => Assert.InRange(c.transform.position.z, 76f, 90f));
+        // Beside the road, so the traffic car drives past them.
+        Assert.All(parked, c => Assert.True(c.transform.position.z < 76f || c.transform.position.z > 90f));
+        Assert.True(Find("TrafficCar").transform.position.x > 45f);
         Assert.Contains(Object.FindObjectsOfType<AICharacter>(), c => c.name == "Pedestrian(Clone)");
         player.transform.position = new Vector3(0, 0, -150);
         Seconds(3);
