@@ -65,8 +65,8 @@ public class GTAVehicleAdapter : MonoBehaviour
         else
             _speed = Mathf.MoveTowards(_speed, 0f, 2f * dt);
 
-        // Turning needs the car to roll; it turns fully from 5 units per second.
-        transform.Rotate(0f, _horizontal * _steerAngle * Mathf.Clamp(_speed / 5f, -1f, 1f) * dt, 0f, Space.World);
+        // Turning needs the car to roll; at full lock it turns on a circle of about 5 units at any speed.
+        transform.Rotate(0f, _horizontal * _steerAngle * (_speed / 5f) * dt, 0f, Space.World);
         _rigidbody.velocity = transform.forward * _speed;
 
         if (Mathf.Abs(_speed) > 1f)

@@ -84,6 +84,19 @@ public class TrafficTests : World
     }
 
     [Fact]
+    public void TrafficTurnsAtTheRoadsEnd_AndDrivesBackOnTheRoad()
+    {
+        LoadLevel();
+        // A fight that the criminal may pick would call the driver in.
+        Find("Criminal").SetActive(false);
+        Transform car = Find("TrafficCar").transform;
+        car.position = new Vector3(60, 0, 80);
+        Seconds(27);
+        Assert.True(car.position.x < 10f);
+        Assert.InRange(car.position.z, 83f, 90f);
+    }
+
+    [Fact]
     public void SpawnersFillOutOfSightPlaces_NotInBlockedArea_AndDropFarOnes()
     {
         LoadLevel();
