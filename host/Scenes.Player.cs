@@ -117,6 +117,7 @@ public static partial class Scenes
         UIManageblePanel universal = PlayerPanel("UniversalPanel", hud, false);
         PlayerButton("CarEnter", universal.gameObject, UIElement.carEnterButton, () => Engine.PressButton("Submit"));
         PlayerButton("PickUp", universal.gameObject, UIElement.superPowerButton, () => Engine.PressButton("PickUpObject"));
+        PlayerButton("TakeGun", universal.gameObject, UIElement.takeGun, () => Engine.PressButton("NextWeapon"));
         MenuNode("LifeIndicator", universal.gameObject, true).AddComponent<Image>().gameObject.AddComponent<LifeIndicator>();
         MenuNode("StaminaIndicator", universal.gameObject, true).AddComponent<Image>().gameObject.AddComponent<StaminaIndicator>();
         GameObject healthA = MenuNode("HealthbarA", universal.gameObject, true);

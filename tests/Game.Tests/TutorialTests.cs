@@ -16,6 +16,7 @@ public class TutorialTests : World
     [Fact]
     public void CarTutorialFreezesUntilTheRealButtonIsPressed_ThenNeverAgain()
     {
+        PlayerPrefs.SetInt("TutorialNumber2", 1);
         PlayerPrefs.SetInt("TutorialNumber4", 1);
         Load("Level1");
         FirstExpirienceController controller = UnityEngine.Object.FindObjectOfType<FirstExpirienceController>();
@@ -46,6 +47,7 @@ public class TutorialTests : World
     public void SecondClickAfterTheStepEnded_DoesNotEndAnotherTutorial()
     {
         PlayerPrefs.SetInt("TutorialNumber1", 1);
+        PlayerPrefs.SetInt("TutorialNumber2", 1);
         PlayerPrefs.SetInt("TutorialNumber4", 1);
         Load("Level1");
         FirstExpirienceController controller = UnityEngine.Object.FindObjectOfType<FirstExpirienceController>();
@@ -58,9 +60,20 @@ public class TutorialTests : World
         Frames(2);
         Engine.Click(button);
         Frames(2);
-        Assert.False(controller.StartTutorial(ShortTutorialType.takeGun));
-        Assert.NotNull(Running);
+        Assert.Equal(ShortTutorialType.shoot, Running.Type);
         Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TakeGunTutorialMeetsAFirstTimePlayer_TheHudButtonTakesAWeapon()
+    {
+        Load("Level1");
+        Frames(2);
+        Assert.Equal(ShortTutorialType.takeGun, Running.Type);
+        Assert.True(Engine.Click(GTAUIManager.Instance.UIElementToButton(UIElement.takeGun).gameObject));
+        Frames(2);
+        Assert.Equal(1, PlayerPrefs.GetInt("TutorialNumber2"));
+        Assert.NotEqual(Weapon.WeaponID.noWeapon, Player.GetComponent<GTAThirdPersonCharacter>().currentWeapon.weaponID);
     }
 
     [Fact]
