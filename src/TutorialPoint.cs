@@ -3,11 +3,12 @@
  * the player, shows the stage message and starts UI flashing. It also grants weapons with ammo,
  * saves the character's fly, pickup and climb flags, and applies this stage's values. Only after
  * that coroutine finishes does Update feed input-based progress into the parent TutorialQuest.
- * Disabling writes the saved flags back, removes the granted weapons and ammo, and stops the
- * flashing.
+ * Disabling writes the saved flags back, takes back the granted ammo and the granted weapons that
+ * the player did not have before, and stops the flashing.
  */
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using UnityStandardAssets.CrossPlatformInput;
 using UnityStandardAssets.Characters.ThirdPerson;
 
@@ -19,6 +20,11 @@ public class TutorialPoint : MonoBehaviour {
     [SerializeField] private UIElement[] _flashingUI = new UIElement[0];
 
     [SerializeField] private Weapon.WeaponID[] _givenWeapon = new Weapon.WeaponID[0];
+
+    /// <summary>
+    /// Given weapons the player already had; OnDisable leaves them.
+    /// </summary>
+    private List<Weapon.WeaponID> _ownWeapon = new List<Weapon.WeaponID>();
 
     [SerializeField] private string _message = string.Empty;
 
@@ -136,8 +142,11 @@ public class TutorialPoint : MonoBehaviour {
         }
 
         foreach (Weapon.WeaponID item in _givenWeapon) {
+            if (goPlayer.GetComponent<Inventory>().HasWeapon(item)) {
+                _ownWeapon.Add(item);
+            }
             goPlayer.GetComponent<Inventory>().AddWeapon(item);
-            // Grants a large fixed ammo count; OnDisable removes a larger count for the same IDs.
+            // Grants a large fixed ammo count; OnDisable takes the same count back.
             goPlayer.GetComponent<Inventory>().AddBullets(item, 999999);
         }
 
@@ -184,8 +193,10 @@ public class TutorialPoint : MonoBehaviour {
             // inventory.
             tpc.TakeWeapon(Weapon.WeaponID.noWeapon);
             foreach (Weapon.WeaponID item in _givenWeapon) {
-                tpc.gameObject.GetComponent<Inventory>().RemoveWeapon(item);
-                tpc.gameObject.GetComponent<Inventory>().RemoveBullets(item, 999999999);
+                if (!_ownWeapon.Contains(item)) {
+                    tpc.gameObject.GetComponent<Inventory>().RemoveWeapon(item);
+                }
+                tpc.gameObject.GetComponent<Inventory>().RemoveBullets(item, 999999);
             }
         }
 

@@ -105,7 +105,8 @@ public class TutorialTests : World
         Assert.Equal("Shoot", stage());
         Press("Fire1", 1);
         Assert.Equal("Jump", stage());
-        Assert.False(Player.GetComponent<Inventory>().HasWeapon(Weapon.WeaponID.pistol));
+        // The pistol the player had stays, with its own 12 bullets.
+        Assert.Equal(12, Player.GetComponent<Inventory>().BulletsCount(Weapon.WeaponID.pistol));
         Press("Jump", 3);
         Assert.Equal("Finish", stage());
         Player.transform.position = new Vector3(-30, 0, -65);
