@@ -27,6 +27,9 @@ public class TutorialTests : World
         Assert.Equal(0f, Time.timeScale);
         ShortTutorialUI ui = UnityEngine.Object.FindObjectOfType<ShortTutorialUI>();
         Assert.Equal("Tap the car button to get in", ui.GetComponentsInChildren<Text>().First().text);
+        // The car tutorial's step hides the quest button while it runs.
+        GameObject questButton = Go("HUD/UniversalPanel/QuestButton");
+        Assert.False(questButton.activeSelf);
         Transform arrow = ui.transform.Find("Arrow(Clone)");
         Vector3 at = arrow.position;
         Frames(3);
@@ -39,6 +42,7 @@ public class TutorialTests : World
         Frames(2);
         Assert.True(controller.GetProgress(ShortTutorialType.enterCar));
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialNumber0"));
+        Assert.True(questButton.activeSelf);
         Assert.True(Running == null || Running.Type != ShortTutorialType.enterCar);
         Assert.Null(UnityEngine.Object.FindObjectOfType<EnterCarShortTutorial>());
     }
