@@ -43,6 +43,12 @@ public static partial class Scenes
         TrafficNpc("Driver", drivingCar.transform.position, CharacterFraction.StandartNPC)
             .GetComponent<GTAThirdPersonCharacter>().SitInCar(drivingCar.transform, true);
 
+        // A character that walks to its target on the nav mesh.
+        GameObject jogger = TrafficNpc("Jogger", new Vector3(-50, 0, 93), CharacterFraction.StandartNPC);
+        Object.DestroyImmediate(jogger.GetComponent<AICharacter>());
+        jogger.AddComponent<AICharacterControl>().target = new GameObject("JoggerGoal").transform;
+        jogger.GetComponent<AICharacterControl>().target.position = new Vector3(-30, 0, 93);
+
         // The VIP and its defenders on the ground named Terrain.
         GameObject terrain = new GameObject("Terrain");
         terrain.transform.position = new Vector3(55, -0.48f, -55);

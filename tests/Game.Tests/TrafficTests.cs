@@ -118,6 +118,14 @@ public class TrafficTests : World
     }
 
     [Fact]
+    public void JoggerWalksToItsTarget()
+    {
+        LoadLevel();
+        Seconds(6);
+        Assert.True(Vector3.Distance(Find("Jogger").transform.position, Find("JoggerGoal").transform.position) < 1f);
+    }
+
+    [Fact]
     public void FarNpcIsRemovedByCameraDistance()
     {
         LoadLevel();
