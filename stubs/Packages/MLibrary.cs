@@ -48,10 +48,18 @@ public class MApplication
 
 public static class RendererExtensions
 {
-    // True when the centre of the renderer's bounds lies inside the camera's view, in front of it.
+    // True when the renderer's bounds meet the camera's view: the viewport span of the bounds' corners in front of the camera overlaps the screen.
     public static bool IsVisibleFrom(this Renderer renderer, Camera camera)
     {
-        Vector3 v = camera.WorldToViewportPoint(renderer.bounds.center);
-        return v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+        Bounds b = renderer.bounds;
+        Vector2 min = Vector2.positiveInfinity, max = Vector2.negativeInfinity;
+        for (int i = 0; i < 8; i++)
+        {
+            Vector3 v = camera.WorldToViewportPoint(b.center + Vector3.Scale(b.extents, new Vector3(i & 1, i >> 1 & 1, i >> 2) * 2 - Vector3.one));
+            if (v.z <= 0) continue;
+            min = Vector2.Min(min, v);
+            max = Vector2.Max(max, v);
+        }
+        return min.x <= 1 && max.x >= 0 && min.y <= 1 && max.y >= 0;
     }
 }

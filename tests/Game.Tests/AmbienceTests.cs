@@ -122,10 +122,10 @@ public class AmbienceTests : World
         Transform part0 = At("ScrollingBackground/Part0"), part1 = At("ScrollingBackground/Part1"), part2 = At("ScrollingBackground/Part2");
         float width = part1.position.x - part0.position.x;
         Assert.Equal(part2.position.x - part1.position.x, width, 3);
-        // 6 units/s to the left: the first part's centre leaves the 17.78-wide back camera view after 1.5 s.
-        Frames(40);
+        // 6 units/s to the left: the first part, as wide as the 17.78-wide back camera view, has wholly left it after 2.95 s.
+        Frames(85);
         Assert.True(part0.position.x < part1.position.x);
-        Frames(10);
+        Frames(5);
         Assert.Equal(part2.position.x + width, part0.position.x, 3);
         Assert.Equal(part1.position.x + width, part2.position.x, 3);
     }
