@@ -17,9 +17,8 @@ public class AmbienceTests : World
     // The first-time short tutorials freeze time; these tests take the level without them.
     static void LoadLevel1()
     {
+        ReturningPlayer();
         Load("Level1");
-        GameObject tutorials = GameObject.Find("FirstExpirience");
-        if (tutorials != null) tutorials.SetActive(false);
     }
 
     static void Click(string path) { Assert.True(Engine.Click(At(path).gameObject)); Frames(1); }

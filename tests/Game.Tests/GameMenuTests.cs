@@ -117,6 +117,7 @@ public class GameMenuTests : World
     [Fact]
     public void RestartFromPauseReloadsTheLevelRunning()
     {
+        ReturningPlayer();
         Load("Level1");
         GameMenu first = Menu;
         Click(Menu.gamePanel, "Pause");
