@@ -6,6 +6,11 @@ public class DisableAfterTime : MonoBehaviour
     private float _timeDestroy = 5f;
     private float _lastTime = 0;
 
+    void OnEnable()
+    {
+        _lastTime = 0;
+    }
+
     void Update()
     {
         _lastTime += Time.deltaTime;
@@ -13,7 +18,6 @@ public class DisableAfterTime : MonoBehaviour
         // passed since the object was last shown.
         if (_lastTime > _timeDestroy)
         {
-            _lastTime = 0;
             gameObject.SetActive(false);
         }
     }

@@ -195,6 +195,13 @@ public class AmbienceTests : World
             Frames(152);
             Assert.False(At("AmbienceUI/Notice").gameObject.activeSelf);
         }
+        // Hidden early by something else, it counts afresh from its next showing.
+        Click("AmbienceUI/ShowNotice");
+        Frames(60);
+        At("AmbienceUI/Notice").gameObject.SetActive(false);
+        Click("AmbienceUI/ShowNotice");
+        Frames(120);
+        Assert.True(At("AmbienceUI/Notice").gameObject.activeSelf);
     }
 
     [Fact]
