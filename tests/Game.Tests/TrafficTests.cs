@@ -84,6 +84,19 @@ public class TrafficTests : World
     }
 
     [Fact]
+    public void TrafficTurnsAtTheRoadsEnd_AndDrivesBackOnTheRoad()
+    {
+        LoadLevel();
+        // A fight that the criminal may pick would call the driver in.
+        Find("Criminal").SetActive(false);
+        Transform car = Find("TrafficCar").transform;
+        car.position = new Vector3(60, 0, 80);
+        Seconds(27);
+        Assert.True(car.position.x < 10f);
+        Assert.InRange(car.position.z, 83f, 90f);
+    }
+
+    [Fact]
     public void SpawnersFillOutOfSightPlaces_NotInBlockedArea_AndDropFarOnes()
     {
         LoadLevel();
@@ -94,12 +107,22 @@ public class TrafficTests : World
         Seconds(10);
         StayCar[] parked = Object.FindObjectsOfType<StayCar>().Where(c => c.name == "Car(Clone)").ToArray();
         Assert.InRange(parked.Length, 1, 2);
-        Assert.All(parked, c => Assert.InRange(c.transform.position.z, 76f, 90f));
+        // Beside the road, so the traffic car drives past them.
+        Assert.All(parked, c => Assert.True(c.transform.position.z < 76f || c.transform.position.z > 90f));
+        Assert.True(Find("TrafficCar").transform.position.x > 45f);
         Assert.Contains(Object.FindObjectsOfType<AICharacter>(), c => c.name == "Pedestrian(Clone)");
         player.transform.position = new Vector3(0, 0, -150);
         Seconds(3);
         Assert.DoesNotContain(Object.FindObjectsOfType<StayCar>(), c => c.name == "Car(Clone)");
         Assert.DoesNotContain(Object.FindObjectsOfType<AICharacter>(), c => c.name == "Pedestrian(Clone)");
+    }
+
+    [Fact]
+    public void JoggerWalksToItsTarget()
+    {
+        LoadLevel();
+        Seconds(6);
+        Assert.True(Vector3.Distance(Find("Jogger").transform.position, Find("JoggerGoal").transform.position) < 1f);
     }
 
     [Fact]

@@ -16,6 +16,7 @@ public class TutorialTests : World
     [Fact]
     public void CarTutorialFreezesUntilTheRealButtonIsPressed_ThenNeverAgain()
     {
+        PlayerPrefs.SetInt("TutorialNumber2", 1);
         PlayerPrefs.SetInt("TutorialNumber4", 1);
         Load("Level1");
         FirstExpirienceController controller = UnityEngine.Object.FindObjectOfType<FirstExpirienceController>();
@@ -26,6 +27,9 @@ public class TutorialTests : World
         Assert.Equal(0f, Time.timeScale);
         ShortTutorialUI ui = UnityEngine.Object.FindObjectOfType<ShortTutorialUI>();
         Assert.Equal("Tap the car button to get in", ui.GetComponentsInChildren<Text>().First().text);
+        // The car tutorial's step hides the quest button while it runs.
+        GameObject questButton = Go("HUD/UniversalPanel/QuestButton");
+        Assert.False(questButton.activeSelf);
         Transform arrow = ui.transform.Find("Arrow(Clone)");
         Vector3 at = arrow.position;
         Frames(3);
@@ -38,6 +42,7 @@ public class TutorialTests : World
         Frames(2);
         Assert.True(controller.GetProgress(ShortTutorialType.enterCar));
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialNumber0"));
+        Assert.True(questButton.activeSelf);
         Assert.True(Running == null || Running.Type != ShortTutorialType.enterCar);
         Assert.Null(UnityEngine.Object.FindObjectOfType<EnterCarShortTutorial>());
     }
@@ -46,6 +51,7 @@ public class TutorialTests : World
     public void SecondClickAfterTheStepEnded_DoesNotEndAnotherTutorial()
     {
         PlayerPrefs.SetInt("TutorialNumber1", 1);
+        PlayerPrefs.SetInt("TutorialNumber2", 1);
         PlayerPrefs.SetInt("TutorialNumber4", 1);
         Load("Level1");
         FirstExpirienceController controller = UnityEngine.Object.FindObjectOfType<FirstExpirienceController>();
@@ -58,9 +64,20 @@ public class TutorialTests : World
         Frames(2);
         Engine.Click(button);
         Frames(2);
-        Assert.False(controller.StartTutorial(ShortTutorialType.takeGun));
-        Assert.NotNull(Running);
+        Assert.Equal(ShortTutorialType.shoot, Running.Type);
         Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TakeGunTutorialMeetsAFirstTimePlayer_TheHudButtonTakesAWeapon()
+    {
+        Load("Level1");
+        Frames(2);
+        Assert.Equal(ShortTutorialType.takeGun, Running.Type);
+        Assert.True(Engine.Click(GTAUIManager.Instance.UIElementToButton(UIElement.takeGun).gameObject));
+        Frames(2);
+        Assert.Equal(1, PlayerPrefs.GetInt("TutorialNumber2"));
+        Assert.NotEqual(Weapon.WeaponID.noWeapon, Player.GetComponent<GTAThirdPersonCharacter>().currentWeapon.weaponID);
     }
 
     [Fact]
@@ -92,7 +109,8 @@ public class TutorialTests : World
         Assert.Equal("Shoot", stage());
         Press("Fire1", 1);
         Assert.Equal("Jump", stage());
-        Assert.False(Player.GetComponent<Inventory>().HasWeapon(Weapon.WeaponID.pistol));
+        // The pistol the player had stays, with its own 12 bullets.
+        Assert.Equal(12, Player.GetComponent<Inventory>().BulletsCount(Weapon.WeaponID.pistol));
         Press("Jump", 3);
         Assert.Equal("Finish", stage());
         Player.transform.position = new Vector3(-30, 0, -65);
