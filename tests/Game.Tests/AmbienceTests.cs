@@ -7,21 +7,7 @@ using Xunit;
 
 public class AmbienceTests : World
 {
-    static Transform At(string path)
-    {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        Transform root = GameObject.Find(parts[0]).transform;
-        return parts.Length == 1 ? root : root.Find(parts[1]);
-    }
-
-    // The first-time short tutorials freeze time; these tests take the level without them.
-    static void LoadLevel1()
-    {
-        ReturningPlayer();
-        Load("Level1");
-    }
-
-    static void Click(string path) { Assert.True(Engine.Click(At(path).gameObject)); Frames(1); }
+    static void Click(string path) { Assert.True(Engine.Click(Go(path))); Frames(1); }
 
     static GameObject Tree(float x, float z)
     {
@@ -31,13 +17,14 @@ public class AmbienceTests : World
     [Fact]
     public void TreesFarFromTheCameraAreHidden()
     {
-        LoadLevel1();
+        ReturningPlayer();
+        Load("Level1");
         Frames(60);
         Assert.True(Tree(20, 30).activeInHierarchy);
         Assert.False(Tree(450, 450).activeInHierarchy);
 
         // The camera rig follows the player.
-        At("Player").position = new Vector3(480, 0, 480);
+        Go("Player").transform.position = new Vector3(480, 0, 480);
         Frames(60);
         Assert.False(Tree(20, 30).activeInHierarchy);
         Assert.True(Tree(450, 450).activeInHierarchy);
@@ -46,8 +33,9 @@ public class AmbienceTests : World
     [Fact]
     public void LightsFlickerAndMaterialsScroll()
     {
-        LoadLevel1();
-        Light light = At("StreetLamp").GetComponent<Light>();
+        ReturningPlayer();
+        Load("Level1");
+        Light light = Go("StreetLamp").GetComponent<Light>();
         var seen = new System.Collections.Generic.HashSet<float>();
         for (int i = 0; i < 10; i++)
         {
@@ -58,10 +46,10 @@ public class AmbienceTests : World
         Assert.True(seen.Count > 1);
 
         // 0.02 per physics step, back to 0 once past 1.
-        Material arrow = At("QuestArrows").GetComponent<MaterialMove>().arrow;
+        Material arrow = Go("QuestArrows").GetComponent<MaterialMove>().arrow;
         Assert.InRange(arrow.mainTextureOffset.y, 0.3f, 0.4f);
-        Assert.All(At("QuestArrows").GetComponentsInChildren<MeshRenderer>(), r => Assert.Same(arrow, r.sharedMaterial));
-        Material road = At("RoadMarks").GetComponent<Renderer>().material;
+        Assert.All(Go("QuestArrows").GetComponentsInChildren<MeshRenderer>(), r => Assert.Same(arrow, r.sharedMaterial));
+        Material road = Go("RoadMarks").GetComponent<Renderer>().material;
         Assert.Equal(arrow.mainTextureOffset, road.mainTextureOffset);
         Frames(25);
         Assert.InRange(road.mainTextureOffset.y, 0.01f, 0.2f);
@@ -72,17 +60,17 @@ public class AmbienceTests : World
     public void ScreenShapeFitsTheMenu()
     {
         Load("Menu");
-        Assert.True(At("ScreenFitUI/Orientation/HorizontalPanel").gameObject.activeSelf);
-        Assert.False(At("ScreenFitUI/Orientation/VerticalPanel").gameObject.activeSelf);
-        var fitter = At("ScreenFitUI/BackgroundImage").GetComponent<AspectRatioFitter>();
+        Assert.True(Go("ScreenFitUI/Orientation/HorizontalPanel").activeSelf);
+        Assert.False(Go("ScreenFitUI/Orientation/VerticalPanel").activeSelf);
+        var fitter = Go("ScreenFitUI/BackgroundImage").GetComponent<AspectRatioFitter>();
         Assert.Equal(AspectRatioFitter.AspectMode.EnvelopeParent, fitter.aspectMode);
         Assert.Equal(2f, fitter.aspectRatio);
         // A 10.24 x 7.68 sprite covers a 17.78 x 10 view.
-        Assert.Equal(1280f / 720f * 10f / 10.24f, At("BackgroundSprite").localScale.x, 3);
-        Assert.Equal(At("BackgroundSprite").localScale.x, At("BackgroundSprite").localScale.y);
+        Assert.Equal(1280f / 720f * 10f / 10.24f, Go("BackgroundSprite").transform.localScale.x, 3);
+        Assert.Equal(Go("BackgroundSprite").transform.localScale.x, Go("BackgroundSprite").transform.localScale.y);
 
         // The credits wait 0.5 s, then run from the top to the bottom in 1000 / 200 / 0.5 = 10 s, paused or not, and start over.
-        ScrollRect credits = At("ScreenFitUI/Credits").GetComponent<ScrollRect>();
+        ScrollRect credits = Go("ScreenFitUI/Credits").GetComponent<ScrollRect>();
         Frames(44);
         Assert.InRange(credits.verticalNormalizedPosition, 0.89f, 0.91f);
         Time.timeScale = 0;
@@ -98,16 +86,16 @@ public class AmbienceTests : World
     public void PortraitScreenAndStretchedSprite()
     {
         Load("Menu");
-        At("BackgroundSprite").GetComponent<AutoStretchSprite>().KeepAspectRatio = false;
+        Go("BackgroundSprite").GetComponent<AutoStretchSprite>().KeepAspectRatio = false;
         try
         {
             Screen.width = 720;
             Screen.height = 1280;
             Frames(1);
-            Assert.False(At("ScreenFitUI/Orientation/HorizontalPanel").gameObject.activeSelf);
-            Assert.True(At("ScreenFitUI/Orientation/VerticalPanel").gameObject.activeSelf);
-            Assert.Equal(0.1f, At("ScreenFitUI/BackgroundImage").GetComponent<AspectRatioFitter>().aspectRatio);
-            Vector3 scale = At("BackgroundSprite").localScale;
+            Assert.False(Go("ScreenFitUI/Orientation/HorizontalPanel").activeSelf);
+            Assert.True(Go("ScreenFitUI/Orientation/VerticalPanel").activeSelf);
+            Assert.Equal(0.1f, Go("ScreenFitUI/BackgroundImage").GetComponent<AspectRatioFitter>().aspectRatio);
+            Vector3 scale = Go("BackgroundSprite").transform.localScale;
             Assert.Equal(720f / 1280f * 10f / 10.24f, scale.x, 3);
             Assert.Equal(10f / 7.68f, scale.y, 3);
         }
@@ -118,7 +106,7 @@ public class AmbienceTests : World
     public void ScrollingBackgroundRecyclesItsParts()
     {
         Load("Menu");
-        Transform part0 = At("ScrollingBackground/Part0"), part1 = At("ScrollingBackground/Part1"), part2 = At("ScrollingBackground/Part2");
+        Transform part0 = Go("ScrollingBackground/Part0").transform, part1 = Go("ScrollingBackground/Part1").transform, part2 = Go("ScrollingBackground/Part2").transform;
         float width = part1.position.x - part0.position.x;
         Assert.Equal(part2.position.x - part1.position.x, width, 3);
         // 6 units/s to the left: the first part, as wide as the 17.78-wide back camera view, has wholly left it after 2.95 s.
@@ -144,7 +132,8 @@ public class AmbienceTests : World
     [Fact]
     public void PauseHelpersDoWhatTheySay()
     {
-        LoadLevel1();
+        ReturningPlayer();
+        Load("Level1");
         Click("AmbienceUI/OpenPause");
         Time.timeScale = 1;
         Frames(1);
@@ -165,20 +154,20 @@ public class AmbienceTests : World
 
         Click("AmbienceUI/ShowNotice");
         Frames(148);
-        Assert.True(At("AmbienceUI/Notice").gameObject.activeSelf);
+        Assert.True(Go("AmbienceUI/Notice").activeSelf);
         Frames(3);
-        Assert.False(At("AmbienceUI/Notice").gameObject.activeSelf);
+        Assert.False(Go("AmbienceUI/Notice").activeSelf);
 
         Camera main = Camera.main;
         Click("AmbienceUI/OpenCutscene");
         Assert.False(main.enabled);
         Assert.False(main.GetComponentInParent<CameraFollowChar>().enabled);
-        Assert.Same(At("CutsceneView").GetComponent<Camera>(), Camera.main);
+        Assert.Same(Go("CutsceneView").GetComponent<Camera>(), Camera.main);
         Click("AmbienceUI/CloseCutscene");
         Assert.True(main.enabled);
         Assert.True(main.GetComponentInParent<CameraFollowChar>().enabled);
 
-        Collider barrier = At("Barrier").GetComponent<Collider>();
+        Collider barrier = Go("Barrier").GetComponent<Collider>();
         barrier.enabled = false;
         Frames(1);
         Assert.True(barrier.enabled);
@@ -187,36 +176,38 @@ public class AmbienceTests : World
     [Fact]
     public void NoticeHidesAgainEachTimeItIsShown()
     {
-        LoadLevel1();
+        ReturningPlayer();
+        Load("Level1");
         for (int i = 0; i < 2; i++)
         {
             Click("AmbienceUI/ShowNotice");
-            Assert.True(At("AmbienceUI/Notice").gameObject.activeSelf);
+            Assert.True(Go("AmbienceUI/Notice").activeSelf);
             Frames(152);
-            Assert.False(At("AmbienceUI/Notice").gameObject.activeSelf);
+            Assert.False(Go("AmbienceUI/Notice").activeSelf);
         }
         // Hidden early by something else, it counts afresh from its next showing.
         Click("AmbienceUI/ShowNotice");
         Frames(60);
-        At("AmbienceUI/Notice").gameObject.SetActive(false);
+        Go("AmbienceUI/Notice").SetActive(false);
         Click("AmbienceUI/ShowNotice");
         Frames(120);
-        Assert.True(At("AmbienceUI/Notice").gameObject.activeSelf);
+        Assert.True(Go("AmbienceUI/Notice").activeSelf);
     }
 
     [Fact]
     public void TestNavMeshDrawsTheRoadPathEveryThreeSeconds()
     {
-        LoadLevel1();
-        Transform nav = At("TestNavMesh");
+        ReturningPlayer();
+        Load("Level1");
+        Transform nav = Go("TestNavMesh").transform;
         Transform[] first = nav.Cast<Transform>().ToArray();
         Assert.True(first.Length > 2);
         NavMeshHit hit;
         Assert.All(first, t => Assert.True(NavMesh.SamplePosition(t.position, out hit, 0.1f, 8)));
-        Assert.True(Vector3.Distance(first[0].position, At("NavTestCar").position) < 10);
-        Assert.True(Vector3.Distance(first.Last().position, At("NavTestTarget").position) < 10);
+        Assert.True(Vector3.Distance(first[0].position, Go("NavTestCar").transform.position) < 10);
+        Assert.True(Vector3.Distance(first.Last().position, Go("NavTestTarget").transform.position) < 10);
 
-        At("NavTestTarget").position = new Vector3(0, 0, 80);
+        Go("NavTestTarget").transform.position = new Vector3(0, 0, 80);
         Frames(91);
         Transform[] second = nav.Cast<Transform>().ToArray();
         Assert.All(first, t => Assert.True(t == null));
