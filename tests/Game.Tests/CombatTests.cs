@@ -181,9 +181,14 @@ public class CombatTests : World
         Assert.Equal(AICharacterState.Attack, Find("Thug1").GetComponent<AICharacter>().CurrentState);
         Assert.Equal(AICharacterState.Attack, bystander.CurrentState);
         Assert.Equal(gunman.transform, bystander.AttackTarget);
-        Engine.Run(3f);
-        Assert.Equal(Weapon.WeaponID.pistol, gunman.TPC.currentWeapon.weaponID);
-        Assert.True(gunman.TPC.currentWeapon.WeaponAmmo < 30);
+        // The gunman takes his pistol and fires (he puts it away once a target he shot is dead).
+        bool fired = false;
+        for (int i = 0; i < 90 && !fired; i++)
+        {
+            Frames(1);
+            fired = gunman.TPC.currentWeapon.weaponID == Weapon.WeaponID.pistol && gunman.TPC.currentWeapon.WeaponAmmo < 30;
+        }
+        Assert.True(fired);
 
         GameObject thug = Find("Thug1");
         thug.GetComponent<CharLife>().TakeDamage(1000f, player);

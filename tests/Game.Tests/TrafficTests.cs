@@ -38,7 +38,8 @@ public class TrafficTests : World
         Assert.Equal(AICharacterState.Attack, Ai("Walker2").CurrentState);
         Assert.Equal(player.transform, Ai("Walker2").AttackTarget);
 
-        Seconds(10);
+        // Walker1 walks its sidewalk until the criminal's first search, at 10 s, may draw it away.
+        Seconds(3);
         Vector3 walked = Find("Walker1").transform.position;
         Assert.True(Vector3.Distance(start, walked) > 1f);
         Assert.InRange(walked.z, 69f, 77f);
