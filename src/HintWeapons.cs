@@ -42,9 +42,13 @@ public class HintWeapons : Hint
     void OnNPCDied(CharLife charLife)
     {
         AICharacter aiChar = charLife.GetComponent<AICharacter>();
-        // Only deaths of enemies whose attack target was the player trigger the hint; goPlayer
-        // must already have been found by Update.
-        if (aiChar && aiChar.AttackTarget == goPlayer.transform && !stateShowing)
+        // Only deaths of enemies whose attack target was the player trigger the hint; the player is
+        // looked up here too, since Update skips the lookup while a quest runs.
+        if (goPlayer == null)
+        {
+            goPlayer = GameObject.FindGameObjectWithTag(tagPlayer);
+        }
+        if (aiChar && goPlayer && aiChar.AttackTarget == goPlayer.transform && !stateShowing)
         {
             stateShowing = true;
             Show();
@@ -57,6 +61,8 @@ public class HintWeapons : Hint
         OnHide.RemoveListener(OnHintHide);
         if (NPCEventMaster.Instance != null)
             NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+        GTAQuestSystem.OnQuestStarted -= OnQuestStarted;
+        GTAQuestSystem.OnQuestCompleted -= OnQuestCompleted;
     }
 
 	void Update ()

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -162,5 +164,34 @@ public class TutorialTests : World
         Find("Walker2").GetComponent<CharLife>().TakeDamage(1000);
         Frames(1);
         Assert.False(panel.enabled);
+    }
+
+    [Fact]
+    public void WeaponsHintDuringAQuestTakenOnTheFirstFrame_ShowsThenLetsGoOfTheQuestEvents()
+    {
+        ReturningPlayer();
+        Engine.LoadSceneNow("Level1");
+        // The quest starts in the first frame's physics step: after the hint's Start, before its first Update.
+        GTAQuestSystem.inst.StartCoroutine(StartQuestAfterFixedUpdate());
+        Frames(1);
+        Assert.NotNull(GTAQuestSystem.inst.CurrentQuest);
+        HintWeapons hint = UnityEngine.Object.FindObjectOfType<HintWeapons>();
+        Find("Walker1").GetComponent<AICharacter>().Attack(Player.transform);
+        Find("Walker1").GetComponent<CharLife>().TakeDamage(1000);
+        Frames(1);
+        Assert.True(hint.imagePanel.enabled);
+        Engine.Run(5);
+        Assert.True(hint == null);
+        foreach (string name in new[] { "OnQuestStarted", "OnQuestCompleted" })
+        {
+            Delegate handlers = (Delegate)typeof(GTAQuestSystem).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(handlers == null ? new Delegate[0] : handlers.GetInvocationList(), d => ReferenceEquals(d.Target, hint));
+        }
+    }
+
+    static IEnumerator StartQuestAfterFixedUpdate()
+    {
+        yield return new WaitForFixedUpdate();
+        GTAQuestSystem.inst.StartQuest(0);
     }
 }
