@@ -68,6 +68,8 @@ public class TutorialTests : World
         Frames(2);
         Assert.Equal(ShortTutorialType.shoot, Running.Type);
         Assert.Equal(0f, Time.timeScale);
+        // The shoot tutorial still holds the controller: a second one is refused.
+        Assert.False(controller.StartTutorial(ShortTutorialType.shoot));
     }
 
     [Fact]
