@@ -91,10 +91,11 @@ public class ShortTutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike NextStep, this path does not destroy _tutorialUI.
+    /// Ends the tutorial at once, done or not; like NextStep's last step, it removes _tutorialUI.
     /// </summary>
     public virtual void EndTutorial(bool completed)
     {
+        Destroy(_tutorialUI.gameObject);
         FEController.EndTutorial(type, completed);
 		Destroy(gameObject);
     }

@@ -47,6 +47,10 @@ public class ShortTutorialActivator : MonoBehaviour {
     {
         ready = true;
     }
+
+	protected virtual void OnDestroy() {
+		AchievementsManager.OnLevelUp -= SetReady;
+	}
 	
 
 }

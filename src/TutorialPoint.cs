@@ -180,12 +180,12 @@ public class TutorialPoint : MonoBehaviour {
     void OnDisable() {
         GameObject goPlayer = GameObject.FindGameObjectWithTag("Player");
         
-        // With no tagged player, the character restore is skipped, but the flashing is still
-        // stopped below.
+        // With no tagged player, or before Starting has applied the stage, the character restore is
+        // skipped, but the flashing is still stopped below.
         GTAThirdPersonCharacter tpc = goPlayer == null ? null : goPlayer.GetComponent<GTAThirdPersonCharacter>();
         
 
-        if (tpc != null) {
+        if (tpc != null && _isStarting) {
             tpc.canFly = _canFlyDefaultValue;
             tpc.CanPickUpObjects = _canPickUpObjectsDefaultValue;
             tpc.canClimbing = _canClimbDefaultValue;
@@ -204,8 +204,8 @@ public class TutorialPoint : MonoBehaviour {
             UIChanger.Instance.StopFlashingUIElement(item);
         }
 
-        // With a DestroyableObject on this object, being disabled counts as 1 progress.
-        if (GetComponent<DestroyableObject>() != null) {
+        // With a DestroyableObject on this object, being disabled after Starting counts as 1 progress.
+        if (_isStarting && GetComponent<DestroyableObject>() != null) {
             _tutorialQuest.AddProgress(1);
         }
     }
