@@ -30,7 +30,7 @@ public class CarWayPoint : MonoBehaviour
         if (list_otm.Count > 0) { 
             for (int i = 0; i < list_otm.Count; i++)
 			{
-                if (list_otm[i] == null) { return; }
+                if (list_otm[i] == null) { continue; }
                 Gizmos.color = Color.green;
 
                 Vector3 start = transform.position+Vector3.up;

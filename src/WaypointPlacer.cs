@@ -404,7 +404,7 @@ public class WaypointPlacer : MonoBehaviour {
 				Vector3 sideVector2 = triangle.MaxSide.secondPoint - triangle.MaxSide.firstPoint;
 				if (!Physics.Raycast(triangle.MaxSide.firstPoint + sideVector2 * 0.5f + Vector3.up * 1000f, Vector3.down, 999.99f))
 				{
-					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(_carSpawnPlacePrefab, triangle.MaxSide.firstPoint + sideVector2 * 0.5f + 0.5f * Vector3.up * this._footpassangerSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
+					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(_carSpawnPlacePrefab, triangle.MaxSide.firstPoint + sideVector2 * 0.5f + 0.5f * Vector3.up * this._carSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
 					gameObject2.transform.SetParent(this._carPlacesContainer.transform);
 					gameObject2.name = string.Format("carSpawnPoint{0}", gameObject2.transform.localPosition);
 					this._carSpawnPlacesList.Add(gameObject2);
