@@ -112,7 +112,7 @@ public class ScrollingScript : MonoBehaviour
                     lastSize = lastChild.GetComponent<Renderer>().bounds.max - lastChild.GetComponent<Renderer>().bounds.min;	
 					firstChild.position = new Vector3 (lastPosition.x + lastSize.x,
                                                                             firstChild.position.y,
-													                        backgroundPart [1].position.z);	
+													                        firstChild.position.z);	
 
 					// Rotating the list keeps index 0 as the leftmost part for the next check.
 					backgroundPart.Remove (firstChild);

@@ -84,9 +84,9 @@ public class TreesLod : MonoBehaviour
     }
     // Steps of twice blockSize make blocks of half-size blockSize tile the range from -1500 to
     // 1500 without gaps.
-    for ( float x = -worldSize; x < worldSize; x += blockSize*2 )
+    for ( float x = -worldSize; x < worldSize+blockSize; x += blockSize*2 )
     {
-      for ( float y = -worldSize; y < worldSize; y += blockSize*2 )
+      for ( float y = -worldSize; y < worldSize+blockSize; y += blockSize*2 )
       {
         TreesBlock block = new TreesBlock( new Vector3(x,0,y), trees, blockSize );
         if ( block.GetCount()>0 ) blocks.Add(block);
