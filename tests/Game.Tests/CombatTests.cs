@@ -222,6 +222,19 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void AnArmedNpcAimsAtATargetWithoutASpine()
+    {
+        LoadLevel();
+        // The dummy's rig maps no spine bone.
+        GameObject dummy = Find("TargetDummy");
+        Object.DestroyImmediate(dummy.transform.Find("Spine").gameObject);
+        Find("Gunman").GetComponent<AICharacter>().Attack(dummy.transform);
+        Engine.Run(3f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();

@@ -275,12 +275,12 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                 }
             }
 
-            // When the target is lost, disabled or dead, attacking stops at once. The state
-            // reverts only after a further 1 s grace period, and weapons are holstered. A valid
-            // target resets the timer.
+            // When the target is lost, disabled or dead (by the CharLife cached for it, not one left
+            // from an earlier target), attacking stops at once. The state reverts only after a
+            // further 1 s grace period, and weapons are holstered. A valid target resets the timer.
             if ((_characterAI.AttackTarget == null) || 
                 (_characterAI.AttackTarget.gameObject.activeInHierarchy == false) || 
-                ((_targetForAttackCharLife != null) && (_targetForAttackCharLife.CurrentHealth <= 0.0f)))
+                ((_targetForAttackCharLife != null) && (_targetForAttackCharLife.transform == _characterAI.AttackTarget) && (_targetForAttackCharLife.CurrentHealth <= 0.0f)))
             {
                 if (_exitAttakeStateTimeStamp < 0f)
                 {
@@ -302,9 +302,9 @@ namespace CharacterAIBehaviour.OnFixedUpdate
             
             _distanceToTarget = (_transform.position - _characterAI.AttackTarget.position).magnitude;
 
-            // Aims at the spine bone of animated targets. CharLife is cached with it, so the death
-            // check above uses this same lookup.
-            if (_targetForAttack == null || (_targetForAttack.gameObject.activeInHierarchy == false))
+            // Aims at the spine bone of animated targets, looked up again when the attack target
+            // changes. CharLife is cached with it, so the death check above uses this same lookup.
+            if (_targetForAttack == null || (_targetForAttack.gameObject.activeInHierarchy == false) || !_targetForAttack.IsChildOf(_characterAI.AttackTarget))
             {
                 _targetForAttack = RecalcTargetForAttack(_characterAI.AttackTarget);
                 _targetForAttackCharLife = _characterAI.AttackTarget.GetComponent<CharLife>();
@@ -448,13 +448,13 @@ namespace CharacterAIBehaviour.OnFixedUpdate
         }
 
         /// <summary>
-        /// Uses the spine bone when an Animator is present. That returns null on non-humanoid rigs,
-        /// and the null is then re-resolved each step.
+        /// Uses the spine bone when an Animator maps one; non-humanoid rigs have none, so the target
+        /// itself is used.
         /// </summary>
         private Transform RecalcTargetForAttack(Transform target)
         {
             Animator aiTargetAnimator = target.GetComponent<Animator>();
-            if (aiTargetAnimator)
+            if (aiTargetAnimator && aiTargetAnimator.GetBoneTransform(HumanBodyBones.Spine))
             {
                 return aiTargetAnimator.GetBoneTransform(HumanBodyBones.Spine);
             }
