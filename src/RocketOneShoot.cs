@@ -34,9 +34,11 @@ public class RocketOneShoot : MonoBehaviour
             Transform explosion = GameObject.Instantiate(_explosion, hit.point, new Quaternion());
             explosion.GetComponent<ExplosionDamage>().Source = this.Source;
             GameObject.Destroy(explosion.gameObject, 2);
-            // Destroy is deferred, so the rocket still moves and ages this step and can spawn a
-            // second explosion if its life also ends.
+            // Destroy is deferred, so the rocket stops here and is disabled: it neither moves nor
+            // ages this step, and no later step of this frame explodes it again.
             GameObject.Destroy(this.gameObject);
+            enabled = false;
+            return;
         }
 
         transform.position += transform.forward * _speed * Time.fixedDeltaTime;
@@ -50,6 +52,7 @@ public class RocketOneShoot : MonoBehaviour
             explosion.GetComponent<ExplosionDamage>().Source = this.Source;
             GameObject.Destroy(explosion.gameObject, 2);
             GameObject.Destroy(this.gameObject);
+            enabled = false;
         }
         
     }

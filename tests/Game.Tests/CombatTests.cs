@@ -235,6 +235,23 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void ARocketExplodesOnceOnItsFirstHit()
+    {
+        LoadLevel();
+        // Thug2 stands right behind Thug1, in the rocket's path.
+        Find("Thug2").transform.position = new Vector3(-35, 0, 51);
+        CharLife thug1 = Find("Thug1").GetComponent<CharLife>();
+        thug1.MaxHealth = 1000;
+        thug1.RestoreHealth();
+        PlaceAt(-35, 43);
+        tpc.TakeWeapon(Weapon.WeaponID.rocketgun);
+        tpc.Attake();
+        Frames(10);
+        Assert.Single(Object.FindObjectsOfType<ExplosionDamage>());
+        Assert.Equal(900f, thug1.CurrentHealth);
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();
