@@ -35,11 +35,7 @@ public class Healthbar : MonoBehaviour
 
     void Start()
     {
-        // OnEnable has already subscribed when Start runs, so the handler is added twice and each
-        // change fires it twice.
-        if (dObj != null)
-            dObj.OnHealthChanged += UpdateHealthBar;
-
+        // OnEnable has already subscribed when Start runs.
         // The bar starts invisible until the first health change.
         foreach(var i in healthImages)
             i.color = new Color(i.color.r, i.color.g, i.color.b, 0f);

@@ -34,8 +34,6 @@ public class HealthbarA : MonoBehaviour {
     }
 
     void Start() {
-        if (dObj != null) dObj.OnHealthChanged += UpdateHealthBar;
-        
         foreach (Image im in healthImages)
             im.color = new Color(im.color.r, im.color.g, im.color.b, 0f);
     }

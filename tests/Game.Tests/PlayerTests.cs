@@ -168,6 +168,26 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void TheHudHealthBarStaysHiddenOnceDisabledAndLeftAloneOnceDestroyed()
+    {
+        Load("Level1");
+        Frames(1);
+        CharLife life = Go("Player").GetComponent<CharLife>();
+        GameObject bar = Go("HUD/UniversalPanel/HealthbarA");
+        bar.SetActive(false);
+        life.TakeDamage(10, Go("Car"));
+        Assert.False(bar.activeSelf);
+
+        bar.SetActive(true);
+        Object.Destroy(bar);
+        Frames(1);
+        life.TakeDamage(10, Go("Car"));
+        Frames(1);
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(80f, life.CurrentHealth);
+    }
+
+    [Fact]
     public void EnergyDrinkRefillsStaminaAndAVideoAddsDrinks()
     {
         Load("Level1");
