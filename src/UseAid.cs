@@ -56,10 +56,12 @@ public class UseAid : MonoBehaviour
 
   private void Click()
   {
-    // If no object tagged Player exists, the inventory stays null and the next access throws.
+    // With no object tagged Player the click does nothing.
     if (_characterInventory == null)
     {
       FindPlayer();
+      if (_characterInventory == null)
+        return;
     }
 
     if (_characterInventory.AidKit > 0)
@@ -158,6 +160,8 @@ public class UseAid : MonoBehaviour
     if (_characterInventory == null)
     {
       FindPlayer();
+      if (_characterInventory == null)
+        return;
     }
 
     // Same conditions as Click, so the icon shows the ad image exactly when a click would offer a

@@ -56,10 +56,12 @@ public class UseEnergetic : MonoBehaviour
 
   void Click()
   {
-    // If no player is found, the inventory stays null and the next access throws.
+    // With no object tagged Player the click does nothing.
     if (_characterInventory == null)
     {
       FindPlayer();
+      if (_characterInventory == null)
+        return;
     }
 
     if (_characterInventory.EnergyDrink > 0)
@@ -157,6 +159,8 @@ public class UseEnergetic : MonoBehaviour
     if (_characterInventory == null)
     {
       FindPlayer();
+      if (_characterInventory == null)
+        return;
     }
 
     // Mirrors Click: the ad image appears only when a click would actually offer a video.

@@ -188,6 +188,32 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void KitAndDrinkButtonsWaitForAPlayer()
+    {
+        Load("Level1");
+        // Buttons made while no object is tagged Player, as while the player is replaced.
+        GameObject player = Go("Player");
+        player.tag = "Untagged";
+        Transform panel = Go("HUD/UniversalPanel").transform;
+        GameObject aid = Object.Instantiate(Go("HUD/UniversalPanel/UseAid"), panel);
+        GameObject drink = Object.Instantiate(Go("HUD/UniversalPanel/UseEnergetic"), panel);
+        Frames(2);
+        Engine.Click(aid);
+        Engine.Click(drink);
+        Assert.Empty(Engine.Exceptions);
+
+        player.tag = "Player";
+        player.GetComponent<CharLife>().TakeDamage(40);
+        Player.staminaParam = 10;
+        Frames(1);
+        Engine.Click(aid);
+        Engine.Click(drink);
+        Assert.Equal(100f, player.GetComponent<CharLife>().CurrentHealth);
+        Assert.Equal(Player.staminaMaxParam, Player.staminaParam);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void EnergyDrinkRefillsStaminaAndAVideoAddsDrinks()
     {
         Load("Level1");
