@@ -214,6 +214,16 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void TheEnergyLabelFollowsTheKeys()
+    {
+        Load("Level1");
+        Engine.PressKey(KeyCode.S);
+        Frames(1);
+        Assert.Equal(29, Energy.Instance.count);
+        Assert.Equal("29 / 30", Energy.Instance.label.text);
+    }
+
+    [Fact]
     public void EnergyDrinkRefillsStaminaAndAVideoAddsDrinks()
     {
         Load("Level1");
