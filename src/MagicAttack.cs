@@ -132,10 +132,9 @@ public class MagicAttack : RangedWeapon {
         if (dataAniamtion.typeAnimation == TypeAnimation.BOTH_HANDS) {
             Vector3 pointRightHand = _animator.GetBoneTransform(rightHand).position;
             Vector3 pointLeftHand = _animator.GetBoneTransform(leftHand).position;
-            // This direction points from the left hand away from the right, so the spawn point
-            // lies outside the right hand, half the hand distance beyond it, not between the
-            // hands.
-            Ray rayBetwinPointRightAndLeft = new Ray(pointRightHand, pointRightHand - pointLeftHand);
+            // The ray points from the right hand to the left, so half the hand distance lands
+            // exactly between the hands.
+            Ray rayBetwinPointRightAndLeft = new Ray(pointRightHand, pointLeftHand - pointRightHand);
             Vector3 middlePoint = rayBetwinPointRightAndLeft.GetPoint(Vector3.Distance(pointRightHand, pointLeftHand) / 2);
             magicBall = CreateMagicBall(middlePoint);
         }
@@ -178,10 +177,9 @@ public class MagicAttack : RangedWeapon {
         if (dataAniamtion.typeAnimation == TypeAnimation.BOTH_HANDS) {
             Vector3 pointRightHand = _animator.GetBoneTransform(rightHand).position;
             Vector3 pointLeftHand = _animator.GetBoneTransform(leftHand).position;
-            Ray rayBetwinPointRightAndLeft = new Ray(pointRightHand, pointRightHand - pointLeftHand);
-            // Here the full hand distance is used along the same outward ray, so the aim origin
-            // sits one hand span past the right hand.
-            Vector3 middlePoint = rayBetwinPointRightAndLeft.GetPoint(Vector3.Distance(pointRightHand, pointLeftHand));
+            Ray rayBetwinPointRightAndLeft = new Ray(pointRightHand, pointLeftHand - pointRightHand);
+            // The aim starts between the hands, where the ball is held.
+            Vector3 middlePoint = rayBetwinPointRightAndLeft.GetPoint(Vector3.Distance(pointRightHand, pointLeftHand) / 2);
 
             Vector3 directionToTarget = (GetTargetPosition(targetCharacterCharLife.transform) - middlePoint).normalized;
 
