@@ -101,9 +101,8 @@ public class CarSeatsSystem : MonoBehaviour
 
   private void RecalcDistDriverSitPlaseToRoof(Bounds bounds)
   {
-    // Height from the seat to the top of the largest bounds, counting the full size above the
-    // centre.
-    _distDriverSitPlaseToRoof = (bounds.center - DriverSeatPlace.position).y + bounds.size.y;
+    // Height from the seat to the top of the largest bounds, half its size above the centre.
+    _distDriverSitPlaseToRoof = (bounds.center - DriverSeatPlace.position).y + bounds.extents.y;
   }
 
   void OnDestroy()
