@@ -79,13 +79,8 @@ public class DestroyableObject : MonoBehaviour
 	/// </summary>
 	public virtual void RestoreHealthPercentage(float p)
 	{
-		// RestoreHealth already raises OnHealthChanged, so listeners get it twice; p is a
-		// fraction, 0.5 on 100 max adds 50.
+		// RestoreHealth raises OnHealthChanged; p is a fraction, 0.5 on 100 max adds 50.
 		RestoreHealth(maxHealth * p);
-		if(OnHealthChanged != null)
-		{
-			OnHealthChanged(currentHealth, maxHealth);
-		}
 	}
 	
 	/// <summary>
