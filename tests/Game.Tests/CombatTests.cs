@@ -222,6 +222,36 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void AnArmedNpcAimsAtATargetWithoutASpine()
+    {
+        LoadLevel();
+        // The dummy's rig maps no spine bone.
+        GameObject dummy = Find("TargetDummy");
+        Object.DestroyImmediate(dummy.transform.Find("Spine").gameObject);
+        Find("Gunman").GetComponent<AICharacter>().Attack(dummy.transform);
+        Engine.Run(3f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
+    }
+
+    [Fact]
+    public void ARocketExplodesOnceOnItsFirstHit()
+    {
+        LoadLevel();
+        // Thug2 stands right behind Thug1, in the rocket's path.
+        Find("Thug2").transform.position = new Vector3(-35, 0, 51);
+        CharLife thug1 = Find("Thug1").GetComponent<CharLife>();
+        thug1.MaxHealth = 1000;
+        thug1.RestoreHealth();
+        PlaceAt(-35, 43);
+        tpc.TakeWeapon(Weapon.WeaponID.rocketgun);
+        tpc.Attake();
+        Frames(10);
+        Assert.Single(Object.FindObjectsOfType<ExplosionDamage>());
+        Assert.Equal(900f, thug1.CurrentHealth);
+    }
+
+    [Fact]
     public void HandStrikeFiresTheEnemyPistol()
     {
         LoadLevel();

@@ -168,6 +168,62 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void TheHudHealthBarStaysHiddenOnceDisabledAndLeftAloneOnceDestroyed()
+    {
+        Load("Level1");
+        Frames(1);
+        CharLife life = Go("Player").GetComponent<CharLife>();
+        GameObject bar = Go("HUD/UniversalPanel/HealthbarA");
+        bar.SetActive(false);
+        life.TakeDamage(10, Go("Car"));
+        Assert.False(bar.activeSelf);
+
+        bar.SetActive(true);
+        Object.Destroy(bar);
+        Frames(1);
+        life.TakeDamage(10, Go("Car"));
+        Frames(1);
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(80f, life.CurrentHealth);
+    }
+
+    [Fact]
+    public void KitAndDrinkButtonsWaitForAPlayer()
+    {
+        Load("Level1");
+        // Buttons made while no object is tagged Player, as while the player is replaced.
+        GameObject player = Go("Player");
+        player.tag = "Untagged";
+        Transform panel = Go("HUD/UniversalPanel").transform;
+        GameObject aid = Object.Instantiate(Go("HUD/UniversalPanel/UseAid"), panel);
+        GameObject drink = Object.Instantiate(Go("HUD/UniversalPanel/UseEnergetic"), panel);
+        Frames(2);
+        Engine.Click(aid);
+        Engine.Click(drink);
+        Assert.Empty(Engine.Exceptions);
+
+        player.tag = "Player";
+        player.GetComponent<CharLife>().TakeDamage(40);
+        Player.staminaParam = 10;
+        Frames(1);
+        Engine.Click(aid);
+        Engine.Click(drink);
+        Assert.Equal(100f, player.GetComponent<CharLife>().CurrentHealth);
+        Assert.Equal(Player.staminaMaxParam, Player.staminaParam);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheEnergyLabelFollowsTheKeys()
+    {
+        Load("Level1");
+        Engine.PressKey(KeyCode.S);
+        Frames(1);
+        Assert.Equal(29, Energy.Instance.count);
+        Assert.Equal("29 / 30", Energy.Instance.label.text);
+    }
+
+    [Fact]
     public void EnergyDrinkRefillsStaminaAndAVideoAddsDrinks()
     {
         Load("Level1");
