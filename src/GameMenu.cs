@@ -32,6 +32,8 @@ public class GameMenu : MonoBehaviour
 
     private bool won = false;
 
+    private bool ending = false;
+
     public int addReplaysAmount=0;
 
     private int replaysAmount = 0;
@@ -294,13 +296,13 @@ public class GameMenu : MonoBehaviour
 
 
     /// <summary>
-    /// Called once per level end; a second call while Complete is ignored. progress defaults to -1
-    /// when the caller gives none.
+    /// Called once per level end; a second call while the end screen is on its way, the replay is
+    /// offered or Complete is ignored. progress defaults to -1 when the caller gives none.
     /// </summary>
     public void OnEnd(bool _won, int goldAward = 0, int xpAward = 0, int progress = -1)
     {
         // Guards against awarding gold and XP twice if several end triggers fire.
-        if (state == State.Complete)
+        if (ending || state == State.Complete || state == State.ReplayRequest)
         {
             return;
         }
@@ -331,6 +333,7 @@ public class GameMenu : MonoBehaviour
                 ChangeState(State.ReplayRequest);
                 return;
             }
+        ending = true;
         StartCoroutine(WaitForEndGame(won));
     }
 

@@ -94,6 +94,32 @@ public class GameMenuTests : World
     }
 
     [Fact]
+    public void ASecondLevelEndDuringTheEndDelayOrTheReplayOfferCountsNothing()
+    {
+        Play();
+        Key(KeyCode.F4);
+        Key(KeyCode.F4);
+        Key(KeyCode.F5);
+        Engine.Run(Menu.endDelay);
+        Frames(1);
+        Assert.Equal("You won!", Menu.finalLabel.text);
+        Assert.Equal(1000, AchievementsManager.CurrentGold);
+        Assert.Equal(1000, AchievementsManager.CurrentXP);
+        Assert.Equal(0, DeadController.GetCountDead());
+
+        Play();
+        Key(KeyCode.F5);
+        Key(KeyCode.F5);
+        Key(KeyCode.F4);
+        Assert.True(Menu.replayRequestPanel.activeSelf);
+        Assert.Equal(1, DeadController.GetCountDead());
+        Assert.Equal(1000, AchievementsManager.CurrentGold);
+        Engine.Run(Menu.endDelay);
+        Frames(1);
+        Assert.True(Menu.replayRequestPanel.activeSelf);
+    }
+
+    [Fact]
     public void ReplayOfferRules()
     {
         // Facebook sign-in buys the replay and shares the game.
