@@ -17,19 +17,18 @@ public class CasinoQuest : MonoBehaviour {
         CasinoController.Instance.OnLeaveCasino += LeaveCasino;
     }
 
-    /// <summary>
-    /// The OnLeaveCasino handler is not removed here or in OnDestroy.
-    /// </summary>
     void OnDisable()
     {
         CasinoController.Instance.OnWonMoney -= WonMoney;
         CasinoController.Instance.OnLostMoney -= LostMoney;
+        CasinoController.Instance.OnLeaveCasino -= LeaveCasino;
     }
 
     void OnDestroy()
     {
         CasinoController.Instance.OnWonMoney -= WonMoney;
         CasinoController.Instance.OnLostMoney -= LostMoney;
+        CasinoController.Instance.OnLeaveCasino -= LeaveCasino;
     }
 
     // Update is called once per frame

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Quest.Racing;
 using UnityStandardAssets.Characters.ThirdPerson;
 using UnityEngine;
@@ -186,6 +187,38 @@ public class QuestTests : World
     }
 
     [Fact]
+    public void RaceStartsForThePlayerAfterAnEmptyCarStoodInTheGate()
+    {
+        LoadLevel();
+        StartQuest(6);
+        Vector3 parked = Go("Car").transform.position;
+        DriveTo(30, -30, 45);
+        DriveTo(parked.x, parked.z);
+        EnterCar();
+        DriveTo(30, -30, 45);
+        Assert.Equal("2", Get<Text>("RaceQuest/RaceUI/StartTime").text);
+    }
+
+    [Fact]
+    public void ARaceThatNeedsNoFinishRunsOnPastItsLastCheckpoint()
+    {
+        LoadLevel();
+        StartQuest(6);
+        Get<RaceGame>("RaceQuest").needToFinish = false;
+        EnterCar();
+        DriveTo(30, -30, 45);
+        Engine.Run(3);
+        DriveTo(30, -50);
+        DriveTo(30, -70);
+        DriveTo(50, -70);
+        string position = Get<Text>("RaceQuest/RaceUI/Position").text;
+        Engine.Run(3);
+        Assert.True(Go("RaceQuest").activeSelf);
+        Assert.Equal(position, Get<Text>("RaceQuest/RaceUI/Position").text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void RaceIsLostWhenTheRivalFinishesFirstOrTheRaceTimeRunsOut()
     {
         LoadLevel();
@@ -253,6 +286,28 @@ public class QuestTests : World
         }
         Assert.False(quest.gameObject.activeSelf);
         Assert.True(Go("MissionCompleteWindow(Clone)").activeSelf);
+    }
+
+    static int Listeners(UnityEngine.Events.UnityEventBase e)
+    {
+        return ((System.Collections.IList)typeof(UnityEngine.Events.UnityEventBase).GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e)).Count;
+    }
+
+    [Fact]
+    public void AnEndedRaceOrCasinoQuestLetsGoOfTheCheckpointsAndTheCasino()
+    {
+        LoadLevel();
+        int listeners = Listeners(GetCheckPoint.OnEvenetTriggerEnter);
+        StartQuest(6);
+        Assert.Equal(listeners + 1, Listeners(GetCheckPoint.OnEvenetTriggerEnter));
+        Click("QuestsUI/NextQuest");
+        Frames(2);
+        Assert.Equal(listeners, Listeners(GetCheckPoint.OnEvenetTriggerEnter));
+
+        StartQuest(7);
+        Click("QuestsUI/NextQuest");
+        Frames(2);
+        Assert.Null(typeof(CasinoController).GetField("OnLeaveCasino", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CasinoController.Instance));
     }
 
     [Fact]

@@ -76,6 +76,10 @@ namespace Quest.Racing
                 TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
             }
         }
+        void OnDestroy()
+        {
+            GetCheckPoint.OnEvenetTriggerEnter.RemoveListener(OnEventTriggerEnter);
+        }
         void Update()
         {
             if (started)
@@ -124,6 +128,9 @@ namespace Quest.Racing
                     break;
                 }
             }
+            // Past the last checkpoint none is enabled, and the position last shown stays.
+            if (currIndexMinMax == null)
+                return;
             int ii = 1;
             foreach (var item in carsInRace)
             {

@@ -103,7 +103,7 @@ namespace Quest.Racing
 
         void OnTriggerStay(Collider other)
         {
-            // Checks at most once per second, and only once in total because of _isStarting.
+            // Checks at most once per second, and no more once the countdown has started (_isStarting).
             if ((Time.time - lastTimeOnTriggerStay) < 1)
                 return;
             lastTimeOnTriggerStay = Time.time;
@@ -118,7 +118,6 @@ namespace Quest.Racing
             {
                 return;
             }
-            _isStarting = true;
             FindPlayerCar();
             if ((!_subScribe) && TrafficEventMaster.Instance)
             {
@@ -132,6 +131,7 @@ namespace Quest.Racing
             {
                 if (exactCar == null)
                 {
+                    _isStarting = true;
                     GetComponent<IndicateObjOnMap>().enabled = false;
                     this.enabled = true;
                     DisableMovingCar();
@@ -141,6 +141,7 @@ namespace Quest.Racing
 
                 else if (_targetCar == exactCar)
                 {
+                    _isStarting = true;
                     GetComponent<IndicateObjOnMap>().enabled = false;
                     this.enabled = true;
                     DisableMovingCar();
