@@ -120,6 +120,29 @@ public class QuestTests : World
     }
 
     [Fact]
+    public void TheSecondPassengerWalksToTheWaitingTaxiWhileTheFirstStillStandsNearby()
+    {
+        LoadLevel();
+        StartQuest(4);
+        EnterCar();
+        DriveTo(34, 30, 45);
+        DriveTo(60, 30);
+        DriveTo(34, 50, 45);
+        Assert.False(Go("TaxiQuest/Start2").activeSelf);
+        Assert.True(Go("TaxiQuest/End2").activeSelf);
+
+        LoadLevel();
+        StartQuest(5);
+        EnterCar();
+        DriveTo(84, -10, 45);
+        DriveTo(80, 20);
+        Engine.Run(5.5f);
+        DriveTo(84, 40, 45);
+        Assert.False(Go("TaxiEndlessQuest/Start2").activeSelf);
+        Assert.True(Go("TaxiEndlessQuest/End2").activeSelf);
+    }
+
+    [Fact]
     public void TaxiFailsWhenThePassengerOrTheCarDies()
     {
         LoadLevel();
