@@ -25,6 +25,7 @@ public class TimerBomb : MonoBehaviour
 
     private void OnEnable()
     {
+        _workingCorutine = false;
         var time = _baseQuest.time;
 
         int minunts = Mathf.CeilToInt(time) / 60;
@@ -50,7 +51,8 @@ public class TimerBomb : MonoBehaviour
             int seconds = Mathf.CeilToInt(time) % 60;
             _text.text = string.Format("{0:00}:{1:00}", minunts, seconds);
 
-            // At zero the component turns itself off; only DecreaseTime clears _workingCorutine.
+            // At zero the component turns itself off; DecreaseTime or enabling it again clears
+            // _workingCorutine.
             if (time <= 0)
             {
                 enabled = false;

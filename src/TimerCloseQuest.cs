@@ -26,6 +26,7 @@ public class TimerCloseQuest : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
+        _workingCorutine = false;
         _lastTime = 0;
         timeInSeconds = timeDefault;
         int minunts = (int)(timeInSeconds / 60f);
