@@ -17,8 +17,8 @@ public class IsCameraFarAwayThenDestroyNPC : MonoBehaviour
     {
         if (afterQuestComplete)
         {
-            // The subscription is only made when the flag is set on enable, so the unsubscribe in
-            // OnDisable may find the flag already cleared and leave the handler attached.
+            // The subscription is only made when the flag is set on enable; QuestComplete clears
+            // the flag and drops it itself, so OnDisable has nothing left to remove then.
             GTAQuestSystem.OnQuestCompleted += QuestComplete;
         }
     }
@@ -61,5 +61,6 @@ public class IsCameraFarAwayThenDestroyNPC : MonoBehaviour
     private void QuestComplete(bool state)
     {
         afterQuestComplete = false;
+        GTAQuestSystem.OnQuestCompleted -= QuestComplete;
     }
 }

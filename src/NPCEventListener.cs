@@ -19,15 +19,22 @@ public class NPCEventListener : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Each removal must match a subscription in Start with the same handler.
+	/// Each removal must match a subscription in Start with the same handler; a master already
+	/// destroyed (scene unload) holds nothing to remove.
 	/// </summary>
 	void OnDestroy()
 	{
-		NPCEventMaster.Instance.OnNPCSpawned -= OnNPCSpawned;
-		NPCEventMaster.Instance.OnNPCDamaged -= OnNPCDamaged;
-		NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
-		TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
-		TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+		if (NPCEventMaster.Instance)
+		{
+			NPCEventMaster.Instance.OnNPCSpawned -= OnNPCSpawned;
+			NPCEventMaster.Instance.OnNPCDamaged -= OnNPCDamaged;
+			NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+		}
+		if (TrafficEventMaster.Instance)
+		{
+			TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
+			TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+		}
 	}
 
 	void OnNPCDied (CharLife charLife)

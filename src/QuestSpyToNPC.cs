@@ -105,7 +105,7 @@ public class QuestSpyToNPC : MonoBehaviour
 
         if (transform == null) { CompleteQuest(false); }
 
-        if ((_player == null) && (GameObject.FindGameObjectWithTag(_tagPlayer) != null))
+        if (_player == null)
         {       
             GameObject goPlayer = GameObject.FindGameObjectWithTag(_tagPlayer);
             if (goPlayer == null) return;

@@ -70,8 +70,11 @@ public class TaxiJob : MonoBehaviour
     void OnDisable()
     {
         GTAQuestSystem.OnQuestCompleted -= OnQuestComplate;
-        TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
-        TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+        if (TrafficEventMaster.Instance)
+        {
+            TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
+            TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+        }
     }
 
     void Update()
