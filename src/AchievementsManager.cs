@@ -133,9 +133,8 @@ public class AchievementsManager
                 if (ach.Unlocked)
                 {
                     MediatorUnityAnalytics.AchivmentSuccess(ach.name);
-                    // OnUnlock has no null check, so a listener must be attached
-                    // (AchievementsUI.Start) before progress is added.
-                    OnUnlock(ach);
+                    if (OnUnlock != null)
+                        OnUnlock(ach);
                     AddXP(ach.RewardedXP);
 
 					if (Facebook.Unity.FB.IsInitialized) {

@@ -412,6 +412,17 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void AnUnlockBeforeTheAchievementsUIStartsStillPaysItsXP()
+    {
+        // No unlock listener yet: the achievements UI has not started.
+        typeof(AchievementsManager).GetField("OnUnlock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AchievementsManager.LoadAchievements();
+        AchievementsManager.AddProgress("first_win", 1);
+        Assert.True(AchievementsManager.GetAchievementByID("first_win").Unlocked);
+        Assert.Equal(100, AchievementsManager.CurrentXP);
+    }
+
+    [Fact]
     public void XmlParseSavesAndFallsBack()
     {
         var levels = new XmlParse("xml/levels").Load<PlayerLevelsInfo>();
