@@ -15,8 +15,8 @@ public class AdsManager : MonoBehaviour
     public string AdMobInterstitialIdANDROID;
     public string AdMobBannerIdIOS;
     public string AdMobInterstitialIdIOS;
-    public string UnityAdsIdANDROID;
-    public string UnityAdsIdIOS;
+    public string UnityAdsIdANDROID = "YOUR_UNITY_ADS_GAME_ID";
+    public string UnityAdsIdIOS = "YOUR_UNITY_ADS_GAME_ID";
 
     [HideInInspector]
     public bool exitAds;
@@ -68,7 +68,11 @@ public class AdsManager : MonoBehaviour
         // A period saved by DisableAds in an earlier launch keeps interstitials off until its end.
         if (LoadTimeDisableAds(keyDisableTimeInter) > DateTime.Now)
             showAds = false;
-        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
+#if UNITY_IOS
+        Advertisement.Initialize(UnityAdsIdIOS);
+#else
+        Advertisement.Initialize(UnityAdsIdANDROID);
+#endif
         RequestAdMobBanner();
         RequestAdmobInter();
     }
@@ -266,8 +270,8 @@ public class AdsManager : MonoBehaviour
     void RequestAdMobBanner()
     {
         string id = AdMobBannerIdANDROID;
-#if UNITY_ANDROID
-        id = "YOUR_ADMOB_BANNER_ID";
+#if UNITY_IOS
+        id = AdMobBannerIdIOS;
 #endif
 
         bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
@@ -276,8 +280,8 @@ public class AdsManager : MonoBehaviour
     void RequestAdmobInter()
     {
         string id = AdMobInterstitialIdANDROID;
-#if UNITY_ANDROID
-        id = "YOUR_ADMOB_INTERSTITIAL_ID";
+#if UNITY_IOS
+        id = AdMobInterstitialIdIOS;
 #endif
 
         interstitial = new InterstitialAd(id);

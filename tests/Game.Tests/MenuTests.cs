@@ -412,6 +412,15 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void UnityAdsStartWithTheConfiguredId()
+    {
+        AdsManager ads = new GameObject("AdsManager").AddComponent<AdsManager>();
+        ads.UnityAdsIdANDROID = "1234567";
+        ToMenu();
+        Assert.Contains("Unity Ads initialized: 1234567", logs);
+    }
+
+    [Fact]
     public void AnUnlockBeforeTheAchievementsUIStartsStillPaysItsXP()
     {
         // No unlock listener yet: the achievements UI has not started.
