@@ -98,12 +98,16 @@ public class Collection : ScriptableObject
     }
 
     /// <summary>
-    /// Gives fragments to the first card not yet Success or Open. If every card is finished, item
-    /// is null and AddProgress throws.
+    /// Gives fragments to the first card not yet Success or Open. If every card is finished, the
+    /// fragments go nowhere.
     /// </summary>
     public void AddFragmentNextCard(int countFragment = 1)
     {
         CollectionItem item = GetNextItemNoSuccess();
+        if (item == null)
+        {
+            return;
+        }
         item.AddProgress(countFragment);
         if (OnAddFragment != null)
         {

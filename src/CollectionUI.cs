@@ -104,7 +104,7 @@ public class CollectionUI : MonoBehaviour
     {
         UIManager.SetToFront(canvas);
         ChangeState(CollectionUIState.MAIN);
-        // Show pauses the game, and Close leaves the pause flag as it is.
+        // Show pauses the game, and Close ends the pause.
         AppInfo.Instance.Pause = true;
     }
 
@@ -112,6 +112,7 @@ public class CollectionUI : MonoBehaviour
     {
         UIManager.Remove(canvas);
         ChangeState(CollectionUIState.NOVIS);
+        AppInfo.Instance.Pause = false;
     }
 
     /// <summary>

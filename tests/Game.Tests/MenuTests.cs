@@ -263,6 +263,31 @@ public class MenuTests : World, IDisposable
         Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
     }
 
+    [Fact]
+    public void CollectionWindowEndsItsPauseAndAFinishedCollectionTakesNoFragment()
+    {
+        ToMenu();
+        Click("Canvas/MainPanel/Collection");
+        // A closed card's tile set up again still shows its count.
+        CollectionItemButton tile = Go("CollectionUI(Clone)/Main/Items").transform.GetChild(2).GetComponent<CollectionItemButton>();
+        tile.Setup(Collection.GetItemByIDStatic("card3"));
+        Assert.Equal("0/10", tile.slider.GetComponentInChildren<Text>(true).text);
+
+        // Opened during play, where no menu lifts the pause.
+        ReturningPlayer();
+        Load("Level1");
+        CollectionUI.ShowStatic();
+        Assert.Equal(0f, Time.timeScale);
+        Click("CollectionUI(Clone)/Main/Close");
+        Assert.False(AppInfo.Instance.Pause);
+        Assert.Equal(1f, Time.timeScale);
+
+        foreach (string id in new[] { "card1", "card2", "card3" })
+            Collection.GetItemByIDStatic(id).BuyItem();
+        Collection.AddFragmentNextCardStatic(2);
+        Assert.Equal(3, Collection.GetItemByIDStatic("card1").CurrentCount);
+    }
+
     static string AlertText() { return Go("AlertWindow(Clone)").GetComponent<AlertWindow>().messageText.text; }
 
     [Fact]
