@@ -46,7 +46,7 @@ public class FontsManager : MonoBehaviour
 	private bool Containts(List<string> ignoredGameObjectsWithNames, GameObject gameObjectIgnored) {
 		foreach (string ignoredGameObjectsWithName in ignoredGameObjectsWithNames) {
 			string goName = gameObjectIgnored.name;
-			if (ignoredGameObjectsWithName == goName || ignoredGameObjectsWithName == goName + "(Clone)") {
+			if (ignoredGameObjectsWithName == goName || ignoredGameObjectsWithName + "(Clone)" == goName) {
 				return true;
 			}
 		}

@@ -44,7 +44,7 @@ public static class XLocalization
 		if (!localizationLoaded) {
 			dictionary.Clear();
 
-			string[] lineSeperator = { "\n" };
+			string[] lineSeperator = { "\r\n", "\n" };
 			string[] fieldSeperator = { "\t", "|" };
 
 			TextAsset textAsset = (TextAsset)Resources.Load(filePath, typeof(TextAsset));
@@ -61,9 +61,9 @@ public static class XLocalization
 
 				string[] s = line.Split(fieldSeperator, StringSplitOptions.None).ToArray();
 
-				// Lines with fewer than two fields, such as blank ones, are skipped. The first
-				// copy of a duplicate key wins.
-				if (s.Length > 1) {
+				// Lines without a field for the current language, such as blank ones or a
+				// missing translation, are skipped. The first copy of a duplicate key wins.
+				if (s.Length > langIndex + 1) {
 					if (!dictionary.ContainsKey(s[0])) {
 						dictionary.Add(s[0], s[langIndex + 1]);
 					} else {

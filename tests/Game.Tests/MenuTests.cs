@@ -457,6 +457,42 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void CopiesOfIgnoredObjectsKeepTheirFontAndMissingTranslationsFallBackToTheKey()
+    {
+        ToMenu();
+        FontsManager fonts = Go("Canvas").GetComponent<FontsManager>();
+        fonts.ignoredGameObjectsWithNames.Add("Badge");
+        Text badge = new GameObject("Badge").AddComponent<Text>();
+        badge.font = new Font("BadgeFont");
+        Text copy = UnityEngine.Object.Instantiate(badge);
+        fonts.ChangeFont();
+        Assert.Equal("BadgeFont", badge.font.name);
+        Assert.Equal("BadgeFont", copy.font.name);
+
+        // A table whose second row has no Russian text.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "loc_short.txt");
+        File.WriteAllText(file, "key|English|Russian\nfull|Full|Полный\nshort|Short\n");
+        try
+        {
+            XLocalization.filePath = "Localization/loc_short";
+            XLocalization.langIndex = 1;
+            XLocalization.localizationLoaded = false;
+            XLocalization.Load();
+            Assert.True(XLocalization.localizationLoaded);
+            Assert.Equal("Полный", XLocalization.Get("full"));
+            Assert.Equal("short", XLocalization.Get("short"));
+        }
+        finally
+        {
+            File.Delete(file);
+            XLocalization.filePath = "Localization/loc";
+            XLocalization.langIndex = 0;
+            XLocalization.localizationLoaded = false;
+            XLocalization.Load();
+        }
+    }
+
+    [Fact]
     public void XmlParseSavesAndFallsBack()
     {
         var levels = new XmlParse("xml/levels").Load<PlayerLevelsInfo>();
