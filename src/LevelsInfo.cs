@@ -26,9 +26,9 @@ public class LevelsInfo : MonoBehaviour
         LevelsCount = levelsCount;
         HasLevels = hasLevels;
         // Scene 0 is the menu, so separate level scenes need enough scenes in the build.
-        if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings + 1)
+        if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings - 1)
         {
-            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount + 1'");
+            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount - 1'");
             LevelsCount = levelsCount = SceneManager.sceneCountInBuildSettings - 1;
         }
 

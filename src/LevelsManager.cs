@@ -82,14 +82,14 @@ public class LevelsManager : ScriptableObject
 
 	/// <summary>
 	/// Scene names are taken to start with the five characters "Level"; for example "Level3" gives
-	/// 3. A parse failure or 0 keeps the current level.
+	/// level 2, counted from 0 as in LoadGameLevel. A parse failure or 0 keeps the current level.
 	/// </summary>
 	public static void LoadLevel(string levelID) {
 		if (levelID.IndexOf("Level") > -1) {
 			int levelIndex;
-			int.TryParse(SceneManager.GetActiveScene().name.Substring(5), out levelIndex);
+			int.TryParse(levelID.Substring(5), out levelIndex);
 			if (levelIndex > 0) {
-				currentLevel = levelIndex;
+				currentLevel = levelIndex - 1;
 			}
 		}
 		LevelLoader.Instance.LoadLevel(levelID, false);

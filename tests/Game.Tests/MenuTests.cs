@@ -457,6 +457,35 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void LevelsFollowTheScenesInTheBuildAndLoadByName()
+    {
+        ToMenu();
+        // Separate level scenes: the build holds the menu and Level1 only.
+        GameObject levels = new GameObject("Levels");
+        levels.SetActive(false);
+        LevelsInfo info = levels.AddComponent<LevelsInfo>();
+        info.levelsCount = 3;
+        info.container = new GameObject("Grid");
+        GameObject button = new GameObject("Level");
+        button.SetActive(false);
+        button.AddComponent<Button>();
+        info.buttonPrefab = button.AddComponent<Level>();
+        levels.SetActive(true);
+        Frames(1);
+        Assert.Equal(1, LevelsInfo.LevelsCount);
+        Assert.Equal(1, info.container.transform.childCount);
+
+        LevelsManager.LoadLevel("Level1");
+        Frames(3);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, LevelsManager.CurrentLevel);
+        // Its restart by name keeps the level.
+        LevelsManager.LoadLevel("Level1");
+        Frames(3);
+        Assert.Equal(0, LevelsManager.CurrentLevel);
+    }
+
+    [Fact]
     public void CopiesOfIgnoredObjectsKeepTheirFontAndMissingTranslationsFallBackToTheKey()
     {
         ToMenu();
