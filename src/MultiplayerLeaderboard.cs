@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Fills textTable with fixed rows: places 1 to 3, an ellipsis row, two rivals above the player,
-/// the player, and two rivals below.
+/// the player, and two rivals below; a row whose rival is past either end of the list is left out.
 /// </summary>
 public class MultiplayerLeaderboard : MonoBehaviour
 {
@@ -191,8 +191,8 @@ public class MultiplayerLeaderboard : MonoBehaviour
 
 
 
-        GameObject tTableInst4 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject tTableInst4 = position + 2 < countTopPlayers ? Instantiate(tTable) : null;
+        if (tTableInst4 != null)
         {
             tTable.transform.localScale = new Vector3(1, 1, 1);
             tTableInst4.transform.localScale = new Vector3(1, 1, 1);
@@ -219,14 +219,14 @@ public class MultiplayerLeaderboard : MonoBehaviour
             }
             tTableInst4.transform.SetParent(textTable.transform);
         }
-        else
+        else if (tTable == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
         }
 
-        GameObject tTableInst5 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject tTableInst5 = position + 1 < countTopPlayers ? Instantiate(tTable) : null;
+        if (tTableInst5 != null)
         {
             tTable.transform.localScale = new Vector3(1, 1, 1);
             tTableInst5.transform.localScale = new Vector3(1, 1, 1);
@@ -251,7 +251,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
             }
             tTableInst5.transform.SetParent(textTable.transform);
         }
-        else
+        else if (tTable == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
@@ -293,8 +293,8 @@ public class MultiplayerLeaderboard : MonoBehaviour
         }
 
 
-        GameObject tTableInst8 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject tTableInst8 = position >= 0 ? Instantiate(tTable) : null;
+        if (tTableInst8 != null)
         {
             tTable.transform.localScale = new Vector3(1, 1, 1);
             tTableInst8.transform.localScale = new Vector3(1, 1, 1);
@@ -307,7 +307,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 if (t.name == "Nick")
                 {
                     // Rows below the player use indices position and position - 1 (the player's row
-                    // is drawn above index position); a position of 0 puts the second below zero.
+                    // is drawn above index position).
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 1).ToString() + "." + currentUsers[position].name + "</color>";
                 }
                 if (t.name == "Levels")
@@ -322,14 +322,14 @@ public class MultiplayerLeaderboard : MonoBehaviour
             }
             tTableInst8.transform.SetParent(textTable.transform);
         }
-        else
+        else if (tTable == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
         }
 
-        GameObject tTableInst9 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject tTableInst9 = position >= 1 ? Instantiate(tTable) : null;
+        if (tTableInst9 != null)
         {
             tTable.transform.localScale = new Vector3(1, 1, 1);
             tTableInst9.transform.localScale = new Vector3(1, 1, 1);
@@ -354,7 +354,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
             }
             tTableInst9.transform.SetParent(textTable.transform);
         }
-        else
+        else if (tTable == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error

@@ -278,8 +278,8 @@ namespace Multiplayer
                     return i;
                 }
             }
-            // Reached when every rival outscores the player.
-            return countTopPlayers - 2;
+            // Reached when every rival outscores the player, who is drawn below index 0.
+            return -1;
         }
 
         public void ResetTop(Period typePeriod = Period.DAY)

@@ -312,6 +312,39 @@ public class MenuTests : World, IDisposable
         Assert.Null(Go("MultiplayerPanel(Clone)"));
     }
 
+    // A saved top of 100 rivals scoring first, first + 10 ... and the player's XP, unchanged since it was saved.
+    static void SavedTop(int first, int playerXP)
+    {
+        var top = new List<Dictionary<string, object>>();
+        for (int i = 0; i < 100; i++) top.Add(new Multiplayer.User("Rival" + i, first + 10 * i, 1).ToDictionary());
+        PlayerPrefs.SetString("Multiplayer_Top_DAY", MiniJSON.Json.Serialize(top));
+        PlayerPrefs.SetInt("Multiplayer_USER_DAY", playerXP);
+        PlayerPrefs.SetInt("PlayerXP", playerXP);
+        typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static string[] LeaderboardNicks()
+    {
+        Click("Canvas/MainPanel/Leaderboard");
+        Transform table = Go("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
+        string[] nicks = table.Cast<Transform>().Select(t => t.Find("Nick").GetComponent<Text>().text).ToArray();
+        Click("MultiplayerPanel(Clone)/Panel/Close");
+        Assert.Empty(Engine.Exceptions);
+        return Array.ConvertAll(nicks, n => n.Substring(n.IndexOf('>') + 1).Replace("</color>", ""));
+    }
+
+    [Fact]
+    public void LeaderboardShowsThePlayerInFirstSecondOrNextToLastPlace()
+    {
+        ToMenu();
+        SavedTop(0, 2000);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "1.New Player", "2.Rival99", "3.Rival98" }, LeaderboardNicks());
+        SavedTop(0, 985);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "1.Rival99", "2.New Player", "3.Rival98", "4.Rival97" }, LeaderboardNicks());
+        SavedTop(10, 15);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "98.Rival2", "99.Rival1", "100.New Player", "101.Rival0" }, LeaderboardNicks());
+    }
+
     [Fact]
     public void ShopRefusesUnpaidPurchaseAndShareWindowPosts()
     {
