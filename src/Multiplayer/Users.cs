@@ -135,7 +135,8 @@ namespace Multiplayer
             currentUsers = new List<User>();
             for (int i = 0; i < countTopPlayers; ++i)
             {
-                currentUsers.Add(new User(names[i], scores[i], levels[i]));
+                // A names file shorter than the list gives some rivals the same name.
+                currentUsers.Add(new User(names[i % names.Count], scores[i], levels[i]));
             }
 
             // This pass overwrites the levels from CalculateLevel; each user ends with the lowest
@@ -308,14 +309,14 @@ namespace Multiplayer
 
 
         /// <summary>
-        /// Draws distinct indices at random until count are collected; if count is larger than
-        /// maxValue this never ends.
+        /// Draws distinct indices at random until count are collected, or all maxValue of them
+        /// when count is larger.
         /// </summary>
         private List<int> GetRandomUniqNicks(int count, int maxValue)
         {
             var res = new List<int>();
             System.Random random = new System.Random();
-            bool isComplete = false;
+            bool isComplete = count <= 0 || maxValue <= 0;
 
             while (isComplete == false)
             {
@@ -326,7 +327,7 @@ namespace Multiplayer
                 if (tmp < 0)
                 {
                     res.Add(randomElement);
-                    if (res.Count == count)
+                    if (res.Count == count || res.Count == maxValue)
                     {
                         isComplete = true;
                     }

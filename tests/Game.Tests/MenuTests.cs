@@ -346,6 +346,24 @@ public class MenuTests : World, IDisposable
     }
 
     [Fact]
+    public void RivalNamesAreDrawnFromAShortListOrNone()
+    {
+        Assert.Empty(Draw(0));
+        // More than the names file holds: each of its names once.
+        Assert.Equal(132, Draw(1000).Distinct().Count());
+    }
+
+    static List<string> Draw(int count)
+    {
+        List<string> names = null;
+        var users = Multiplayer.Users.Instance;
+        var draw = new System.Threading.Thread(() => names = users.GetPlayers(count)) { IsBackground = true };
+        draw.Start();
+        Assert.True(draw.Join(5000), "the draw of " + count + " names did not end");
+        return names;
+    }
+
+    [Fact]
     public void ShopRefusesUnpaidPurchaseAndShareWindowPosts()
     {
         ToMenu();
