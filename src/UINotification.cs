@@ -64,6 +64,11 @@ public class UINotification : MonoBehaviour, IPointerClickHandler {
 			Close();
 		});
 
+		// Without parameters the panel takes the small top layout that the game's notices use.
+		if (parameters == null) {
+			parameters = UINotificationParameters.TopSmall;
+		}
+
 		// Anchor, pivot and position are set together so the panel sits flush at the chosen edge
 		// or in the centre.
 		switch (parameters.anchoredTo) {

@@ -432,6 +432,12 @@ public class MenuTests : World, IDisposable
         Click("UINotification(Clone)/Panel");
         Assert.True(clicked);
         Assert.Null(Go("UINotification(Clone)"));
+        // The other arguments left at their defaults: the small top layout.
+        UINotification.ShowNotification(null, "GoldEarned", 1f);
+        Frames(1);
+        Assert.Equal(new Vector2(0.5f, 1f), Go("UINotification(Clone)/Panel").GetComponent<RectTransform>().pivot);
+        Engine.Run(1.1f);
+        Assert.Null(Go("UINotification(Clone)"));
     }
 
     [Fact]
