@@ -11,18 +11,18 @@ public class SoundPlayer : MonoBehaviour
 	AudioSource au;
 
 	/// <summary>
-	/// Assigned in Awake so other scripts can use Instance from their own Start; the last object to
-	/// wake wins.
+	/// Assigned in Awake, with the audio source, so other scripts can play from their own Start; the
+	/// last object to wake wins.
 	/// </summary>
 	void Awake()
 	{
 		// Init singleton!
 		Instance = this;
+		au = GetComponent<AudioSource>();
 	}
 
 	// Use this for initialization
 	void Start() {
-		au = GetComponent<AudioSource>();
 		au.playOnAwake = false;
 	}
 
@@ -45,7 +45,7 @@ public class SoundPlayer : MonoBehaviour
 
 	public void PlayAtPoint(AudioClip clip, Vector3 point)
 	{
-		AudioSource.PlayClipAtPoint(clip, point);
+		AudioSource.PlayClipAtPoint(clip, point, MSound.volume);
 	}
 
 	public void PlayAtPoint(AudioClip clip, float volume, Vector3 point)

@@ -129,6 +129,17 @@ public class GameMenuTests : World
         Assert.Equal(1f, Time.timeScale);
     }
 
+    [Fact]
+    public void SoundPlaysFromAScriptThatStartsFirst()
+    {
+        ReturningPlayer();
+        Engine.LoadSceneNow("Level1");
+        // Before the first frame, as from the Start of a script that runs before the player's.
+        SoundPlayer.Instance.Play(AudioClip.Create("click", 1, 1, 44100, false));
+        Frames(1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static void Launch(double minutesAgo)
     {
         PlayerPrefs.SetString("lastTimeLaunch", (DateTime.Now.Ticks - TimeSpan.FromMinutes(minutesAgo).Ticks).ToString());
