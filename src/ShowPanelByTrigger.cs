@@ -22,10 +22,8 @@ public class ShowPanelByTrigger : MonoBehaviour
         {
             panel.gameObject.SetActive(true);
             AppInfo.Instance.Pause = true;
+            MediatorUnityAnalytics.OpenGunshop(AchievementsManager.CurrentLvl, AchievementsManager.CurrentGold);
         }
-
-        // Analytics are sent on any collider entry, player or not.
-        MediatorUnityAnalytics.OpenGunshop(AchievementsManager.CurrentLvl, AchievementsManager.CurrentGold);
     }
     void OnTriggerExit(Collider c)
     {
