@@ -263,6 +263,31 @@ public class MenuTests : World, IDisposable
         Assert.Equal(CollectionItemState.Success, Collection.GetItemByIDStatic("card3").CurrentItemState);
     }
 
+    [Fact]
+    public void CollectionWindowEndsItsPauseAndAFinishedCollectionTakesNoFragment()
+    {
+        ToMenu();
+        Click("Canvas/MainPanel/Collection");
+        // A closed card's tile set up again still shows its count.
+        CollectionItemButton tile = Go("CollectionUI(Clone)/Main/Items").transform.GetChild(2).GetComponent<CollectionItemButton>();
+        tile.Setup(Collection.GetItemByIDStatic("card3"));
+        Assert.Equal("0/10", tile.slider.GetComponentInChildren<Text>(true).text);
+
+        // Opened during play, where no menu lifts the pause.
+        ReturningPlayer();
+        Load("Level1");
+        CollectionUI.ShowStatic();
+        Assert.Equal(0f, Time.timeScale);
+        Click("CollectionUI(Clone)/Main/Close");
+        Assert.False(AppInfo.Instance.Pause);
+        Assert.Equal(1f, Time.timeScale);
+
+        foreach (string id in new[] { "card1", "card2", "card3" })
+            Collection.GetItemByIDStatic(id).BuyItem();
+        Collection.AddFragmentNextCardStatic(2);
+        Assert.Equal(3, Collection.GetItemByIDStatic("card1").CurrentCount);
+    }
+
     static string AlertText() { return Go("AlertWindow(Clone)").GetComponent<AlertWindow>().messageText.text; }
 
     [Fact]
@@ -285,6 +310,57 @@ public class MenuTests : World, IDisposable
         Assert.Equal(names, Multiplayer.Users.Instance.currentUsers.Select(u => u.name));
         Click("MultiplayerPanel(Clone)/Panel/Close");
         Assert.Null(Go("MultiplayerPanel(Clone)"));
+    }
+
+    // A saved top of 100 rivals scoring first, first + 10 ... and the player's XP, unchanged since it was saved.
+    static void SavedTop(int first, int playerXP)
+    {
+        var top = new List<Dictionary<string, object>>();
+        for (int i = 0; i < 100; i++) top.Add(new Multiplayer.User("Rival" + i, first + 10 * i, 1).ToDictionary());
+        PlayerPrefs.SetString("Multiplayer_Top_DAY", MiniJSON.Json.Serialize(top));
+        PlayerPrefs.SetInt("Multiplayer_USER_DAY", playerXP);
+        PlayerPrefs.SetInt("PlayerXP", playerXP);
+        typeof(Multiplayer.Users).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static string[] LeaderboardNicks()
+    {
+        Click("Canvas/MainPanel/Leaderboard");
+        Transform table = Go("MultiplayerPanel(Clone)/Panel/Leaderboard/Table").transform;
+        string[] nicks = table.Cast<Transform>().Select(t => t.Find("Nick").GetComponent<Text>().text).ToArray();
+        Click("MultiplayerPanel(Clone)/Panel/Close");
+        Assert.Empty(Engine.Exceptions);
+        return Array.ConvertAll(nicks, n => n.Substring(n.IndexOf('>') + 1).Replace("</color>", ""));
+    }
+
+    [Fact]
+    public void LeaderboardShowsThePlayerInFirstSecondOrNextToLastPlace()
+    {
+        ToMenu();
+        SavedTop(0, 2000);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "1.New Player", "2.Rival99", "3.Rival98" }, LeaderboardNicks());
+        SavedTop(0, 985);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "1.Rival99", "2.New Player", "3.Rival98", "4.Rival97" }, LeaderboardNicks());
+        SavedTop(10, 15);
+        Assert.Equal(new[] { "1.Rival99", "2.Rival98", "3.Rival97", "...", "98.Rival2", "99.Rival1", "100.New Player", "101.Rival0" }, LeaderboardNicks());
+    }
+
+    [Fact]
+    public void RivalNamesAreDrawnFromAShortListOrNone()
+    {
+        Assert.Empty(Draw(0));
+        // More than the names file holds: each of its names once.
+        Assert.Equal(132, Draw(1000).Distinct().Count());
+    }
+
+    static List<string> Draw(int count)
+    {
+        List<string> names = null;
+        var users = Multiplayer.Users.Instance;
+        var draw = new System.Threading.Thread(() => names = users.GetPlayers(count)) { IsBackground = true };
+        draw.Start();
+        Assert.True(draw.Join(5000), "the draw of " + count + " names did not end");
+        return names;
     }
 
     [Fact]
@@ -356,6 +432,12 @@ public class MenuTests : World, IDisposable
         Click("UINotification(Clone)/Panel");
         Assert.True(clicked);
         Assert.Null(Go("UINotification(Clone)"));
+        // The other arguments left at their defaults: the small top layout.
+        UINotification.ShowNotification(null, "GoldEarned", 1f);
+        Frames(1);
+        Assert.Equal(new Vector2(0.5f, 1f), Go("UINotification(Clone)/Panel").GetComponent<RectTransform>().pivot);
+        Engine.Run(1.1f);
+        Assert.Null(Go("UINotification(Clone)"));
     }
 
     [Fact]
@@ -409,6 +491,91 @@ public class MenuTests : World, IDisposable
         Load("Menu");
         Click("Canvas/MainPanel/Play");
         Assert.Contains(logs, l => l.StartsWith("Interstitial shown"));
+    }
+
+    [Fact]
+    public void UnityAdsStartWithTheConfiguredId()
+    {
+        AdsManager ads = new GameObject("AdsManager").AddComponent<AdsManager>();
+        ads.UnityAdsIdANDROID = "1234567";
+        ToMenu();
+        Assert.Contains("Unity Ads initialized: 1234567", logs);
+    }
+
+    [Fact]
+    public void AnUnlockBeforeTheAchievementsUIStartsStillPaysItsXP()
+    {
+        // No unlock listener yet: the achievements UI has not started.
+        typeof(AchievementsManager).GetField("OnUnlock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AchievementsManager.LoadAchievements();
+        AchievementsManager.AddProgress("first_win", 1);
+        Assert.True(AchievementsManager.GetAchievementByID("first_win").Unlocked);
+        Assert.Equal(100, AchievementsManager.CurrentXP);
+    }
+
+    [Fact]
+    public void LevelsFollowTheScenesInTheBuildAndLoadByName()
+    {
+        ToMenu();
+        // Separate level scenes: the build holds the menu and Level1 only.
+        GameObject levels = new GameObject("Levels");
+        levels.SetActive(false);
+        LevelsInfo info = levels.AddComponent<LevelsInfo>();
+        info.levelsCount = 3;
+        info.container = new GameObject("Grid");
+        GameObject button = new GameObject("Level");
+        button.SetActive(false);
+        button.AddComponent<Button>();
+        info.buttonPrefab = button.AddComponent<Level>();
+        levels.SetActive(true);
+        Frames(1);
+        Assert.Equal(1, LevelsInfo.LevelsCount);
+        Assert.Equal(1, info.container.transform.childCount);
+
+        LevelsManager.LoadLevel("Level1");
+        Frames(3);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, LevelsManager.CurrentLevel);
+        // Its restart by name keeps the level.
+        LevelsManager.LoadLevel("Level1");
+        Frames(3);
+        Assert.Equal(0, LevelsManager.CurrentLevel);
+    }
+
+    [Fact]
+    public void CopiesOfIgnoredObjectsKeepTheirFontAndMissingTranslationsFallBackToTheKey()
+    {
+        ToMenu();
+        FontsManager fonts = Go("Canvas").GetComponent<FontsManager>();
+        fonts.ignoredGameObjectsWithNames.Add("Badge");
+        Text badge = new GameObject("Badge").AddComponent<Text>();
+        badge.font = new Font("BadgeFont");
+        Text copy = UnityEngine.Object.Instantiate(badge);
+        fonts.ChangeFont();
+        Assert.Equal("BadgeFont", badge.font.name);
+        Assert.Equal("BadgeFont", copy.font.name);
+
+        // A table whose second row has no Russian text.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "loc_short.txt");
+        File.WriteAllText(file, "key|English|Russian\nfull|Full|Полный\nshort|Short\n");
+        try
+        {
+            XLocalization.filePath = "Localization/loc_short";
+            XLocalization.langIndex = 1;
+            XLocalization.localizationLoaded = false;
+            XLocalization.Load();
+            Assert.True(XLocalization.localizationLoaded);
+            Assert.Equal("Полный", XLocalization.Get("full"));
+            Assert.Equal("short", XLocalization.Get("short"));
+        }
+        finally
+        {
+            File.Delete(file);
+            XLocalization.filePath = "Localization/loc";
+            XLocalization.langIndex = 0;
+            XLocalization.localizationLoaded = false;
+            XLocalization.Load();
+        }
     }
 
     [Fact]
