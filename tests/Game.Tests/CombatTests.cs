@@ -215,7 +215,13 @@ public class CombatTests : World
     {
         LoadLevel();
         Find("Walker1").transform.position = new Vector3(-40, 0, 56);
-        Find("Gunman").GetComponent<AICharacter>().Attack(Find("Walker1").transform);
+        GunmanFiresAt(Find("Walker1").transform);
+    }
+
+    // The gunman attacks the target and fires at it without an error.
+    static void GunmanFiresAt(Transform target)
+    {
+        Find("Gunman").GetComponent<AICharacter>().Attack(target);
         Engine.Run(3f);
         Assert.Empty(Engine.Exceptions);
         Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
@@ -228,10 +234,7 @@ public class CombatTests : World
         // The dummy's rig maps no spine bone.
         GameObject dummy = Find("TargetDummy");
         Object.DestroyImmediate(dummy.transform.Find("Spine").gameObject);
-        Find("Gunman").GetComponent<AICharacter>().Attack(dummy.transform);
-        Engine.Run(3f);
-        Assert.Empty(Engine.Exceptions);
-        Assert.True(Find("Gunman").GetComponent<GTAThirdPersonCharacter>().currentWeapon.WeaponAmmo < 30);
+        GunmanFiresAt(dummy.transform);
     }
 
     [Fact]
