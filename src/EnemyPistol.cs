@@ -60,7 +60,7 @@ public class EnemyPistol : MonoBehaviour
 					{
 						hit.rigidbody.transform.root.GetComponent<CharLife>().TakeDamage(50f);
 						// Characters get blood; anything else hit gets sparks below.
-						bl = (Transform)Instantiate(blood, hit.point, default(Quaternion));
+						bl = Instantiate(blood, hit.point, default(Quaternion));
 						Destroy(bl.gameObject, 0.5f);
 					}
 					
@@ -73,7 +73,7 @@ public class EnemyPistol : MonoBehaviour
 				}
 				if (bl==null)
 				{
-					bl = (Transform)Instantiate(sparks, hit.point, default(Quaternion));
+					bl = Instantiate(sparks, hit.point, default(Quaternion));
 					Destroy(bl.gameObject, 0.3f);
 				}
 			}

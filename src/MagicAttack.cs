@@ -211,7 +211,7 @@ public class MagicAttack : RangedWeapon {
 
     private MagicBall CreateMagicBall(Vector3 pointCreate) {
 
-        MagicBall mb = (Instantiate(prefabBall) as GameObject).GetComponent<MagicBall>();
+        MagicBall mb = Instantiate(prefabBall).GetComponent<MagicBall>();
         mb.transform.position = pointCreate;
 
         return mb;

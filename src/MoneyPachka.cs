@@ -31,7 +31,7 @@ public class MoneyPachka : MonoBehaviour
 
 			if(_prefabParticles != null)
 			{
-				GameObject currPrefabParticle = Instantiate(_prefabParticles, transform.position, transform.rotation) as GameObject;
+				GameObject currPrefabParticle = Instantiate(_prefabParticles, transform.position, transform.rotation);
 				Destroy(currPrefabParticle, 1);
 			}
 
