@@ -38,9 +38,9 @@ public class PlayerState : MonoBehaviour {
         }
         else
         {
-            // A non-zero weapon ID forces the fight panel even with no target; this operand is
+            // Any weapon but noWeapon forces the fight panel even with no target; this operand is
             // evaluated when the first group is false, so currentWeapon must be set.
-            if ((_mainChar && _mainChar.currentWeapon && FightningController.Instance.PossibleTarget) || (int)_mainChar.currentWeapon.weaponID != 0)
+            if ((_mainChar && _mainChar.currentWeapon && FightningController.Instance.PossibleTarget) || _mainChar.currentWeapon.weaponID != Weapon.WeaponID.noWeapon)
                 neededUIPanel = UIPanelState.fight;
             else
                 neededUIPanel = UIPanelState.move; 
