@@ -83,8 +83,7 @@ public class CharPickingUpObject : MonoBehaviour
         Vector3 movePosition = Vector3.zero;
         if (distanceToPoint > 0.3f)
         {
-            Vector3 movement = directionToPoint.normalized;
-            movePosition = movement;
+            movePosition = directionToPoint.normalized;
         }
         else
         {
@@ -193,8 +192,7 @@ public class CharPickingUpObject : MonoBehaviour
         // chosen.
         Vector3 leftPoint = biggestCCollider.bounds.center + 1.7f * Vector3.Cross (Vector3.up, direction);
         Vector3 rightPoint = biggestCCollider.bounds.center - 1.7f * Vector3.Cross (Vector3.up, direction);
-        Vector3 tmp = transform.position - leftPoint;
-        if (tmp.magnitude < (transform.position - rightPoint).magnitude) {
+        if ((transform.position - leftPoint).magnitude < (transform.position - rightPoint).magnitude) {
             // The height is taken from the object's pivot, not the collider centre, so the point
             // stays at the object's base level.
             positionToPickUp.position = new Vector3 (leftPoint.x, obj.transform.position.y, leftPoint.z);

@@ -40,8 +40,7 @@ public class PickableObject : MonoBehaviour
 
     void Awake()
     {
-        GameObject temp = new GameObject("pickUpPosition");
-        _positionToPickUp = temp.transform;
+        _positionToPickUp = new GameObject("pickUpPosition").transform;
         _positionToPickUp.SetParent(transform);
         _collider = GetComponentInChildren<Collider>();
     }
