@@ -8,7 +8,7 @@ public class EnemyPistol : MonoBehaviour
 	public Transform fire;
 	public Transform sparks;
 	public Transform blood;
-	private float t1, intr=0.5f;
+	private float shotTimer, intr=0.5f;
 	private AudioSource aud;
 	private Animator antr;
 	private bool is_on;
@@ -26,33 +26,33 @@ public class EnemyPistol : MonoBehaviour
 		Switch(antr.GetBool("KickHand"));
 		// The timer keeps running while off, so the first shot after switching on can come at
 		// once.
-		t1 += Time.deltaTime;
+		shotTimer += Time.deltaTime;
 		if(!is_on)
 		{
 			return;
 		}
-		if (t1 > intr)
+		if (shotTimer > intr)
 		{
-			t1 = 0;
+			shotTimer = 0;
 			// Stop before Play restarts the sound for each shot instead of letting it overlap.
 			aud.Stop();
 			aud.Play();
 			fire.gameObject.SetActive(true);
 			Invoke("FireOff",0.1f);
 			
-			Transform bl=null;
+			Transform hitEffect=null;
 			RaycastHit hit;
-			Vector3 vs = transform.position;
+			Vector3 rayStart = transform.position;
 			if(transform.root.GetComponent<Rigidbody>())
 			{
 				// The ray start is pushed ahead along the barrel, further when moving fast, so it
 				// does not hit the shooter; at speed 10 the offset is three times transform.right.
-				vs -= transform.right + transform.right * transform.root.GetComponent<Rigidbody>().velocity.magnitude/5.0f;
+				rayStart -= transform.right + transform.right * transform.root.GetComponent<Rigidbody>().velocity.magnitude/5.0f;
 			}
 			
-			Debug.DrawRay(vs, -transform.right*100.0f);
+			Debug.DrawRay(rayStart, -transform.right*100.0f);
 			
-			if (Physics.Raycast(vs, -transform.right, out hit, 100f))//точка выхода и направление на точку
+			if (Physics.Raycast(rayStart, -transform.right, out hit, 100f))//точка выхода и направление на точку
 			{
 				if (hit.rigidbody!=null)
 				{
@@ -60,8 +60,8 @@ public class EnemyPistol : MonoBehaviour
 					{
 						hit.rigidbody.transform.root.GetComponent<CharLife>().TakeDamage(50f);
 						// Characters get blood; anything else hit gets sparks below.
-						bl = Instantiate(blood, hit.point, default(Quaternion));
-						Destroy(bl.gameObject, 0.5f);
+						hitEffect = Instantiate(blood, hit.point, default(Quaternion));
+						Destroy(hitEffect.gameObject, 0.5f);
 					}
 					
 					if (hit.rigidbody!=null)
@@ -71,10 +71,10 @@ public class EnemyPistol : MonoBehaviour
 					}
 					print("Udar");
 				}
-				if (bl==null)
+				if (hitEffect==null)
 				{
-					bl = Instantiate(sparks, hit.point, default(Quaternion));
-					Destroy(bl.gameObject, 0.3f);
+					hitEffect = Instantiate(sparks, hit.point, default(Quaternion));
+					Destroy(hitEffect.gameObject, 0.3f);
 				}
 			}
 		}
@@ -88,13 +88,13 @@ public class EnemyPistol : MonoBehaviour
 	/// <summary>
 	/// Acts only on a change, so On and Off run once per transition.
 	/// </summary>
-	void Switch(bool bv)
+	void Switch(bool on)
 	{
-		if (bv == is_on)
+		if (on == is_on)
 		{
 			return;
 		}
-		if (bv)
+		if (on)
 		{
 			On();
 		}
