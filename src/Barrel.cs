@@ -40,12 +40,12 @@ public class Barrel : MonoBehaviour
     public float Play()
     {
         // Spin time in seconds is random between 0.5 and 7; each barrel draws its own.
-        var pivot = Random.Range(0.5f, 7f);
+        var spinTime = Random.Range(0.5f, 7f);
         foreach (var barrelElement in barrelElements)
         {
-            barrelElement.Play(pivot);
+            barrelElement.Play(spinTime);
         }
 
-        return pivot;
+        return spinTime;
     }
 }

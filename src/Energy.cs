@@ -105,9 +105,9 @@ public class Energy : MonoBehaviour
 	    }
 	}
     
-    public void ChangeEnergy(int _count)
+    public void ChangeEnergy(int amount)
     {
-        count = count + _count;
+        count = count + amount;
         label.text = count + " / " + maxEnergy;
     }
 }

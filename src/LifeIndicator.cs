@@ -11,11 +11,11 @@ public class LifeIndicator : MonoBehaviour
     CharLife cl;
 
     private float _lastTime = 0;
-    private Image rt;
+    private Image image;
 
     private void Awake()
     {
-        rt = GetComponent<Image>();
+        image = GetComponent<Image>();
     }
 
     void OnEnable()
@@ -40,17 +40,17 @@ public class LifeIndicator : MonoBehaviour
     {
         if (cl != null)
         {
-            rt.fillAmount = cl.CurrentHealth / (CharParameters_Kostil.inst.Max_health * 100);
+            image.fillAmount = cl.CurrentHealth / (CharParameters_Kostil.inst.Max_health * 100);
         }
         else
         {
-            foreach (UnityStandardAssets.Characters.ThirdPerson.GTAThirdPersonUserControl temp in FindObjectsOfType<UnityStandardAssets.Characters.ThirdPerson.GTAThirdPersonUserControl>())
+            foreach (UnityStandardAssets.Characters.ThirdPerson.GTAThirdPersonUserControl userControl in FindObjectsOfType<UnityStandardAssets.Characters.ThirdPerson.GTAThirdPersonUserControl>())
             {
-                if (temp != null)
+                if (userControl != null)
                 {
-                    if (temp.enabled == true)
+                    if (userControl.enabled == true)
                     {
-                        cl = temp.GetComponent<CharLife>();
+                        cl = userControl.GetComponent<CharLife>();
                     }
                 }
             }

@@ -203,9 +203,9 @@ public class MagicAttack : RangedWeapon {
     /// </summary>
     private Vector3 GetTargetPosition(Transform target) {
 
-        Vector3 headPosition = target.root.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).position;
+        Vector3 spinePosition = target.root.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).position;
 
-        return new Vector3(headPosition.x, headPosition.y, headPosition.z);
+        return new Vector3(spinePosition.x, spinePosition.y, spinePosition.z);
 
     }
 
