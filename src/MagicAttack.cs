@@ -203,15 +203,15 @@ public class MagicAttack : RangedWeapon {
     /// </summary>
     private Vector3 GetTargetPosition(Transform target) {
 
-        Vector3 headPosition = target.root.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).position;
+        Vector3 spinePosition = target.root.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine).position;
 
-        return new Vector3(headPosition.x, headPosition.y, headPosition.z);
+        return new Vector3(spinePosition.x, spinePosition.y, spinePosition.z);
 
     }
 
     private MagicBall CreateMagicBall(Vector3 pointCreate) {
 
-        MagicBall mb = (Instantiate(prefabBall) as GameObject).GetComponent<MagicBall>();
+        MagicBall mb = Instantiate(prefabBall).GetComponent<MagicBall>();
         mb.transform.position = pointCreate;
 
         return mb;
