@@ -205,7 +205,7 @@ public class EQI_KillEnemy : EventQuestItem
 						transform.position + 
 						(Vector3.forward * Random.Range(-_spawnRange, _spawnRange)) + 
 						(Vector3.right * Random.Range(-_spawnRange, _spawnRange)),
-						default(Quaternion)) as Transform;
+						default(Quaternion));
 					
 					newNpcForQuest.gameObject.AddComponent<TargetArrowNPC>().type = JoinArrow.ColorArrow.RED;
 					
@@ -234,7 +234,7 @@ public class EQI_KillEnemy : EventQuestItem
 						transform.position + 
 						(Vector3.forward * Random.Range(-_spawnRange, _spawnRange)) + 
 						(Vector3.right * Random.Range(-_spawnRange, _spawnRange)),
-						default(Quaternion)) as Transform;
+						default(Quaternion));
 					
 					newNpcForQuest.gameObject.AddComponent<TargetArrowNPC>().type = JoinArrow.ColorArrow.RED;
 					

@@ -50,7 +50,7 @@ public class EventQuestBase : MonoBehaviour
 		// An empty item list completes the quest at once and still pays the reward.
 		if(_currentQuestItemNumber < _eventQuestItemList.Length)
 		{
-			_currentQuestItem = Instantiate(_eventQuestItemList[_currentQuestItemNumber], transform.position, transform.rotation) as EventQuestItem;
+			_currentQuestItem = Instantiate(_eventQuestItemList[_currentQuestItemNumber], transform.position, transform.rotation);
 			_currentQuestItem.OnEndItem += CureItemEnd;
 
 			// The same start text is shown before each item.

@@ -69,14 +69,14 @@ public class QuestSpyToNPC : MonoBehaviour
         _runningToPath.onEnterEndPoint.AddListener(OnEndPoint);
         // The slider and message canvases are created from Resources and marked for destruction
         // when the quest completes.
-        _slider = (Instantiate(Resources.Load<GameObject>(_canvasSliderPrefab)) as GameObject).GetComponentInChildren<Slider>();
+        _slider = Instantiate(Resources.Load<GameObject>(_canvasSliderPrefab)).GetComponentInChildren<Slider>();
         _slider.maxValue = _distanceFarAlert;
         _slider.transform.root.gameObject.AddComponent<IsQuestCompleteThenDestroyGO>();
 
         if (!GetComponent<IsQuestCompleteThenDestroyGO>())
             gameObject.AddComponent<IsQuestCompleteThenDestroyGO>();
 
-        _goMessage = Instantiate(Resources.Load<GameObject>(_prefabNameMessage)) as GameObject;
+        _goMessage = Instantiate(Resources.Load<GameObject>(_prefabNameMessage));
         _goMessage.AddComponent<IsQuestCompleteThenDestroyGO>();
 
         Text[] text = _goMessage.GetComponentsInChildren<Text>();

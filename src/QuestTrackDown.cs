@@ -64,7 +64,7 @@ public class QuestTrackDown : MonoBehaviour
                     newPointPosition.x += Random.Range(-_radomPositionDelta, _radomPositionDelta);
                     newPointPosition.y += Random.Range(-_radomPositionDelta, _radomPositionDelta);
                     newPointPosition.z += Random.Range(-_radomPositionDelta, _radomPositionDelta);
-                    GameObject newPoint = (GameObject)Instantiate(currentPoint.gameObject, newPointPosition, currentPoint.transform.rotation);
+                    GameObject newPoint = Instantiate(currentPoint.gameObject, newPointPosition, currentPoint.transform.rotation);
                     EllipsoidParticleEmitter emiter = newPoint.GetComponent<EllipsoidParticleEmitter>();
                     // Filler points use half the template's particle size so the original points
                     // stand out.
