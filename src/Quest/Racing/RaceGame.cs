@@ -117,46 +117,46 @@ namespace Quest.Racing
         /// </summary>
         private void UpdatePositions()
         {
-            Transform currIndexMinMax = null;
+            Transform currentCheckPoint = null;
             // The first enabled collider among the checkpoints marks the player's current target,
             // since reached checkpoints have their colliders disabled.
             foreach (var item in goCheckPoints.GetComponentsInChildren<Collider>())
             {
                 if (item.enabled)
                 {
-                    currIndexMinMax = item.transform;
+                    currentCheckPoint = item.transform;
                     break;
                 }
             }
             // Past the last checkpoint none is enabled, and the position last shown stays.
-            if (currIndexMinMax == null)
+            if (currentCheckPoint == null)
                 return;
-            int ii = 1;
+            int racePosition = 1;
             foreach (var item in carsInRace)
             {
                 Transform target = item.GetComponent<RCC_AICarController>().target;
                 // An AI car aiming at a later sibling has passed more checkpoints than the player,
                 // so it counts as ahead.
-                if (target.GetSiblingIndex() > currIndexMinMax.GetSiblingIndex())
+                if (target.GetSiblingIndex() > currentCheckPoint.GetSiblingIndex())
                 {
-                    ii += 1;
+                    racePosition += 1;
                 }
-                else if (target.GetSiblingIndex() == currIndexMinMax.GetSiblingIndex())
+                else if (target.GetSiblingIndex() == currentCheckPoint.GetSiblingIndex())
                 {
                     // With the same target, the car nearer that checkpoint is ahead; with no
                     // player car, ties count as behind.
                     if (_targetCar != null)
                     {
-                        float ansinus1 = (_targetCar.position - currIndexMinMax.transform.position).magnitude;
-                        float ansinus2 = (item.transform.position - currIndexMinMax.transform.position).magnitude;
-                        if (ansinus1 > ansinus2)
+                        float playerDistance = (_targetCar.position - currentCheckPoint.transform.position).magnitude;
+                        float aiDistance = (item.transform.position - currentCheckPoint.transform.position).magnitude;
+                        if (playerDistance > aiDistance)
                         {
-                            ii += 1;
+                            racePosition += 1;
                         }
                     }
                 }
             }
-            _positionText.text = string.Format("{0}/{1}", ii, carsInRace.Length + 1);
+            _positionText.text = string.Format("{0}/{1}", racePosition, carsInRace.Length + 1);
         }
 
         /// <summary>
@@ -228,23 +228,23 @@ namespace Quest.Racing
                 getWayPoint.GetComponent<IndicateObjOnMap>().enabled = false;
                 Transform currentTransform = getWayPoint.transform;
                 int countSibling = currentTransform.parent.childCount;
-                int currenInd = currentTransform.GetSiblingIndex();
+                int currentIndex = currentTransform.GetSiblingIndex();
                 // Shows the next checkpoint and makes it triggerable; the one after it is only
                 // marked on the map as a preview.
-                int netInd = currenInd + 1;
-                if (netInd < countSibling)
+                int nextIndex = currentIndex + 1;
+                if (nextIndex < countSibling)
                 {
-                    Transform neck = currentTransform.parent.GetChild(netInd);
-                    if (neck.GetComponent<MeshRenderer>() != null)
-                        neck.GetComponent<MeshRenderer>().enabled = true;
+                    Transform nextCheckPoint = currentTransform.parent.GetChild(nextIndex);
+                    if (nextCheckPoint.GetComponent<MeshRenderer>() != null)
+                        nextCheckPoint.GetComponent<MeshRenderer>().enabled = true;
                     else
-                        neck.GetComponentInChildren<MeshRenderer>().enabled = true;
-                    neck.GetComponent<SphereCollider>().enabled = true;
-                    neck.GetComponent<IndicateObjOnMap>().enabled = true;
-                    if (netInd < countSibling - 1)
+                        nextCheckPoint.GetComponentInChildren<MeshRenderer>().enabled = true;
+                    nextCheckPoint.GetComponent<SphereCollider>().enabled = true;
+                    nextCheckPoint.GetComponent<IndicateObjOnMap>().enabled = true;
+                    if (nextIndex < countSibling - 1)
                     {
-                        Transform neck2 = currentTransform.parent.GetChild(netInd + 1);
-                        neck2.GetComponent<IndicateObjOnMap>().enabled = true;
+                        Transform checkPointAfterNext = currentTransform.parent.GetChild(nextIndex + 1);
+                        checkPointAfterNext.GetComponent<IndicateObjOnMap>().enabled = true;
                     }
                 }
             }
