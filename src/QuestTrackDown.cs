@@ -125,9 +125,9 @@ public class QuestTrackDown : MonoBehaviour
         for (var i = 0; i < countChilds; i++)
         {
             Transform point = transform.GetChild(i);
-            float currentDistanceSqrt = (point.position - _hero.position).sqrMagnitude;
+            float currentSqrDistance = (point.position - _hero.position).sqrMagnitude;
             EllipsoidParticleEmitter emiter = point.GetComponent<EllipsoidParticleEmitter>();
-            if (currentDistanceSqrt <= _visibleDistance * _visibleDistance && IsVisiblePoint(point))
+            if (currentSqrDistance <= _visibleDistance * _visibleDistance && IsVisiblePoint(point))
             {
                 GameObject pointGO = point.gameObject;
                 if (IsVisiblePoint(point))
@@ -142,7 +142,7 @@ public class QuestTrackDown : MonoBehaviour
                     }
                 }
                 // Only the last child counts as the finish, and it fires only once.
-                if (!_isClosePoint & (i == countChilds - 1) && currentDistanceSqrt <= _closePathDistance * _closePathDistance)
+                if (!_isClosePoint & (i == countChilds - 1) && currentSqrDistance <= _closePathDistance * _closePathDistance)
                 {
                     _isClosePoint = true;
                     onClosePoint.Invoke(point);
@@ -171,8 +171,8 @@ public class QuestTrackDown : MonoBehaviour
     /// </summary>
     private bool IsVisiblePoint(Transform point)
     {
-        Vector3 v3 = Camera.main.WorldToViewportPoint(point.position);
-        if (v3.z > 0 && v3.x > 0 && v3.x < 1 && v3.y > 0 && v3.y < 1)
+        Vector3 viewportPoint = Camera.main.WorldToViewportPoint(point.position);
+        if (viewportPoint.z > 0 && viewportPoint.x > 0 && viewportPoint.x < 1 && viewportPoint.y > 0 && viewportPoint.y < 1)
         {
             return true;
         }

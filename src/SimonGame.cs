@@ -293,21 +293,21 @@ public class SimonGame : MonoBehaviour
             // Stages are pushed longest first so the one-button stage is popped first; inside a
             // stage, pushing in reverse leaves buttons[0] on top. Stages are therefore [0], [0,1],
             // [0,1,2].
-            Stack<Transform> stackB4 = new Stack<Transform>();
-            stackB4 = new Stack<Transform>();
-            stackB4.Push(buttons[2]);
-            stackB4.Push(buttons[1]);
-            stackB4.Push(buttons[0]);
-            _sequenceStack.Push(stackB4);
+            Stack<Transform> stageButtons = new Stack<Transform>();
+            stageButtons = new Stack<Transform>();
+            stageButtons.Push(buttons[2]);
+            stageButtons.Push(buttons[1]);
+            stageButtons.Push(buttons[0]);
+            _sequenceStack.Push(stageButtons);
 
-            stackB4 = new Stack<Transform>();
-            stackB4.Push(buttons[1]);
-            stackB4.Push(buttons[0]);
-            _sequenceStack.Push(stackB4);
+            stageButtons = new Stack<Transform>();
+            stageButtons.Push(buttons[1]);
+            stageButtons.Push(buttons[0]);
+            _sequenceStack.Push(stageButtons);
 
-            stackB4 = new Stack<Transform>();
-            stackB4.Push(buttons[0]);
-            _sequenceStack.Push(stackB4);
+            stageButtons = new Stack<Transform>();
+            stageButtons.Push(buttons[0]);
+            _sequenceStack.Push(stageButtons);
 
 
             _sequenceCurrent = _sequenceStack.Pop();

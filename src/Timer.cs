@@ -26,7 +26,7 @@ public class Timer : MonoBehaviour
 	public void start ()
 	{
 		if (counter < count) {
-			StartCoroutine (MyMethod (count, timeMS));
+			StartCoroutine (Tick (count, timeMS));
 		}
 	}
 
@@ -38,7 +38,7 @@ public class Timer : MonoBehaviour
 		_pause = true;
 	}
 
-	IEnumerator MyMethod (int count, int timeMS)
+	IEnumerator Tick (int count, int timeMS)
 	{
 		counter++;
 		yield return new WaitForSeconds (timeMS / 1000f);
@@ -47,7 +47,7 @@ public class Timer : MonoBehaviour
 		if (!_pause) {
             timerHendler(this);
 			if (counter >= count) yield break;
-			StartCoroutine (MyMethod (count, timeMS));
+			StartCoroutine (Tick (count, timeMS));
 		} else {
 			counter--;
 			_pause = false;
