@@ -207,13 +207,13 @@ public class CasinoController : MonoBehaviour
     {
         // Rebuilding the date from its parts drops the time of day, so the bonus is granted at
         // most once per calendar day.
-        var f = String.Format("{0:D4}-{1:D2}-{2:D2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-        var dt = DateTime.Parse(f);
-        if (DateTime.Parse(PlayerPrefs.GetString("BonusDate")) < dt)
+        var todayText = String.Format("{0:D4}-{1:D2}-{2:D2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+        var today = DateTime.Parse(todayText);
+        if (DateTime.Parse(PlayerPrefs.GetString("BonusDate")) < today)
         {
             AchievementsManager.AddGold(500);
-            var f1 = String.Format("{0:D4}-{1:D2}-{2:D2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-            PlayerPrefs.SetString("BonusDate", f1);
+            var bonusDate = String.Format("{0:D4}-{1:D2}-{2:D2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+            PlayerPrefs.SetString("BonusDate", bonusDate);
         }
     }
 

@@ -188,7 +188,7 @@ public class EQI_KillEnemy : EventQuestItem
 
 		_enems = new List<Transform>();
 		
-		int sped = 0;
+		int spawnedCount = 0;
 		
 		foreach(EnemyItem itemObj in _enemies)
 		{
@@ -196,8 +196,8 @@ public class EQI_KillEnemy : EventQuestItem
 
 			if(itemObj.isRandom)
 			{
-				// sped only advances the loop range; the spawn count is still itemObj.count.
-				for(int i=sped; i<(sped+numObj); i++)
+				// spawnedCount only advances the loop range; the spawn count is still itemObj.count.
+				for(int i=spawnedCount; i<(spawnedCount+numObj); i++)
 				{
 					// Each enemy appears at a random point within _spawnRange on both axes, then
 					// walks to another random point in the same square.
@@ -224,11 +224,11 @@ public class EQI_KillEnemy : EventQuestItem
 					}
 					_enems.Add(newNpcForQuest);
 				}
-				sped += numObj;
+				spawnedCount += numObj;
 			}
 			else
 			{
-				for(int i=sped; i<(sped+numObj); i++)
+				for(int i=spawnedCount; i<(spawnedCount+numObj); i++)
 				{
 					Transform newNpcForQuest = Instantiate(NpcAsset.Instance.GetExactNpc(itemObj.keyName),
 						transform.position + 
@@ -253,7 +253,7 @@ public class EQI_KillEnemy : EventQuestItem
 					}
 					_enems.Add(newNpcForQuest);
 				}
-				sped += numObj;
+				spawnedCount += numObj;
 			}
 		}
 

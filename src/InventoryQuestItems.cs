@@ -41,21 +41,21 @@ public class InventoryQuestItems : MonoBehaviour
 
     public void RemoveItem(int id)
     {
-        int countIter = -1;
+        int itemIndex = -1;
 
         for (int i = 0; i < listItems.Count; i++)
         {
             if (listItems[i].id == id)
             {
-                countIter = i;
+                itemIndex = i;
                 break;
             }
         }
 
-        if (countIter >= 0)
+        if (itemIndex >= 0)
         {
-            Destroy(listItems[countIter].goItem);
-            listItems.RemoveAt(countIter);
+            Destroy(listItems[itemIndex].goItem);
+            listItems.RemoveAt(itemIndex);
         }
         else
         {
@@ -65,21 +65,21 @@ public class InventoryQuestItems : MonoBehaviour
 
     public void ChangeCount(int id, int newCount)
     {
-        int countIter = -1;
+        int itemIndex = -1;
 
         for (int i = 0; i < listItems.Count; i++)
         {
             if (listItems[i].id == id)
             {
-                countIter = i;
+                itemIndex = i;
                 break;
             }
         }
 
-        if (countIter >= 0)
+        if (itemIndex >= 0)
         {
-            listItems[countIter].count = newCount;
-            listItems[countIter].goItem.GetComponentInChildren<Text>().text = newCount.ToString();
+            listItems[itemIndex].count = newCount;
+            listItems[itemIndex].goItem.GetComponentInChildren<Text>().text = newCount.ToString();
         }
         else
         {
@@ -92,20 +92,20 @@ public class InventoryQuestItems : MonoBehaviour
     /// </summary>
     public int GetCountFromItem(int id)
     {
-        int countIter = -1;
+        int itemIndex = -1;
 
         for (int i = 0; i < listItems.Count; i++)
         {
             if (listItems[i].id == id)
             {
-                countIter = i;
+                itemIndex = i;
                 break;
             }
         }
 
-        if (countIter >= 0)
+        if (itemIndex >= 0)
         {
-            return listItems[countIter].count;
+            return listItems[itemIndex].count;
         }
         else
         {
