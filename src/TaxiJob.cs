@@ -221,8 +221,7 @@ public class TaxiJob : MonoBehaviour
             passenger_Car = tr_playerCar.GetComponent<CarLife>();
         }
 
-        var arrowOnCharacter = obj.AddComponent<TargetArrowNPC>();
-        arrowOnCharacter.type = JoinArrow.ColorArrow.GREEN;
+        obj.AddComponent<TargetArrowNPC>().type = JoinArrow.ColorArrow.GREEN;
         obj.GetComponent<GTAThirdPersonCharacter>().SetIsStandable(true);
         obj.GetComponent<AICharacter>().enabled = true;
     }
@@ -238,8 +237,7 @@ public class TaxiJob : MonoBehaviour
 
     private void OnGetInTheCar(CharLife charLife, CarLife carLife)
     {
-        bool player = (charLife.gameObject.tag == "Player");
-        if (player)
+        if (charLife.gameObject.tag == "Player")
         {
             _targetCar = carLife.transform;
             passenger_Car = carLife;
@@ -250,8 +248,7 @@ public class TaxiJob : MonoBehaviour
 
     private void OnGetOutTheCar(CharLife charLife, CarLife carLife)
     {
-        bool player = (charLife.gameObject.tag == "Player");
-        if (player)
+        if (charLife.gameObject.tag == "Player")
         {
             if (stageQuest == STAGE_QUEST.TAKE_PASSENGER)
             {
@@ -265,8 +262,7 @@ public class TaxiJob : MonoBehaviour
 
     private GameObject SpawnHuman(Vector3 position)
     {
-        GameObject go = NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.footPassangers).gameObject;
-        GameObject clone = Instantiate(go);
+        GameObject clone = Instantiate(NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.footPassangers).gameObject);
         clone.transform.position = position;
         return clone;
     }

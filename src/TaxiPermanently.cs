@@ -242,9 +242,7 @@ public class TaxiPermanently : MonoBehaviour
                     }
                     if (tr_passenger.gameObject.activeSelf)
                     {
-                        var vectorTemp = _mainCamera.position - tr_passenger.position;
-
-                        if (vectorTemp.sqrMagnitude > 50 * 50)
+                        if ((_mainCamera.position - tr_passenger.position).sqrMagnitude > 50 * 50)
                         {
                             tr_passenger.gameObject.SetActive(false);
                         }
@@ -344,8 +342,7 @@ public class TaxiPermanently : MonoBehaviour
             passenger_Car = tr_playerCar.GetComponent<CarLife>();
         }
 
-        var arrowOnCharacter = obj.AddComponent<TargetArrowNPC>();
-        arrowOnCharacter.type = JoinArrow.ColorArrow.GREEN;
+        obj.AddComponent<TargetArrowNPC>().type = JoinArrow.ColorArrow.GREEN;
         obj.GetComponent<GTAThirdPersonCharacter>().SetIsStandable(true);
         obj.GetComponent<AICharacter>().enabled = true;
     }
@@ -363,8 +360,7 @@ public class TaxiPermanently : MonoBehaviour
     private void OnGetInTheCar(CharLife charLife, CarLife carLife)
     {
         // Only cars entered by the object tagged "Player" are tracked.
-        bool player = (charLife.gameObject.tag == "Player");
-        if (player)
+        if (charLife.gameObject.tag == "Player")
         {
             _targetCar = carLife.transform;
             passenger_Car = carLife;
@@ -375,8 +371,7 @@ public class TaxiPermanently : MonoBehaviour
 
     private void OnGetOutTheCar(CharLife charLife, CarLife carLife)
     {
-        bool player = (charLife.gameObject.tag == "Player");
-        if (player)
+        if (charLife.gameObject.tag == "Player")
         {
             _targetCar = null;
             // Leaving mid-trip drops the passenger beside the car and sends the job back to
@@ -393,8 +388,7 @@ public class TaxiPermanently : MonoBehaviour
 
     private GameObject SpawnHuman(Vector3 position)
     {
-        GameObject go = NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.footPassangers).gameObject;
-        GameObject clone = Instantiate(go);
+        GameObject clone = Instantiate(NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.footPassangers).gameObject);
         clone.transform.position = position;
         return clone;
     }
