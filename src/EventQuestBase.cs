@@ -54,8 +54,7 @@ public class EventQuestBase : MonoBehaviour
 			_currentQuestItem.OnEndItem += CureItemEnd;
 
 			// The same start text is shown before each item.
-			string txt = XLocalization.Get(_textStart);
-			EventQuestUI.Instance.ShowTextUI(txt);
+			EventQuestUI.Instance.ShowTextUI(XLocalization.Get(_textStart));
 		}
 		else
 		{

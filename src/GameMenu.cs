@@ -56,18 +56,15 @@ public class GameMenu : MonoBehaviour
     {
         if (FindObjectOfType<AchievementsUI>() == null)
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("AchievementUI"));
-            go.GetComponent<AchievementsUI>();
+            Instantiate(Resources.Load<GameObject>("AchievementUI")).GetComponent<AchievementsUI>();
         }
         if (FindObjectOfType<AdsManager>() == null)
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("Analytics"));
-            go.GetComponent<AchievementsUI>();
+            Instantiate(Resources.Load<GameObject>("Analytics")).GetComponent<AchievementsUI>();
         }
         if (FindObjectOfType<AppUsers>() == null)
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("AppUsers"));
-            go.GetComponent<AppUsers>();
+            Instantiate(Resources.Load<GameObject>("AppUsers")).GetComponent<AppUsers>();
         }
         ChangeState(State.Normal);
         // Replays are copied from the inspector value once per scene load, so each level starts

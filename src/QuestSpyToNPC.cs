@@ -79,8 +79,7 @@ public class QuestSpyToNPC : MonoBehaviour
         _goMessage = Instantiate(Resources.Load<GameObject>(_prefabNameMessage));
         _goMessage.AddComponent<IsQuestCompleteThenDestroyGO>();
 
-        Text[] text = _goMessage.GetComponentsInChildren<Text>();
-        foreach (var item in text)
+        foreach (var item in _goMessage.GetComponentsInChildren<Text>())
         {
             if (item.gameObject.name == bottomMsg)
             {

@@ -212,8 +212,7 @@ namespace Quest.Racing
                 // most once per car.
                 if (isFinishPoint)
                 {
-                    CarStop carStop = car.GetComponent<CarStop>();
-                    if (!carStop)
+                    if (!car.GetComponent<CarStop>())
                         car.AddComponent<CarStop>();
                 }
             }
