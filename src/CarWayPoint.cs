@@ -14,7 +14,7 @@ public class CarWayPoint : MonoBehaviour
     [ContextMenu("Clone")]
     void CloneWaypoint()
     {
-        CarWayPoint curent = Instantiate(this, transform.position, transform.rotation) as CarWayPoint;
+        CarWayPoint curent = Instantiate(this, transform.position, transform.rotation);
         curent.list_otm.Clear();
         list_otm.Add(curent);
         curent.transform.SetParent(transform.parent);

@@ -92,7 +92,7 @@ public class CutsceneCharacterController : MonoBehaviour
         }
 
         Weapon cameWeapon = WeaponAsset.Instance.GetWeapon(weapon);
-        GameObject newWeapon = (GameObject)Instantiate(cameWeapon.gameObject);
+        GameObject newWeapon = Instantiate(cameWeapon.gameObject);
         currentWeapon = newWeapon.GetComponent<Weapon>();
         currentWeapon.transform.SetParent(boneForWeapon);
         currentWeapon.transform.localPosition = Vector3.zero;

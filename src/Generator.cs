@@ -227,7 +227,7 @@ public class Generator : MonoBehaviour
     /// </summary>
     private Transform FunctionInstanceGameObect(DataObject dataObject)
     {
-        return Instantiate(dataObject.prefab, dataObject.position, dataObject.rotation) as Transform;
+        return Instantiate(dataObject.prefab, dataObject.position, dataObject.rotation);
     }
 
     public delegate void DelegateResetGameObect(DataObject dataObject, GameObject spawnedGameObject);

@@ -211,13 +211,13 @@ public class StaticDrivingByRoadsPathBuilder{
 			Vector3 wtf = carTransform.InverseTransformDirection (hit.normal);
 			// A normal pointing left in local space means the edge is on the right.
 			if (wtf.x <0) {
-				roadRightSide = hit.position  + hit.normal * 4 *(float)lineNum; 
+				roadRightSide = hit.position  + hit.normal * 4 *lineNum; 
 				return true;
 			} else if(NavMesh.SamplePosition (carTransform.position + carTransform.right *10  , out hit, 10, 8)){
 				if (NavMesh.FindClosestEdge (hit.position - carTransform.right, out hit, 8)) {
 					wtf= carTransform.InverseTransformDirection (hit.normal);
 					if (wtf.x <0) {
-						roadRightSide = hit.position  + hit.normal * 4 *(float)lineNum; 
+						roadRightSide = hit.position  + hit.normal * 4 *lineNum; 
 						return true;
 					}
 				}
