@@ -99,16 +99,16 @@ public class Generator : MonoBehaviour
                 // object.
                 if (GetSpawnPoint(Camera.main, spawnDistance, out spawnPoint))
                 {
-                    bool isI;
+                    bool isInstance;
                     // The point is a temporary object destroyed 0.2 s after GetSpawnPoint, so its
                     // pose has to be copied here, before the 0.1 s wait below.
-                    var objForTransform = SpawnNewObject(spawnPoint, out isI);
-                    Vector3 newP = objForTransform.position;
+                    var objForTransform = SpawnNewObject(spawnPoint, out isInstance);
+                    Vector3 newPosition = objForTransform.position;
                     // Snaps the object down onto any surface within 3 units below it; if nothing
                     // is hit, it stays at the spawn point height.
-                    if (Align(objForTransform, out newP))
+                    if (Align(objForTransform, out newPosition))
                     {
-                        objForTransform.position = newP;
+                        objForTransform.position = newPosition;
                     }
                 }
                 yield return new WaitForSeconds(0.1f);
@@ -141,7 +141,7 @@ public class Generator : MonoBehaviour
             var distance = Vector3.Distance(spawnedObjects[i].position, Camera.main.transform.position);
             if (distance > spawnDistance)
             {
-                // The destroyed object still sits in its pollObjects list; GetNoFirstActiveObject
+                // The destroyed object still sits in its pollObjects list; GetFirstInactiveObject
                 // passes over it through Unity's null check on destroyed objects.
                 Destroy(spawnedObjects[i].gameObject);
                 spawnedObjects.RemoveAt(i);
@@ -171,15 +171,15 @@ public class Generator : MonoBehaviour
         if (pollObjects.ContainsKey(idObject))
         {
             List<Transform> listObjects = pollObjects[idObject];
-            Transform objectNoFirstActive = GetNoFirstActiveObject(listObjects);
+            Transform firstInactiveObject = GetFirstInactiveObject(listObjects);
 
             // The reset runs before SetActive(true), so the object is already at its new pose when
             // it becomes active.
-            if (objectNoFirstActive)
+            if (firstInactiveObject)
             {
-                dataObject.functionResetGameObect(dataObject, objectNoFirstActive.gameObject);
-                objectNoFirstActive.gameObject.SetActive(true);
-                return objectNoFirstActive;
+                dataObject.functionResetGameObect(dataObject, firstInactiveObject.gameObject);
+                firstInactiveObject.gameObject.SetActive(true);
+                return firstInactiveObject;
             }
             else
             {
@@ -207,7 +207,7 @@ public class Generator : MonoBehaviour
     /// Linear scan for the first entry that still exists and is inactive; it returns null when all
     /// are active or destroyed, which makes GetObject instantiate.
     /// </summary>
-    private Transform GetNoFirstActiveObject(List<Transform> listTransform)
+    private Transform GetFirstInactiveObject(List<Transform> listTransform)
     {
         foreach (Transform transform in listTransform)
         {

@@ -56,22 +56,22 @@ public class StaticDrivingByRoadsPathBuilder{
 		Vector3 vectorToDecrection = (dirrection == Vector3.zero) ? new Vector3 (Random.value - 0.5f, 0, Random.value - 0.5f) : dirrection;
 		Vector3 newTargetPoint = pointZero + vectorToDecrection.normalized * 1000;
 		NavMeshHit hit;
-		Vector3 targetX = Vector3.zero;
+		Vector3 targetPosition = Vector3.zero;
 		if (NavMesh.SamplePosition (newTargetPoint, out hit, 1000, 8)) {
-			targetX = hit.position + hit.normal * 2;
+			targetPosition = hit.position + hit.normal * 2;
 		}
 		// Stays Vector3.zero when sampling fails, so callers cannot tell that apart from a real
 		// point at the origin.
-		return targetX;
+		return targetPosition;
 	}
 
 	public static bool CalculatePathByRoads(Transform carTransform, Vector3 target, out Vector3[] pathForDriving){
-		NavMeshHit hit0;
+		NavMeshHit hitTarget;
 		NavMeshHit hitCar;
 		NavMeshPath pathCalculatedByNavMesh = new NavMeshPath();
-		NavMesh.SamplePosition (target, out hit0, 100, 8);
+		NavMesh.SamplePosition (target, out hitTarget, 100, 8);
 		NavMesh.SamplePosition (carTransform.position, out hitCar, 100, 8);
-		NavMesh.CalculatePath (hitCar.position, hit0.position, 8, pathCalculatedByNavMesh);
+		NavMesh.CalculatePath (hitCar.position, hitTarget.position, 8, pathCalculatedByNavMesh);
 		// A temporary transform used only for its forward and right axes; it is destroyed on both
 		// return paths that follow.
 		Transform previousPoint = new GameObject().transform;
@@ -85,19 +85,18 @@ public class StaticDrivingByRoadsPathBuilder{
 
 		float maxDissance = 15; //between points
 		float distanceNow;
-		// ll tracks the insert index in the list, which grows as points are inserted, so it moves
-		// ahead of l.
-		int ll =1;
+		// insertIndex grows as points are inserted into the list, so it moves ahead of l.
+		int insertIndex =1;
 		for (int l = 0; l < waypointPositions.Length - 1; l++) {
 			distanceNow = Vector3.Distance( waypointPositions[l],waypointPositions[l+1]);
 			// Splits a segment into 15 unit steps, e.g. 40 units gives inserts at 15 and 30 before
 			// the corner.
 			while(distanceNow > maxDissance){
 				distanceNow -= maxDissance;
-				waypointPositionsAsList.Insert( ll, waypointPositionsAsList[ll-1] + (waypointPositions[l+1] - waypointPositions[l]).normalized * maxDissance);
-				ll ++;
+				waypointPositionsAsList.Insert( insertIndex, waypointPositionsAsList[insertIndex-1] + (waypointPositions[l+1] - waypointPositions[l]).normalized * maxDissance);
+				insertIndex ++;
 			}
-			ll++;
+			insertIndex++;
 		}
 		waypointPositions = waypointPositionsAsList.ToArray ();
 
@@ -128,7 +127,7 @@ public class StaticDrivingByRoadsPathBuilder{
 		// Adds a midpoint between each pair: n points become 2n-1, plus one more when the target
 		// lies over 1 unit off the mesh.
 		int newNumOfPoints = pathForDriving.Length + pathForDriving.Length -1;
-		if(Vector3.Distance( target , hit0.position) > 1){
+		if(Vector3.Distance( target , hitTarget.position) > 1){
 			newNumOfPoints ++;
 		}
 		waypointPositions = new Vector3[newNumOfPoints];
@@ -140,7 +139,7 @@ public class StaticDrivingByRoadsPathBuilder{
 				num ++;
 			}else{
 				if(i == waypointPositions.Length-1){
-					if(Vector3.Distance( target , hit0.position) > 1){
+					if(Vector3.Distance( target , hitTarget.position) > 1){
 						waypointPositions[i] = target;
 						break;
 					}else{
@@ -208,15 +207,15 @@ public class StaticDrivingByRoadsPathBuilder{
 	private static bool FindRoadRightSidePosition(Transform carTransform, out Vector3 roadRightSide , int lineNum=1){
 		NavMeshHit hit;
 		if (NavMesh.FindClosestEdge (carTransform.position, out hit, 8)) {
-			Vector3 wtf = carTransform.InverseTransformDirection (hit.normal);
+			Vector3 localNormal = carTransform.InverseTransformDirection (hit.normal);
 			// A normal pointing left in local space means the edge is on the right.
-			if (wtf.x <0) {
+			if (localNormal.x <0) {
 				roadRightSide = hit.position  + hit.normal * 4 *lineNum; 
 				return true;
 			} else if(NavMesh.SamplePosition (carTransform.position + carTransform.right *10  , out hit, 10, 8)){
 				if (NavMesh.FindClosestEdge (hit.position - carTransform.right, out hit, 8)) {
-					wtf= carTransform.InverseTransformDirection (hit.normal);
-					if (wtf.x <0) {
+					localNormal= carTransform.InverseTransformDirection (hit.normal);
+					if (localNormal.x <0) {
 						roadRightSide = hit.position  + hit.normal * 4 *lineNum; 
 						return true;
 					}
