@@ -272,19 +272,19 @@ public class AICharacter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reacts to damage anywhere: in this handler 'victim' is the attacker, and the response
-	/// depends on whether this NPC was hit and on faction fear and respect.
+	/// Reacts to damage anywhere: the response depends on whether this NPC was hit and on faction
+	/// fear and respect.
 	/// </summary>
 	private void OnNPCDamaged(CharLife charLife, GameObject source)
 	{
 		_characterAttacker = source;
 		_characterAttacked = charLife.gameObject;		
 		
-		GTAThirdPersonCharacter victim = source.GetComponentInParent<GTAThirdPersonCharacter>();
+		GTAThirdPersonCharacter attacker = source.GetComponentInParent<GTAThirdPersonCharacter>();
 
-		if (victim)
+		if (attacker)
 		{
-			if (victim == tpc)
+			if (attacker == tpc)
 			{
 				return;
 			}
@@ -293,55 +293,55 @@ public class AICharacter : MonoBehaviour
 			// otherwise it fights back.
 			if (charLife == this.charLife)
 			{
-				CharacterRelation victimprevRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, victim.characterFraction);
-				if(tpc.characterFraction == victim.characterFraction)
+				CharacterRelation attackerRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, attacker.characterFraction);
+				if(tpc.characterFraction == attacker.characterFraction)
 				{
 					return;
 				}
-				if (victimprevRelation.fear < 0)
+				if (attackerRelation.fear < 0)
 				{
-					Escape(victim.transform);
+					Escape(attacker.transform);
 				}
 				else
 				{
-					Attack(victim.transform);
+					Attack(attacker.transform);
 				}
 			}
 			else
 			{
-				CharacterRelation victimprevRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, victim.characterFraction);
-				CharacterRelation characterprevRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, charLife.GetComponent<GTAThirdPersonCharacter>().characterFraction);
-				if (tpc.characterFraction == victim.characterFraction)
+				CharacterRelation attackerRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, attacker.characterFraction);
+				CharacterRelation victimRelation = FractionMap.Instance.GetRelation(tpc.characterFraction, charLife.GetComponent<GTAThirdPersonCharacter>().characterFraction);
+				if (tpc.characterFraction == attacker.characterFraction)
 				{
 					if(tpc.characterFraction == charLife.GetComponent<GTAThirdPersonCharacter>().characterFraction)
 					{
 						return;
 					}
-					if (characterprevRelation.fear > 0 && victimprevRelation.respect > 0)
+					if (victimRelation.fear > 0 && attackerRelation.respect > 0)
 					{
 						Attack(charLife.transform);
 					}
 				}
 				else if (tpc.characterFraction == charLife.GetComponent<GTAThirdPersonCharacter>().characterFraction)
 				{
-					if (victimprevRelation.fear > 0)
+					if (attackerRelation.fear > 0)
 					{
-						Attack(victim.transform);
+						Attack(attacker.transform);
 					}
 					else
 					{
-						Escape(victim.transform);
+						Escape(attacker.transform);
 					}
 				}
 				else
 				{
 					// A bystander from a third faction sides with whichever party it respects
 					// more, and only attacks one it does not fear less than zero.
-					if (victimprevRelation.respect < characterprevRelation.respect && characterprevRelation.respect > 0 && victimprevRelation.fear > 0)
+					if (attackerRelation.respect < victimRelation.respect && victimRelation.respect > 0 && attackerRelation.fear > 0)
 					{
-						Attack(victim.transform);
+						Attack(attacker.transform);
 					}
-					else if (victimprevRelation.respect > characterprevRelation.respect && victimprevRelation.respect > 0 && characterprevRelation.fear > 0)
+					else if (attackerRelation.respect > victimRelation.respect && attackerRelation.respect > 0 && victimRelation.fear > 0)
 					{
 						Attack(charLife.transform);
 					}

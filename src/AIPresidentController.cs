@@ -15,7 +15,7 @@ public class AIPresidentController : MonoBehaviour
     public float scareDistance;
     float interval = 1f;
     float speed = 0.3f;
-    float t1;
+    float checkTimer;
     Vector3 target_pos;
 
     float new_target_dist = 25;
@@ -31,7 +31,7 @@ public class AIPresidentController : MonoBehaviour
         character = GetComponent<GTAThirdPersonCharacter>();
         target_pos = Vector3.zero;
         // A random phase spreads the once-per-interval checks across frames.
-        t1 = interval * Random.value;
+        checkTimer = interval * Random.value;
         mainHero = CharParameters_Kostil.inst.gameObject.transform;
         InstantiateDefenders();
     }
@@ -69,16 +69,16 @@ public class AIPresidentController : MonoBehaviour
 
         }
 
-        t1 += Time.fixedDeltaTime;
+        checkTimer += Time.fixedDeltaTime;
 
-        if (t1 < interval)
+        if (checkTimer < interval)
             return;
 
-        t1 = 0;
-        Vector3 t_p = target_pos - transform.position;
+        checkTimer = 0;
+        Vector3 toTarget = target_pos - transform.position;
 
         // Arriving within 1 unit clears the target so a new escape point can be chosen.
-        if (t_p.magnitude < 1f)
+        if (toTarget.magnitude < 1f)
             target_pos = Vector3.zero;
         if (target_pos == Vector3.zero)
         {

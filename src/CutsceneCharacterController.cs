@@ -91,8 +91,8 @@ public class CutsceneCharacterController : MonoBehaviour
             Destroy(currentWeapon.gameObject);
         }
 
-        Weapon cameWeapon = WeaponAsset.Instance.GetWeapon(weapon);
-        GameObject newWeapon = Instantiate(cameWeapon.gameObject);
+        Weapon weaponPrefab = WeaponAsset.Instance.GetWeapon(weapon);
+        GameObject newWeapon = Instantiate(weaponPrefab.gameObject);
         currentWeapon = newWeapon.GetComponent<Weapon>();
         currentWeapon.transform.SetParent(boneForWeapon);
         currentWeapon.transform.localPosition = Vector3.zero;

@@ -20,7 +20,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
         private Transform _targetForAttack;
         private CharLife _targetForAttackCharLife;
         
-        float _lastFixedDeltaTime = 0;
+        float _spinMotionTimer = 0;
         private float _nextTimeAiming;
         /// <summary>
         /// Returns true when it set the speed itself; the caller falls back to its own speed rule
@@ -53,15 +53,15 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                         if (distanceToTarget <= 0.9f)
                         {
                             Vector3 ownVsTargetDirNorm = (_characterAI.AttackTarget.position - _characterAI.transform.position).normalized;
-                            float dotDirToCursor = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
-                            _characterAI.CurrentSpeed = dotDirToCursor < 0.3f ? 1f : 0.3f;
+                            float dotDirToTarget = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
+                            _characterAI.CurrentSpeed = dotDirToTarget < 0.3f ? 1f : 0.3f;
                             result = true;
                         }
                         else if (distanceToTarget > 1f && distanceToTarget <= 10f)
                         {
                             Vector3 ownVsTargetDirNorm = (_characterAI.AttackTarget.position - _characterAI.transform.position).normalized;
-                            float dotDirToCursor = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
-                            _characterAI.CurrentSpeed = dotDirToCursor < 0.5f ? 1f : 0.3f;
+                            float dotDirToTarget = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
+                            _characterAI.CurrentSpeed = dotDirToTarget < 0.5f ? 1f : 0.3f;
                             result = true;
                         }
                         else
@@ -204,10 +204,10 @@ namespace CharacterAIBehaviour.OnFixedUpdate
         /// </summary>
         public override void OnFixedUpdate()
         {
-            _lastFixedDeltaTime += Time.fixedDeltaTime;
-            if (_lastFixedDeltaTime >= _aimAccurancy)
+            _spinMotionTimer += Time.fixedDeltaTime;
+            if (_spinMotionTimer >= _aimAccurancy)
             {
-                _lastFixedDeltaTime = 0f;
+                _spinMotionTimer = 0f;
 
                 AICharacterState currentBehaviourState = _characterAI.CurrentState;
                 switch (currentBehaviourState)
@@ -233,10 +233,10 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                             if (distanceToTarget < 0.9f)
                             {
                                 Vector3 ownVsTargetDirNorm = (_characterAI.AttackTarget.position - _characterAI.transform.position).normalized;
-                                float dotDirToCursor = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
+                                float dotDirToTarget = Vector3.Dot(ownVsTargetDirNorm, _characterAI.transform.forward);
                                 // Target almost straight ahead: each leg is picked about half the
                                 // time, since Random.Range(1, 100) gives 1 to 99.
-                                if (dotDirToCursor > 0.8f && dotDirToCursor < 1f)
+                                if (dotDirToTarget > 0.8f && dotDirToTarget < 1f)
                                 {
                                     int randomTypeOfKickingLeg = Random.Range(1, 100);
                                     if (randomTypeOfKickingLeg > 50)
