@@ -43,8 +43,7 @@ public class FirstExpirienceController : MonoBehaviour
     {
         // The array size follows the enum count, so the enum values must run 0..N-1 for the index
         // casts to stay in range.
-        int enumVariatins = System.Enum.GetValues(typeof(ShortTutorialType)).Length;
-        _tutorialProgress = new bool[enumVariatins];
+        _tutorialProgress = new bool[System.Enum.GetValues(typeof(ShortTutorialType)).Length];
 
         LoadTutorialProgress();
     }
@@ -72,8 +71,7 @@ public class FirstExpirienceController : MonoBehaviour
                         tutorialExecuted = true;
 
                         start = true;
-                        var temp = Instantiate(shortTutorial.gameObject).GetComponent<ShortTutorial>();
-                        temp.FEController = this;
+                        Instantiate(shortTutorial.gameObject).GetComponent<ShortTutorial>().FEController = this;
 
 
                     }
@@ -118,8 +116,7 @@ public class FirstExpirienceController : MonoBehaviour
     {
         for (int i = 0; i < _tutorialProgress.Length; i++)
         {
-            int progress = BoolToInt(_tutorialProgress[i]);
-            PlayerPrefs.SetInt(string.Format("{0}{1}", tutorialNumber, i), progress);
+            PlayerPrefs.SetInt(string.Format("{0}{1}", tutorialNumber, i), BoolToInt(_tutorialProgress[i]));
         }
     }
 
@@ -128,8 +125,7 @@ public class FirstExpirienceController : MonoBehaviour
         for (int i = 0; i < _tutorialProgress.Length; i++)
         {
             // A missing key reads as 0, which means not done.
-            bool progress = IntToBool(PlayerPrefs.GetInt(string.Format("{0}{1}", tutorialNumber, i), 0));
-            _tutorialProgress[i] = progress;
+            _tutorialProgress[i] = IntToBool(PlayerPrefs.GetInt(string.Format("{0}{1}", tutorialNumber, i), 0));
         }
     }
 

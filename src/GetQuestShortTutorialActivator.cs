@@ -17,17 +17,12 @@ public class GetQuestShortTutorialActivator : ShortTutorialActivator {
     }
 
 	protected override bool Condition() {
-        bool condition = false;
-        
         UIManagebleElement qButton = GTAUIManager.Instance.UIElementToButton(UIElement.questButton);
 
 
         // No null check here, unlike the other activators: the quest button must be registered
         // with GTAUIManager.
-        condition = qButton.gameObject.activeInHierarchy;
-		
-
-		return condition;
+        return qButton.gameObject.activeInHierarchy;
 	}
 
     private void SetReady()

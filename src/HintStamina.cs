@@ -78,13 +78,13 @@ public class HintStamina : Hint
         {
             // One percent of maximum stamina; times 20 gives the threshold, e.g. max 150 makes the
             // hint fire at stamina 30 or less.
-            float fifthPart = (thirdPersonCharacter.staminaMaxParam / 100f);
+            float onePercent = (thirdPersonCharacter.staminaMaxParam / 100f);
 
             // stateShowing latches the hint so Show runs once per low-stamina spell; it is cleared
             // only when the hint hides.
             if (!stateShowing)
             {
-                if (thirdPersonCharacter.staminaParam <= fifthPart *20)
+                if (thirdPersonCharacter.staminaParam <= onePercent *20)
                 {
                     stateShowing = true;
                     Show();

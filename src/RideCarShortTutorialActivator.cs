@@ -11,10 +11,7 @@ public class RideCarShortTutorialActivator : ShortTutorialActivator {
 	/// Starts as soon as the UI switches to the in-car state.
 	/// </summary>
 	protected override bool Condition() {
-		bool condition = false;
-		condition = GTAUIManager.Instance.UIType == UIPanelState.inCar;
-
-		return condition;
+		return GTAUIManager.Instance.UIType == UIPanelState.inCar;
 	}
 
 }

@@ -26,12 +26,11 @@ public class ShortTutorial : MonoBehaviour
 
     void Start()
     {
-        var tempUI = Resources.Load<ShortTutorialUI>(_shortTutorialUi);
-        _tutorialUI = Instantiate(tempUI.gameObject).GetComponent<ShortTutorialUI>();
+        var uiPrefab = Resources.Load<ShortTutorialUI>(_shortTutorialUi);
+        _tutorialUI = Instantiate(uiPrefab.gameObject).GetComponent<ShortTutorialUI>();
         _tutorialUI.transform.SetAsLastSibling();
         // Child steps not in the list are destroyed, so only listed steps ever show.
-        var tempSteps = GetComponentsInChildren<ShortTutorialStep>();
-        foreach (var step in tempSteps)
+        foreach (var step in GetComponentsInChildren<ShortTutorialStep>())
         {
             if (!_tutorialSteps.Contains(step))
                 Destroy(step.gameObject);

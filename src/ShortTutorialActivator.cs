@@ -39,8 +39,7 @@ public class ShortTutorialActivator : MonoBehaviour {
 	}
 
 	protected virtual bool Condition() {
-		bool condition = (GTAUIManager.Instance.UIType == UIPanelState.steelMenu || GTAUIManager.Instance.UIType == UIPanelState.fight || GTAUIManager.Instance.UIType == UIPanelState.inCar);
-		return condition;
+		return GTAUIManager.Instance.UIType == UIPanelState.steelMenu || GTAUIManager.Instance.UIType == UIPanelState.fight || GTAUIManager.Instance.UIType == UIPanelState.inCar;
 	}
 
     void SetReady(int level)

@@ -71,7 +71,7 @@ public class TutorialPoint : MonoBehaviour {
     /// Set true only at the end of Starting, so Update adds nothing before _tutorialQuest has been
     /// found.
     /// </summary>
-    private bool _isStarting = false;
+    private bool _isStarted = false;
 
     private void OnTriggerEnter(Collider c) {
         if (c.gameObject.tag.Equals("Player")) {
@@ -81,7 +81,7 @@ public class TutorialPoint : MonoBehaviour {
     }
 
     void Update() {
-        if (!_isStarting) {
+        if (!_isStarted) {
             return;
         }
 
@@ -168,12 +168,12 @@ public class TutorialPoint : MonoBehaviour {
             tpc.canClimbing = _canClimb;
         }
 
-        _isStarting = true;
+        _isStarted = true;
     }
 
     void OnEnable() {
         // Update idles again until the restarted coroutine has re-applied the stage.
-        _isStarting = false;
+        _isStarted = false;
         StartCoroutine(Starting());
     }
 
@@ -185,7 +185,7 @@ public class TutorialPoint : MonoBehaviour {
         GTAThirdPersonCharacter tpc = goPlayer == null ? null : goPlayer.GetComponent<GTAThirdPersonCharacter>();
         
 
-        if (tpc != null && _isStarting) {
+        if (tpc != null && _isStarted) {
             tpc.canFly = _canFlyDefaultValue;
             tpc.CanPickUpObjects = _canPickUpObjectsDefaultValue;
             tpc.canClimbing = _canClimbDefaultValue;
@@ -205,7 +205,7 @@ public class TutorialPoint : MonoBehaviour {
         }
 
         // With a DestroyableObject on this object, being disabled after Starting counts as 1 progress.
-        if (_isStarting && GetComponent<DestroyableObject>() != null) {
+        if (_isStarted && GetComponent<DestroyableObject>() != null) {
             _tutorialQuest.AddProgress(1);
         }
     }
