@@ -14,8 +14,7 @@ public class MaterialMove : MonoBehaviour
     }
 
     void FixedUpdate () {
-        var vectorOffset = arrow.mainTextureOffset;
-        if (vectorOffset.y > 1f)
+        if (arrow.mainTextureOffset.y > 1f)
         {
             arrow.mainTextureOffset = new Vector2(0, 0);
         }

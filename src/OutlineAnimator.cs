@@ -7,7 +7,7 @@ public class OutlineAnimator : MonoBehaviour
 
     NicerOutline outline;
     float frequency = 3;
-    float amplitude = 2;
+    float period = 2;
 
     void Start()
     {
@@ -17,8 +17,8 @@ public class OutlineAnimator : MonoBehaviour
 
 
     /// <summary>
-    /// Fades the outline alpha from 0 up to 1 and back each amplitude seconds, stepping every 0.07
-    /// s in real time so it still runs while timeScale is 0. Example: with amplitude 2, t=0.5 gives
+    /// Fades the outline alpha from 0 up to 1 and back each period seconds, stepping every 0.07
+    /// s in real time so it still runs while timeScale is 0. Example: with period 2, t=0.5 gives
     /// alpha 0.5 and t=1.5 gives 0.5 on the way down.
     /// </summary>
     IEnumerator AnimateOutline()
@@ -30,9 +30,9 @@ public class OutlineAnimator : MonoBehaviour
 
         while (time>=0)
         {
-            float repeatedTime = Mathf.Repeat(time, amplitude);
+            float repeatedTime = Mathf.Repeat(time, period);
            
-                float alpha = (repeatedTime >= amplitude / 2) ? 2 - repeatedTime * 2/ amplitude : repeatedTime * 2 / amplitude;
+                float alpha = (repeatedTime >= period / 2) ? 2 - repeatedTime * 2/ period : repeatedTime * 2 / period;
                 outline.effectColor = new Color(r, g, b, alpha);
 
                 yield return new WaitForSecondsRealtime(0.07f);

@@ -49,10 +49,10 @@ public class ScrollingScript : MonoBehaviour
 			// Every part copies the first part's scale so the tiles match in size when laid end to
 			// end.
 			for (int i = 0; i < backgroundPart.Count; i++) {
-				var backgroundParts = backgroundPart[i].GetComponent<MSprite>();
+				var partSprite = backgroundPart[i].GetComponent<MSprite>();
 				var bgScl = backgroundPart[0].GetComponent<MSprite>().scaleX;
 				backgroundPart[i].GetComponent<MSprite>().scaleY = bgScl;
-				backgroundParts.scaleX = bgScl;
+				partSprite.scaleX = bgScl;
 			}
 			#endregion Background
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Groups this object's child trees into square blocks on a grid and shows only the blocks whose
-/// centre is within dist of the main camera, checked every intr seconds.
+/// centre is within dist of the main camera, checked every interval seconds.
 /// </summary>
 public class TreesLod : MonoBehaviour
 {
@@ -12,25 +12,25 @@ public class TreesLod : MonoBehaviour
   private static Transform parent_obj;
   private struct TreesBlock
   {
-    Transform this_t;
+    Transform holder;
     public TreesBlock( Vector3 p, Transform[] all, float size )
     {
       // Each block gets its own holder object, so hiding it hides every tree parented under it.
-      this_t = new GameObject().transform;
-      this_t.position = p;
-      this_t.SetParent( parent_obj );
+      holder = new GameObject().transform;
+      holder.position = p;
+      holder.SetParent( parent_obj );
       foreach ( Transform t in all )
       {
-        Vector3 dist = t.position-this_t.position;
+        Vector3 dist = t.position-holder.position;
         // Only x and z are tested, so a block covers a column of height; a tree on a shared edge
         // goes to whichever later block also claims it, since reparenting moves it.
         if ( Mathf.Abs(dist.x)<=size && Mathf.Abs(dist.z)<=size )
         {
-          t.SetParent( this_t );
+          t.SetParent( holder );
         }
       }
       SetActive( false );
-      this_t.gameObject.name = "treesBlocs pos = "+this_t.position; 
+      holder.gameObject.name = "treesBlocs pos = "+holder.position; 
       if ( GetCount()==0 )
       {
         // A block that caught no trees destroys its holder; callers must still check GetCount
@@ -40,34 +40,34 @@ public class TreesLod : MonoBehaviour
     }
     public void SetActive( bool v )
     {
-      this_t.gameObject.SetActive( v );
+      holder.gameObject.SetActive( v );
     }
     public Vector3 GetPos()
     {
-      return this_t.position;
+      return holder.position;
     }
     public int GetCount()
     {
-      return this_t.childCount;
+      return holder.childCount;
     }
     public void DestroyObj()
     {
-      Destroy( this_t.gameObject );
+      Destroy( holder.gameObject );
     }
   }
   public float blockSize = 100;
   public float dist = 300; 
-  float intr = 0.3f; // interval
-  float t1;
+  float interval = 0.3f;
+  float checkTimer;
   Transform[] trees;
   List<TreesBlock> blocks;
   void Start()
   {
     // The interval grows with view distance: with dist 300 it is 0.3*6 = 1.8 seconds.
-    intr = 0.3f*(dist/50);
+    interval = 0.3f*(dist/50);
     // A random starting phase spreads the checks of several TreesLod objects over different
     // frames.
-    t1 = intr*UnityEngine.Random.value;
+    checkTimer = interval*UnityEngine.Random.value;
     parent_obj = new GameObject().transform;
     parent_obj.name = "TreesLod_"+transform.name;
     // Both sizes scale with the quality LOD bias, so a bias of 2 gives 200-unit half blocks seen
@@ -97,10 +97,10 @@ public class TreesLod : MonoBehaviour
   {
     // Frames longer than the interval are not counted, so a long hitch does not trigger a check on
     // its own.
-    if ( Time.deltaTime < intr ) t1 += Time.deltaTime;
-    if ( t1 < intr ) return;
+    if ( Time.deltaTime < interval ) checkTimer += Time.deltaTime;
+    if ( checkTimer < interval ) return;
     if ( Camera.main==null ) return;
-    t1 = 0;
+    checkTimer = 0;
     foreach ( var block in blocks )
     {
       block.SetActive( Vector3.Distance(block.GetPos(), Camera.main.transform.position) < dist );
