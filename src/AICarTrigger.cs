@@ -37,8 +37,7 @@ public class AICarTrigger : MonoBehaviour
     /// </summary>
     bool Check()
     {
-        Collider[] foundList = Physics.OverlapSphere(transform.position + transform.forward * 5, radius, mask.value);
-        if (foundList.Length > 0)
+        if (Physics.OverlapSphere(transform.position + transform.forward * 5, radius, mask.value).Length > 0)
         {
             return true;
         }

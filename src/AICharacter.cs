@@ -110,8 +110,7 @@ public class AICharacter : MonoBehaviour
 				return false;
 			}
 
-			RangedWeapon tempRanged = tpc.currentWeapon as RangedWeapon;
-			return tempRanged != null;
+			return (tpc.currentWeapon as RangedWeapon) != null;
 		}
 	}
 

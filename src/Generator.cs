@@ -494,10 +494,9 @@ public class Generator : MonoBehaviour
                 // subtracting 30 from the hit distance gives the negated ground height relative to
                 // point. Ground at point's height gives 0, and ground 0.5 higher gives -0.5.
                 var startPoint2 = point + Vector3.up * 30 + new Vector3(i, 0, j);
-                var startDir2 = Vector3.down;
 
                 //checking each raycast if it touches anything
-                if (Physics.Raycast(startPoint2, startDir2, out hit))
+                if (Physics.Raycast(startPoint2, Vector3.down, out hit))
                 {
                     currH = hit.distance - 30;
                     if (currH > maxH)

@@ -20,10 +20,9 @@ public class StaticDrivingByRoadsPathBuilder{
 	/// overhead; position and normal are zero when no edge is found.
 	/// </summary>
 	public static bool GetPointOnNavMeshEdge(Vector3 centrForSearch, float radius, out Vector3 position, out Vector3 normal, int areaMask = 8){
-		int areaType = areaMask;
 		position = Vector3.zero; normal = Vector3.zero;
 		NavMeshHit hit;
-		if( NavMesh.SamplePosition (centrForSearch, out hit, radius, areaType) ){
+		if( NavMesh.SamplePosition (centrForSearch, out hit, radius, areaMask) ){
 			if (NavMesh.FindClosestEdge (hit.position, out hit, areaMask)) {//look at https://docs.unity3d.com/ScriptReference/AI.NavMesh.FindClosestEdge.html
 
 				position = hit.position;
@@ -50,11 +49,10 @@ public class StaticDrivingByRoadsPathBuilder{
 	}
 
 	public static Vector3 GetRandomTargetPosition(Vector3 center, Vector3 dirrection){
-		Vector3 pointZero = center;
 		// A zero direction falls back to a random horizontal one; normalizing keeps the 1000 unit
 		// reach.
 		Vector3 vectorToDecrection = (dirrection == Vector3.zero) ? new Vector3 (Random.value - 0.5f, 0, Random.value - 0.5f) : dirrection;
-		Vector3 newTargetPoint = pointZero + vectorToDecrection.normalized * 1000;
+		Vector3 newTargetPoint = center + vectorToDecrection.normalized * 1000;
 		NavMeshHit hit;
 		Vector3 targetPosition = Vector3.zero;
 		if (NavMesh.SamplePosition (newTargetPoint, out hit, 1000, 8)) {

@@ -30,8 +30,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
         {
             bool result = false;
 
-            AICharacterState currentBehaviourState = _characterAI.CurrentState;
-            switch (currentBehaviourState)
+            switch (_characterAI.CurrentState)
             {
                 // чтобы не подошел ближе.
                 case AICharacterState.Attack:
@@ -209,8 +208,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
             {
                 _spinMotionTimer = 0f;
 
-                AICharacterState currentBehaviourState = _characterAI.CurrentState;
-                switch (currentBehaviourState)
+                switch (_characterAI.CurrentState)
                 {
                     case AICharacterState.Attack:
                         if (_characterAI.AttackTarget == null)
