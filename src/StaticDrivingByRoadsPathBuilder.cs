@@ -100,11 +100,11 @@ public class StaticDrivingByRoadsPathBuilder{
 
 		Vector3 directionA = Vector3.zero;
 		for (int j=0; j < waypointPositions.Length; j++){
-			Vector3 carPos = waypointPositions[j];
+			Vector3 waypointPos = waypointPositions[j];
 
-			previousPoint.position = carPos;
+			previousPoint.position = waypointPos;
 			if(lastPosition != Vector3.zero){
-				directionA =(carPos - lastPosition );			
+				directionA =(waypointPos - lastPosition );			
 				directionA.Normalize();
 				previousPoint.forward = directionA;
 			}
