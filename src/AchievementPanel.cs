@@ -63,11 +63,11 @@ public class AchievementPanel : MonoBehaviour, IPointerClickHandler
         {
             // A MaxProgress of 0 gives infinity or NaN here; the percentage text below is clamped
             // to 0–100.
-            progressImage.fillAmount = (float)ach.CurrentProgress / (float)ach.MaxProgress;
+            progressImage.fillAmount = (float)ach.CurrentProgress / ach.MaxProgress;
         }
         if (progressText)
         {
-            float progress = ((float)ach.CurrentProgress / (float)ach.MaxProgress) * 100f;
+            float progress = ((float)ach.CurrentProgress / ach.MaxProgress) * 100f;
             progressText.text = string.Format("{0} %", Mathf.Clamp((int)progress, 0, 100));
         }
     }

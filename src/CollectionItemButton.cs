@@ -29,7 +29,7 @@ public class CollectionItemButton : MonoBehaviour
         Text valueText = slider.GetComponentInChildren<Text>(true);
         // Fill fraction, for example 3 of 5 fragments gives 0.6. With countFragments 0 the
         // division is done in float and does not throw.
-        slider.value = (float)item.CurrentCount / (float)item.countFragments;
+        slider.value = (float)item.CurrentCount / item.countFragments;
         switch (item.CurrentItemState)
         {
             case CollectionItemState.Close:

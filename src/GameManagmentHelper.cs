@@ -37,7 +37,7 @@ public class GameManagmentHelper
         M = Mathf.RoundToInt(lifeTime / gcTime);
 
         // M must not be 0.5, or the denominator becomes zero.
-        EXP_B = (float)(lifeLevelUpCount * lifeLevelUpCount) / (float)(2 * M - 1);
+        EXP_B = (float)(lifeLevelUpCount * lifeLevelUpCount) / (2 * M - 1);
         EXP_A = firstExpAward;
     }
 

@@ -45,7 +45,7 @@ public class ProfileWindow : MonoBehaviour {
 		}
 		// Bar fill is XP above the current level's floor over the next threshold; for example
 		// floor 400, XP 600 and next 900 give 200/900, about 0.22.
-		playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / (float)AchievementsManager.XPToNextLevel;
+		playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / AchievementsManager.XPToNextLevel;
 		playerNameField.text = AppInfo.Instance.PlayerName;
 
 		shopButton.SetActive (Shop.Instance.useShop);

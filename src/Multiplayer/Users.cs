@@ -190,8 +190,8 @@ namespace Multiplayer
             position = currentPositionRealPlayer;
             // Both factors use the same divisor, so one scale applies to players below and above
             // the chosen index.
-            double max = (double)score / DistributionFunc(currentPositionRealPlayer); // for others users
-            double maxSelf = (double)score / DistributionFunc(currentPositionRealPlayer); // self
+            double max = score / DistributionFunc(currentPositionRealPlayer); // for others users
+            double maxSelf = score / DistributionFunc(currentPositionRealPlayer); // self
 
             // DistributionFunc is negative at 0 and 1 (-10 and -7), so the clamp gives those
             // lowest entries a score of 0.
