@@ -52,13 +52,13 @@ public class MultiplayerLeaderboard : MonoBehaviour
         string nick = Users.NickNameRealUser;
         int score = Users.ScoreRealUser;
         int level = Users.LevelRealUser;
-        GameObject tTable = (GameObject)Resources.Load("LineLeaderBoard");
-        GameObject tTableInst = Instantiate(tTable);
-        if (tTable != null)
+        GameObject rowPrefab = (GameObject)Resources.Load("LineLeaderBoard");
+        GameObject firstPlaceRow = Instantiate(rowPrefab);
+        if (rowPrefab != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1 );
-            tTableInst.transform.localScale = new Vector3(1, 1, 1 );
-            var text = tTableInst.GetComponentsInChildren<UnityEngine.UI.Text>();
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1 );
+            firstPlaceRow.transform.localScale = new Vector3(1, 1, 1 );
+            var text = firstPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             Color col = MultiplayerSettings.Instance.FirstPlace;
             var colorHash = colorToHash(col);
             foreach (var t in text)
@@ -77,9 +77,9 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 1].score + "</color>";
                 }
-                t.transform.localScale = tTableInst.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = firstPlaceRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst.transform.SetParent(textTable.transform);
+            firstPlaceRow.transform.SetParent(textTable.transform);
         }
         else
         {
@@ -87,15 +87,15 @@ public class MultiplayerLeaderboard : MonoBehaviour
             // error
         }
 
-        GameObject tTableInst1 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject secondPlaceRow = Instantiate(rowPrefab);
+        if (rowPrefab != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst1.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            secondPlaceRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.SecondPlace;
             var colorHash = colorToHash(col);
 
-            var text = tTableInst1.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = secondPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -110,9 +110,9 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 2].score + "</color>";
                 }
-                t.transform.localScale = tTableInst1.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = secondPlaceRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst1.transform.SetParent(textTable.transform);
+            secondPlaceRow.transform.SetParent(textTable.transform);
         }
         else
         {
@@ -120,15 +120,15 @@ public class MultiplayerLeaderboard : MonoBehaviour
             // error
         }
 
-        GameObject tTableInst2 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject thirdPlaceRow = Instantiate(rowPrefab);
+        if (rowPrefab != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst2.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            thirdPlaceRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
 
-            var text = tTableInst2.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = thirdPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -143,9 +143,9 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[countTopPlayers - 3].score + "</color>";
                 }
-                t.transform.localScale = tTableInst2.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = thirdPlaceRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst2.transform.SetParent(textTable.transform);
+            thirdPlaceRow.transform.SetParent(textTable.transform);
         }
         else
         {
@@ -153,15 +153,15 @@ public class MultiplayerLeaderboard : MonoBehaviour
             // error
         }
 
-        GameObject tTableInst3 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject ellipsisRow = Instantiate(rowPrefab);
+        if (rowPrefab != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst3.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            ellipsisRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
 
-            var text = tTableInst3.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = ellipsisRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 Debug.Log("item" + t);
@@ -179,9 +179,9 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "";
                 }
-                t.transform.localScale = tTableInst3.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = ellipsisRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst3.transform.SetParent(textTable.transform);
+            ellipsisRow.transform.SetParent(textTable.transform);
         }
         else
         {
@@ -191,14 +191,14 @@ public class MultiplayerLeaderboard : MonoBehaviour
 
 
 
-        GameObject tTableInst4 = position + 2 < countTopPlayers ? Instantiate(tTable) : null;
-        if (tTableInst4 != null)
+        GameObject twoAboveRow = position + 2 < countTopPlayers ? Instantiate(rowPrefab) : null;
+        if (twoAboveRow != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst4.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            twoAboveRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
-            var text = tTableInst4.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = twoAboveRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -215,24 +215,24 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 2].score + "</color>";
                 }
-                t.transform.localScale = tTableInst4.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = twoAboveRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst4.transform.SetParent(textTable.transform);
+            twoAboveRow.transform.SetParent(textTable.transform);
         }
-        else if (tTable == null)
+        else if (rowPrefab == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
         }
 
-        GameObject tTableInst5 = position + 1 < countTopPlayers ? Instantiate(tTable) : null;
-        if (tTableInst5 != null)
+        GameObject oneAboveRow = position + 1 < countTopPlayers ? Instantiate(rowPrefab) : null;
+        if (oneAboveRow != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst5.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            oneAboveRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
-            var text = tTableInst5.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = oneAboveRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -247,25 +247,25 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position + 1].score + "</color>";
                 }
-                t.transform.localScale = tTableInst5.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = oneAboveRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst5.transform.SetParent(textTable.transform);
+            oneAboveRow.transform.SetParent(textTable.transform);
         }
-        else if (tTable == null)
+        else if (rowPrefab == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
         }
 
         // Player
-        GameObject tTableInst7 = Instantiate(tTable);
-        if (tTable != null)
+        GameObject playerRow = Instantiate(rowPrefab);
+        if (rowPrefab != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst7.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            playerRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.PlayerPlace;
             var colorHash = colorToHash(col);
-            var text = tTableInst7.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = playerRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -282,9 +282,9 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + score + "</color>";
                 }
-                t.transform.localScale = tTableInst7.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = playerRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst7.transform.SetParent(textTable.transform);
+            playerRow.transform.SetParent(textTable.transform);
         }
         else
         {
@@ -293,14 +293,14 @@ public class MultiplayerLeaderboard : MonoBehaviour
         }
 
 
-        GameObject tTableInst8 = position >= 0 ? Instantiate(tTable) : null;
-        if (tTableInst8 != null)
+        GameObject oneBelowRow = position >= 0 ? Instantiate(rowPrefab) : null;
+        if (oneBelowRow != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst8.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            oneBelowRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
-            var text = tTableInst8.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = oneBelowRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
 
@@ -318,24 +318,24 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position].score + "</color>";
                 }
-                t.transform.localScale = tTableInst8.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = oneBelowRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst8.transform.SetParent(textTable.transform);
+            oneBelowRow.transform.SetParent(textTable.transform);
         }
-        else if (tTable == null)
+        else if (rowPrefab == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
         }
 
-        GameObject tTableInst9 = position >= 1 ? Instantiate(tTable) : null;
-        if (tTableInst9 != null)
+        GameObject twoBelowRow = position >= 1 ? Instantiate(rowPrefab) : null;
+        if (twoBelowRow != null)
         {
-            tTable.transform.localScale = new Vector3(1, 1, 1);
-            tTableInst9.transform.localScale = new Vector3(1, 1, 1);
+            rowPrefab.transform.localScale = new Vector3(1, 1, 1);
+            twoBelowRow.transform.localScale = new Vector3(1, 1, 1);
             Color col = MultiplayerSettings.Instance.OtherPlace;
             var colorHash = colorToHash(col);
-            var text = tTableInst9.GetComponentsInChildren<UnityEngine.UI.Text>();
+            var text = twoBelowRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -350,11 +350,11 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     t.text = "<color=" + "\"" + colorHash + "\"" + ">" + currentUsers[position - 1].score + "</color>";
                 }
-                t.transform.localScale = tTableInst9.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
+                t.transform.localScale = twoBelowRow.transform.localScale = t.transform.localScale = new Vector3(1, 1, 1);
             }
-            tTableInst9.transform.SetParent(textTable.transform);
+            twoBelowRow.transform.SetParent(textTable.transform);
         }
-        else if (tTable == null)
+        else if (rowPrefab == null)
         {
             Debug.LogError("[MultiplayerPanel] Missing prefab");
             // error
