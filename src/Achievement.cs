@@ -84,8 +84,7 @@ public class Achievement
         }
         set
         {
-            int received = value ? 1 : 0;
-            PlayerPrefs.SetInt("AchReward_" + id, received);
+            PlayerPrefs.SetInt("AchReward_" + id, value ? 1 : 0);
         }
     }
 

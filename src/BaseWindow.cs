@@ -23,12 +23,9 @@ public class BaseWindow : MonoBehaviour
             // keep their relative order unspecified.
             System.Array.Sort(otherWindows, (x, y) => { return x.sortingOrder > y.sortingOrder ? 1 : ( (x.sortingOrder < y.sortingOrder) ? -1 : 0 ); } );
             
-            var maxSortingOrder = 0;
             // One above the current highest. The array includes this canvas, so showing the window
             // again keeps raising its order.
-            maxSortingOrder = otherWindows[otherWindows.Length - 1].sortingOrder + 1;
-
-            GetComponent<Canvas>().sortingOrder = maxSortingOrder;
+            GetComponent<Canvas>().sortingOrder = otherWindows[otherWindows.Length - 1].sortingOrder + 1;
         }
     }
 

@@ -49,8 +49,7 @@ public class GameManagmentHelper
         int exp = 0;
         for (int c = 0; c < M; c++)
         {
-            int award = getExpAward(c);
-            exp += award;
+            exp += getExpAward(c);
         } 
         return getLevel(exp);
     }

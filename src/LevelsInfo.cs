@@ -72,8 +72,7 @@ public class LevelsInfo : MonoBehaviour
 
     public static void SetStatus(int levelID, bool unlocked)
     {
-        string st = (unlocked == false ? "false" : "true");
-        PlayerPrefs.SetString("levelStatus" + levelID, st);
+        PlayerPrefs.SetString("levelStatus" + levelID, (unlocked == false ? "false" : "true"));
         // Saved immediately so an unlock survives if the app is killed.
         PlayerPrefs.Save();
     }
@@ -114,7 +113,6 @@ public class LevelsInfo : MonoBehaviour
 
         // A new host object runs LevelLoadingProgress so the percentage updates while the scene
         // loads.
-        var scripthost = new GameObject();
-        scripthost.AddComponent<LevelLoadingProgress>();
+        new GameObject().AddComponent<LevelLoadingProgress>();
     }
 }

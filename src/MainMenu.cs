@@ -244,10 +244,9 @@ using System.IO;public class MainMenu : MonoBehaviour
     public void ConfirmEmailButton_OnClick()
     {
         var email = emailInputField.text;
-        var x = new RegexUtilities();
         // Invalid input overwrites the field with a message and skips registration. The Facebook
         // event is logged either way when the SDK is initialized.
-        if (x.IsValidEmail(email))
+        if (new RegexUtilities().IsValidEmail(email))
         {
             AppUsers.Instance.LoginEmailAndRegisterUser(email, EmailHandleSuccess, null);
         }

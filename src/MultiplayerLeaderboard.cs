@@ -59,8 +59,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
             rowPrefab.transform.localScale = new Vector3(1, 1, 1 );
             firstPlaceRow.transform.localScale = new Vector3(1, 1, 1 );
             var text = firstPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
-            Color col = MultiplayerSettings.Instance.FirstPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.FirstPlace);
             foreach (var t in text)
             {
                 if (t.name == "Nick")
@@ -92,8 +91,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             secondPlaceRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.SecondPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.SecondPlace);
 
             var text = secondPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
@@ -125,8 +123,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             thirdPlaceRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
 
             var text = thirdPlaceRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
@@ -158,18 +155,16 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             ellipsisRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
 
             var text = ellipsisRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
                 Debug.Log("item" + t);
                 Debug.Log("name:" + t.name);
-                var colorTmp = "<color=" + "\"" + colorHash + "\"" + ">";
                 if (t.name == "Nick")
                 {
-                    t.text = colorTmp + "..." + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + "..." + "</color>";
                 }
                 if (t.name == "Levels")
                 {
@@ -196,8 +191,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             twoAboveRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
             var text = twoAboveRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
@@ -230,8 +224,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             oneAboveRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
             var text = oneAboveRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
@@ -263,8 +256,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             playerRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.PlayerPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.PlayerPlace);
             var text = playerRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
@@ -298,8 +290,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             oneBelowRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
             var text = oneBelowRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {
@@ -333,8 +324,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
         {
             rowPrefab.transform.localScale = new Vector3(1, 1, 1);
             twoBelowRow.transform.localScale = new Vector3(1, 1, 1);
-            Color col = MultiplayerSettings.Instance.OtherPlace;
-            var colorHash = colorToHash(col);
+            var colorHash = colorToHash(MultiplayerSettings.Instance.OtherPlace);
             var text = twoBelowRow.GetComponentsInChildren<UnityEngine.UI.Text>();
             foreach (var t in text)
             {

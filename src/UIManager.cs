@@ -32,13 +32,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	public float bannerHeight {
 		get {
-			float ppi = 1.0f;
-
-			ppi = AndroidScreenInfo.Density;
-
-			float height = this.bannerSizeInDP * ppi * this.ScreenSizeDelta;
-
-			return height;
+			return this.bannerSizeInDP * AndroidScreenInfo.Density * this.ScreenSizeDelta;
 		}
 	}
 

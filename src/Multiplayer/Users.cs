@@ -322,9 +322,7 @@ namespace Multiplayer
             {
                 int randomElement = random.Next(maxValue);
 
-                var tmp = res.FindIndex(x => randomElement == x);
-
-                if (tmp < 0)
+                if (res.FindIndex(x => randomElement == x) < 0)
                 {
                     res.Add(randomElement);
                     if (res.Count == count || res.Count == maxValue)
