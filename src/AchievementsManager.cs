@@ -178,10 +178,10 @@ public class AchievementsManager
 
     public static void LoadAchievements()
     {
-        XmlParse achs = new XmlParse(achXmlPath);
-        AchievementsManager.achs = achs.Load<List<Achievement>>();
-        XmlParse levels = new XmlParse(levelsXmlPath);
-        levelsInfo = levels.Load<PlayerLevelsInfo>();
+        XmlParse achsXml = new XmlParse(achXmlPath);
+        AchievementsManager.achs = achsXml.Load<List<Achievement>>();
+        XmlParse levelsXml = new XmlParse(levelsXmlPath);
+        levelsInfo = levelsXml.Load<PlayerLevelsInfo>();
         // Thresholds follow A·(i + Z)^Pow + B·i + C; for example A=100, Z=0, Pow=2, B=C=0 gives
         // level 3 a threshold of 900.
         for (int i = 0; i < PlayerLevels.Length; i++)
@@ -193,9 +193,9 @@ public class AchievementsManager
 
     public static void Save()
     {
-        XmlParse achs = new XmlParse(achXmlPath);
-        achs.Save(AchievementsManager.achs);
-        XmlParse levels = new XmlParse(levelsXmlPath);
-        levels.Save(levelsInfo);
+        XmlParse achsXml = new XmlParse(achXmlPath);
+        achsXml.Save(AchievementsManager.achs);
+        XmlParse levelsXml = new XmlParse(levelsXmlPath);
+        levelsXml.Save(levelsInfo);
     }
 }

@@ -61,10 +61,10 @@ public class CollectionUI : MonoBehaviour
 
     private static void Init()
     {
-        CollectionUI player = FindObjectOfType<CollectionUI>();
-        if (player != null)
+        CollectionUI found = FindObjectOfType<CollectionUI>();
+        if (found != null)
         {
-            instance = player;
+            instance = found;
         } else
         {
             // Loads the "CollectionUI" prefab, which must sit in a Resources folder.

@@ -28,10 +28,10 @@ public class GameManagmentHelper
   	{
 	}
 
-    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardСfs)
+    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardCfs)
     {
         AwardType = awardType;
-        AwardCfs = awardСfs;
+        AwardCfs = awardCfs;
 
         // M is the number of gc steps in one lifetime, for example 600 / 20 gives 30.
         M = Mathf.RoundToInt(lifeTime / gcTime);

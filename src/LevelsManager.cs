@@ -115,8 +115,8 @@ public class LevelsManager : ScriptableObject
 	/// The stored value is the string "true"/"false"; a missing key means locked.
 	/// </summary>
 	public static bool GetStatus(int levelID) {
-		string levelName = "levelStatus" + levelID.ToString();
-		if (PlayerPrefs.GetString(levelName, "false") == "true") {
+		string key = "levelStatus" + levelID.ToString();
+		if (PlayerPrefs.GetString(key, "false") == "true") {
 			return true; //unlocked
 		} else {
 			return false; //locked
@@ -124,14 +124,14 @@ public class LevelsManager : ScriptableObject
 	}
 
 	public static int GetProgress(int levelID) {
-		string levelName = "levelProgress" + levelID.ToString();
-		return PlayerPrefs.GetInt(levelName, 0);
+		string key = "levelProgress" + levelID.ToString();
+		return PlayerPrefs.GetInt(key, 0);
 	}
 
 	public static void SetStatus(int levelID, bool unlocked) {
 		string isUnlocked = unlocked ? "true" : "false";
-		string levelName = "levelStatus" + levelID;
-		PlayerPrefs.SetString(levelName, isUnlocked);
+		string key = "levelStatus" + levelID;
+		PlayerPrefs.SetString(key, isUnlocked);
 		PlayerPrefs.Save();
 	}
 
@@ -139,8 +139,8 @@ public class LevelsManager : ScriptableObject
 	/// Saves right away, so progress is kept even if the app is killed.
 	/// </summary>
 	public static void SetProgress(int levelID, int progress) {
-		string levelName = "levelProgress" + levelID.ToString();
-		PlayerPrefs.SetInt(levelName, progress);
+		string key = "levelProgress" + levelID.ToString();
+		PlayerPrefs.SetInt(key, progress);
 		PlayerPrefs.Save();
 	}
 }

@@ -127,14 +127,14 @@ public static class XLocalization
 			Load();
 		}
 		if (dictionary.ContainsKey(key)) {
-			Dictionary<string, string> newDictionary = new Dictionary<string, string>(dictionary);
+			Dictionary<string, string> oldDictionary = new Dictionary<string, string>(dictionary);
 			List<string> keys = new List<string>(dictionary.Keys);
 			dictionary.Clear();
 			foreach (string k in keys) {
 				if (k == key) {
 					dictionary.Add(key, value);
 				} else {
-					dictionary.Add(k, newDictionary[k]);
+					dictionary.Add(k, oldDictionary[k]);
 				}
 			}
 

@@ -51,25 +51,25 @@ namespace MainCharacter
             }
 
             // Inactive children are included.
-            Image[] sprites = transform.GetComponentsInChildren<Image>(true);
-            foreach (Image sprite in sprites)
+            Image[] images = transform.GetComponentsInChildren<Image>(true);
+            foreach (Image image in images)
             {
                 if (findUserSprite == null)
                 {
                     // This branch compares the base sprite's name, which setting overrideSprite
                     // leaves unchanged, so images that were already replaced match again.
-                    if (sprite.overrideSprite && sprite.sprite.name.Equals(findUserSpriteName))
+                    if (image.overrideSprite && image.sprite.name.Equals(findUserSpriteName))
                     {
-                        sprite.overrideSprite = replaceBySprites[charId];
-                        changedComponents.Add(sprite);
+                        image.overrideSprite = replaceBySprites[charId];
+                        changedComponents.Add(image);
                     }
                 }
-                else if (sprite.overrideSprite && sprite.overrideSprite.name.Equals(findUserSprite.name))
+                else if (image.overrideSprite && image.overrideSprite.name.Equals(findUserSprite.name))
                 {
                     // This branch compares the shown override's name, which no longer matches
                     // after replacement, so later changes reach the image only through the list.
-                    sprite.overrideSprite = replaceBySprites[charId];
-                    changedComponents.Add(sprite);
+                    image.overrideSprite = replaceBySprites[charId];
+                    changedComponents.Add(image);
                 }
             }
             foreach (Component c in changedComponents)
