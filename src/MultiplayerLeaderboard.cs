@@ -199,7 +199,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     // The displayed place is 100 minus the list index; with the player at index 60
                     // this row is index 62, place 38.
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position - 2).ToString() + "." + currentUsers[position + 2].name + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (countTopPlayers - position - 2).ToString() + "." + currentUsers[position + 2].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
@@ -230,7 +230,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
             {
                 if (t.name == "Nick")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position - 1).ToString() + "." + currentUsers[position + 1].name + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (countTopPlayers - position - 1).ToString() + "." + currentUsers[position + 1].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
@@ -264,7 +264,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     // The player's row shows place 100 - position and the player's own name, level
                     // and XP rather than a list entry.
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position).ToString() + "." + nick + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (countTopPlayers - position).ToString() + "." + nick + "</color>";
                 }
                 if (t.name == "Levels")
                 {
@@ -299,7 +299,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
                 {
                     // Rows below the player use indices position and position - 1 (the player's row
                     // is drawn above index position).
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 1).ToString() + "." + currentUsers[position].name + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (countTopPlayers - position + 1).ToString() + "." + currentUsers[position].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
@@ -330,7 +330,7 @@ public class MultiplayerLeaderboard : MonoBehaviour
             {
                 if (t.name == "Nick")
                 {
-                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (100 - position + 2).ToString() + "." + currentUsers[position - 1].name + "</color>";
+                    t.text = "<color=" + "\"" + colorHash + "\"" + ">" + (countTopPlayers - position + 2).ToString() + "." + currentUsers[position - 1].name + "</color>";
                 }
                 if (t.name == "Levels")
                 {
