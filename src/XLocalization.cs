@@ -38,7 +38,7 @@ public static class XLocalization
 
 	static List<GameObject> localizeGameObjects = new List<GameObject>();
 
-	public static void LoadLocalization() {
+	public static void Load() {
 		// The first line is treated as a header and skipped. Quotes are removed. Column
 		// langIndex+1 holds the current language.
 		if (!localizationLoaded) {
@@ -74,10 +74,6 @@ public static class XLocalization
 
 			localizationLoaded = true;
 		}
-	}
-
-	public static void Load() {
-		LoadLocalization();
 	}
 
 	/// <summary>
