@@ -28,16 +28,16 @@ public class GameManagmentHelper
   	{
 	}
 
-    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardСfs)
+    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardCfs)
     {
         AwardType = awardType;
-        AwardCfs = awardСfs;
+        AwardCfs = awardCfs;
 
         // M is the number of gc steps in one lifetime, for example 600 / 20 gives 30.
         M = Mathf.RoundToInt(lifeTime / gcTime);
 
         // M must not be 0.5, or the denominator becomes zero.
-        EXP_B = (float)(lifeLevelUpCount * lifeLevelUpCount) / (float)(2 * M - 1);
+        EXP_B = (float)(lifeLevelUpCount * lifeLevelUpCount) / (2 * M - 1);
         EXP_A = firstExpAward;
     }
 
@@ -49,8 +49,7 @@ public class GameManagmentHelper
         int exp = 0;
         for (int c = 0; c < M; c++)
         {
-            int award = getExpAward(c);
-            exp += award;
+            exp += getExpAward(c);
         } 
         return getLevel(exp);
     }

@@ -38,7 +38,7 @@ public static class XLocalization
 
 	static List<GameObject> localizeGameObjects = new List<GameObject>();
 
-	public static void LoadLocalization() {
+	public static void Load() {
 		// The first line is treated as a header and skipped. Quotes are removed. Column
 		// langIndex+1 holds the current language.
 		if (!localizationLoaded) {
@@ -74,10 +74,6 @@ public static class XLocalization
 
 			localizationLoaded = true;
 		}
-	}
-
-	public static void Load() {
-		LoadLocalization();
 	}
 
 	/// <summary>
@@ -127,14 +123,14 @@ public static class XLocalization
 			Load();
 		}
 		if (dictionary.ContainsKey(key)) {
-			Dictionary<string, string> newDictionary = new Dictionary<string, string>(dictionary);
+			Dictionary<string, string> oldDictionary = new Dictionary<string, string>(dictionary);
 			List<string> keys = new List<string>(dictionary.Keys);
 			dictionary.Clear();
 			foreach (string k in keys) {
 				if (k == key) {
 					dictionary.Add(key, value);
 				} else {
-					dictionary.Add(k, newDictionary[k]);
+					dictionary.Add(k, oldDictionary[k]);
 				}
 			}
 
